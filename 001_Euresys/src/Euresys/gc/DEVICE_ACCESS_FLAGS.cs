@@ -1,0 +1,17 @@
+namespace Euresys.gc
+{
+	/// <summary>
+	/// Values are sequential, not bit flags; custom entries follow 1000 as 1001 and 1002.
+	/// </summary>
+	public enum DEVICE_ACCESS_FLAGS
+	{
+		DEVICE_ACCESS_UNKNOWN,
+		DEVICE_ACCESS_NONE,
+		DEVICE_ACCESS_READONLY,
+		DEVICE_ACCESS_CONTROL,
+		DEVICE_ACCESS_EXCLUSIVE,
+		DEVICE_ACCESS_CUSTOM_ID = 1000,
+		DEVICE_ACCESS_CUSTOM_READONLY_DEVICE_READONLY_STREAM,
+		DEVICE_ACCESS_CUSTOM_SERIAL_COMMUNICATION
+	}
+}

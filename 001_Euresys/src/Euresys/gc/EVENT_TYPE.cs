@@ -1,0 +1,22 @@
+namespace Euresys.gc
+{
+	/// <summary>
+	/// Custom types 1001 to 1006 follow declaration order; reordering changes their values.
+	/// </summary>
+	public enum EVENT_TYPE
+	{
+		EVENT_ERROR,
+		EVENT_NEW_BUFFER,
+		EVENT_FEATURE_INVALIDATE,
+		EVENT_FEATURE_CHANGE,
+		EVENT_REMOTE_DEVICE,
+		EVENT_MODULE,
+		EVENT_CUSTOM_ID = 1000,
+		EVENT_CUSTOM_IO_TOOLBOX,
+		EVENT_CUSTOM_CIC,
+		EVENT_CUSTOM_DATASTREAM,
+		EVENT_CUSTOM_CXP_INTERFACE,
+		EVENT_CUSTOM_DEVICE_ERROR,
+		EVENT_CUSTOM_CXP_DEVICE
+	}
+}

@@ -1,0 +1,23 @@
+namespace Euresys.gc
+{
+	/// <summary>
+	/// Standard commands 0 to 12 by position; custom start at 1000.
+	/// </summary>
+	public enum PORT_INFO_CMD
+	{
+		PORT_INFO_ID,
+		PORT_INFO_VENDOR,
+		PORT_INFO_MODEL,
+		PORT_INFO_TLTYPE,
+		PORT_INFO_MODULE,
+		PORT_INFO_LITTLE_ENDIAN,
+		PORT_INFO_BIG_ENDIAN,
+		PORT_INFO_ACCESS_READ,
+		PORT_INFO_ACCESS_WRITE,
+		PORT_INFO_ACCESS_NA,
+		PORT_INFO_ACCESS_NI,
+		PORT_INFO_VERSION,
+		PORT_INFO_PORTNAME,
+		PORT_INFO_CUSTOM_ID = 1000
+	}
+}

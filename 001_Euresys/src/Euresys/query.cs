@@ -1,0 +1,12 @@
+namespace Euresys
+{
+  /// <summary>
+  /// Public placeholder type with only a default constructor.
+  /// </summary>
+  public class query
+  {
+    public query()
+    {
+    }
+  }
+}

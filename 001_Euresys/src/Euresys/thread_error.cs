@@ -1,0 +1,22 @@
+using System;
+
+namespace Euresys
+{
+  /// <summary>
+  /// Overrides Message so the text given to the constructor is returned as stored.
+  /// </summary>
+  public class thread_error : Exception
+  {
+    string message;
+
+    public thread_error(string message)
+    {
+      this.message = message;
+    }
+
+    public override string Message
+    {
+      get { return message; }
+    }
+  }
+}

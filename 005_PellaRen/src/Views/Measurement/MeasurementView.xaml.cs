@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Specialized;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+
+using CVNet;
+
+using DevExpress.Xpf.Core;
+
+using GalaSoft.MvvmLight.Messaging;
+
+using PellaRen.Common.Messages;
+using PellaRen.Common.Model;
+using PellaRen.Common.Analysis;
+using PellaRen.Common.Components;
+using PellaRen.Common.Components.CameraSetup;
+using PellaRen.Common.Model.MeasurementView;
+using PellaRen.Common.Model.VerifyView;
+using PellaRen.Common.ViewModels;
+using PellaRen.Common.ViewModels.Measurement;
+using PellaRen.Common.ViewModels.PointSelection;
+
+using PellaRen.Views.Calibration;
+using PellaRen.Views.Charts;
+using PellaRen.Views.Verify;
+using PellaRen.Views.Measurement.RSSMeasurement;
+using PellaRen.Views.Measurement.Refined;
+
+using PellaRen.Common.Components.Measurement;
+using MahApps.Metro.Controls;
+
+namespace PellaRen.Views.Measurement
+{
+    /// <summary>
+    /// Interaction logic for MeasurementView.xaml
+    /// </summary>
+    public partial class MeasurementView : UserControl
+    {
+        public PanelType PanelType { get; set; }
+
+        /// <summary>
+        /// InitializeComponent fills these fields from named XAML elements. The suppression stops
+        /// code analysis from flagging the ones that code never reads.
+        /// </summary>
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal DevExpress.Xpf.Core.DXTabControl MainTabControl;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal StackPanel CalibrationPanel;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal StackPanel VerifyPanel;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal StackPanel ReferencingPanel;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal StackPanel MeasurementPanel;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal StackPanel MainProgressPanel;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal ProgressRing MainProgressRing;
+
+        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
+        internal TextBlock MainProgressBarTextBlock;
+
+        private bool oninit = false;
+        public MeasurementView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The body is empty, so a data context change has no effect on this view.
+        /// </summary>
+        private void MeasurementView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The body is empty, so changes to the camera pair collection are ignored here.
+        /// </summary>
+        private void MeasuringCameraPairsOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The body is empty, so no tab is updated when this fires.
+        /// </summary>
+        private void UpdateTabs(object sender, DependencyPropertyChangedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The body is empty, so switching tabs triggers nothing in this view.
+        /// </summary>
+        private void TabChanged(object sender, EventArgs e)
+        {
+
+        }
+    }
+}
