@@ -261,9 +261,9 @@ namespace CalvoMex.Data
             switch (this.DataType)
             {
                 case Enums.DataType.Enum8:
-                    return (TEnum)Enum.ToObject(typeof(TEnum), (byte)(sbyte)(DataTypes.Enum.Enum8)this.Value);
+                    return (TEnum)Enum.ToObject(typeof(TEnum), (sbyte)(DataTypes.Enum.Enum8)this.Value);
                 case Enums.DataType.UEnum8:
-                    return (TEnum)Enum.ToObject(typeof(TEnum), (sbyte)(byte)(DataTypes.Enum.UEnum8)this.Value);
+                    return (TEnum)Enum.ToObject(typeof(TEnum), (byte)(DataTypes.Enum.UEnum8)this.Value);
                 case Enums.DataType.Enum16:
                     return (TEnum)Enum.ToObject(typeof(TEnum), (short)(DataTypes.Enum.Enum16)this.Value);
                 case Enums.DataType.UEnum16:

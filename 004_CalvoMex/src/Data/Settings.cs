@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
+using System.Xml.Linq;
 using CalvoMex.Debugging;
 using CalvoMex.Utils;
 
@@ -318,6 +319,7 @@ namespace CalvoMex.Data
 			// An empty subFolders list combines to "", which puts the file directly under
 			// AppFullPath.
 			_settingsFilePath = Path.Combine(AppFullPath, Path.Combine(subFolders.ToArray()), ext);
+			Directory.CreateDirectory(Path.GetDirectoryName(_settingsFilePath));
 
 			Logger.Log("Opening Settings File: " + _settingsFilePath, LogType.Info);
 			if (!File.Exists(_settingsFilePath))
@@ -326,7 +328,7 @@ namespace CalvoMex.Data
 				Logger.Log("File " + _settingsFilePath + " does not exist.", LogType.Error);
 				// The new file holds only the ParentWindow line. That line is not loaded into the
 				// in-memory list, so the next save drops it.
-				File.AppendAllText(_settingsFilePath, "ParentWindow=" + parentSettingFileName);
+				File.AppendAllText(_settingsFilePath, fileType == "xml" ? new XElement("Settings", new XElement("ParentWindow", parentSettingFileName)).ToString() : "ParentWindow=" + parentSettingFileName);
 			}
 			else if (fileType == "data")
 			{
@@ -383,8 +385,8 @@ namespace CalvoMex.Data
 		}
 
 		/// <summary>
-		/// Always writes name=value lines, even for a file that was loaded as XML. Errors are
-		/// logged, not thrown.
+		/// Writes an .xml file as one element per setting under Settings, any other as name=value
+		/// lines. Errors are logged, not thrown.
 		/// </summary>
 		public void SaveSettings()
 		{
@@ -407,7 +409,10 @@ namespace CalvoMex.Data
 				}
 
 				// Save the saved settings to file.
-				File.AppendAllLines(_settingsFilePath, _savedSettings.Select(s => s.Name + "=" + s.Value));
+				if (_settingsFilePath.EndsWith(".xml"))
+					new XElement("Settings", _savedSettings.Select(s => new XElement(s.Name, s.Value))).Save(_settingsFilePath);
+				else
+					File.AppendAllLines(_settingsFilePath, _savedSettings.Select(s => s.Name + "=" + s.Value));
 			}
 			catch (Exception ex)
 			{

@@ -34,7 +34,7 @@ namespace CalvoMex.Extensions
         }
 
         /// <summary>
-        /// Scales the report by portion and then adds index.
+        /// Adds index to the report and then scales by portion: (index + report) * portion.
         /// </summary>
         public static IProgress<double> Portional(this IProgress<double> progress, double portion, int index)
         {
@@ -43,7 +43,7 @@ namespace CalvoMex.Extensions
 
         /// <summary>
         /// Gives the part for step index of count. With count 4 and index 2, a report of 0.5
-        /// becomes 0.125 + 2 = 2.125, so the parent sees values from 0 to count.
+        /// becomes (2 + 0.5) / 4 = 0.625, so the parent sees values from 0 to 1.
         /// </summary>
         public static IProgress<double> Portional(this IProgress<double> progress, int count, int index)
         {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Net;
 using CalvoMex.Data;
-using CalvoMex.Logging;
 using CalvoMex.MVVM;
 using CalvoMex.Manager;
 
