@@ -5,30 +5,21 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using CVNet;
 using DevExpress.Data;
 using DevExpress.Mvvm.Native;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.Docking;
 
-using CalvoMex.Reporting.Data;
-using CalvoMex.Reporting.Styles;
 
 using PellaRen.Common;
-using PellaRen.Common.Reporting.CalculationReporting;
-using PellaRen.Common.Utility;
 using PellaRen.Common.ViewModels;
 using PellaRen.Common.ViewModels.EnvironmentSetupView;
 
 
-using PellaRen.Common.Reporting;
-using PellaRen.Common.ViewModels.Reporting;
 using System.Windows.Controls.Primitives;
 using CalvoMex.UI.Controls;
 using DevExpress.Xpf.Charts;
-using PellaRen.Common.Model.VerifyView;
 
 namespace PellaRen.Views
 {

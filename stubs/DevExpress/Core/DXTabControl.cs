@@ -28,7 +28,7 @@ namespace DevExpress.Xpf.Core
         // The tab item shown; setting it selects that tab.
         public DXTabItem SelectedContainer
         {
-            get => (DXTabItem)ItemContainerGenerator.ContainerFromItem(SelectedItem);
+            get => ItemContainerGenerator.ContainerFromItem(SelectedItem) as DXTabItem;
             set => SelectedItem = ItemContainerGenerator.ItemFromContainer(value);
         }
 

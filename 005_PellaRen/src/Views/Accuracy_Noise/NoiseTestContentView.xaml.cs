@@ -1,10 +1,6 @@
-using PellaRen.Common.Enums;
-using PellaRen.Services.Concrete.WebService;
-using PellaRen.Views.Preformed;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using PellaRen.Services.Interface.Display;
 using PellaRen.Common.ViewModels;
 using DevExpress.Xpf.Charts;
 

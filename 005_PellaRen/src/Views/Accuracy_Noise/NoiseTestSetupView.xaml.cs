@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using PellaRen.Common.ViewModels;
-using PellaRen.Views.Fixture;
 using PellaRen.Views.Verify;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;

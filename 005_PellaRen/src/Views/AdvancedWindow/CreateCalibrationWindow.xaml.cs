@@ -1,5 +1,5 @@
 using DevExpress.Xpf.Core;
-using PellaRen.Common.Models.App;
+using PellaRen.Common;
 using PellaRen.Common.Utilities;
 using PellaRen.Common.ViewModels;
 using System.Drawing.Printing;

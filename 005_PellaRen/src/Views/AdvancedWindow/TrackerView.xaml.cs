@@ -3,8 +3,7 @@ using System.Collections.Specialized;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Core.Native;
-using PellaRen.Common.Models.App;
+using PellaRen.Common;
 using PellaRen.Common.ViewModels;
 
 namespace PellaRen.Views.AdvancedWindow

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using PellaRen.Common.Models.App;
+using PellaRen.Common;
 using PellaRen.Common.ViewModels;
 
 namespace PellaRen.Views.AdvancedWindow

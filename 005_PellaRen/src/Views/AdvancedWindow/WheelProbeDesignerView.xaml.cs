@@ -1,6 +1,6 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using PellaRen.Common.Models.App;
+using PellaRen.Common;
 using PellaRen.Common.ViewModels;
 using PellaRen.Common.ViewModels.WheelSetup;
 using System.Collections.Specialized;

@@ -1,17 +1,12 @@
-using CVNet.MaterialDesignColors;
-using DevExpress.Utils;
-using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using DevExpress.XtraPrinting;
 using PellaRen.Common;
 using PellaRen.Common.Models;
 using PellaRen.Common.Utilities;
 using PellaRen.Common.ViewModels;
 using GalaSoft.MvvmLight.Messaging;
-using HelixToolkit.Wpf;
 using System;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using PellaRen.Common;
-using PellaRen.Common.Enums;
 using PellaRen.Common.Models;
 
 namespace PellaRen.Views.Measurement

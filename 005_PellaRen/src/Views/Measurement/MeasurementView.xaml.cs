@@ -6,30 +6,16 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 
-using CVNet;
 
 using DevExpress.Xpf.Core;
 
 using GalaSoft.MvvmLight.Messaging;
 
-using PellaRen.Common.Messages;
-using PellaRen.Common.Model;
-using PellaRen.Common.Analysis;
-using PellaRen.Common.Components;
-using PellaRen.Common.Components.CameraSetup;
-using PellaRen.Common.Model.MeasurementView;
-using PellaRen.Common.Model.VerifyView;
 using PellaRen.Common.ViewModels;
 using PellaRen.Common.ViewModels.Measurement;
-using PellaRen.Common.ViewModels.PointSelection;
 
-using PellaRen.Views.Calibration;
-using PellaRen.Views.Charts;
 using PellaRen.Views.Verify;
-using PellaRen.Views.Measurement.RSSMeasurement;
-using PellaRen.Views.Measurement.Refined;
 
-using PellaRen.Common.Components.Measurement;
 using MahApps.Metro.Controls;
 
 namespace PellaRen.Views.Measurement

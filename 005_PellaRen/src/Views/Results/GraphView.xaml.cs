@@ -9,7 +9,6 @@ using PellaRen.Common.ViewModels;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Messaging;
 using Action = System.Action;
-using PellaRen.Common.Messages;
 
 namespace PellaRen.Views.Results
 {

@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
-using PellaRen.Common.Messages;
 using PellaRen.Common.ViewModels;
 using GalaSoft.MvvmLight.Messaging;
 using ViewModelLocator = PellaRen.Common.ViewModels.ViewModelLocator;

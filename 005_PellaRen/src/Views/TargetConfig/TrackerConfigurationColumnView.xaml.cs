@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using DevExpress.Data.Async.Helpers;
 using DevExpress.Xpf.Grid;
 using PellaRen.Common.Utilities;
 using PellaRen.Common.ViewModels;

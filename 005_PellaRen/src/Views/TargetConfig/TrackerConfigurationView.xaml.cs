@@ -56,7 +56,7 @@ namespace PellaRen.Views.TargetConfig
             if ((e.Key == Key.Return || e.Key == Key.Space || e.Key == Key.Prior || e.Key == Key.Next) &&
                 verifyContainerVM.TGCoordinatesTab.ContentVM.VerifyInProgress)
             {
-                PellaRen.Common.Models.App.HardwareInterface.IsTriggerPressed = true;
+                PellaRen.Common.HardwareInterface.IsTriggerPressed = true;
             }
         }
 

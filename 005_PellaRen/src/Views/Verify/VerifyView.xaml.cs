@@ -7,13 +7,8 @@ using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Printing;
-using PellaRen.Common.Components;
-using PellaRen.Common.Model.VerifyView;
-using PellaRen.Common.Reporting;
 using PellaRen.Common.ViewModels;
-using PellaRen.Common.ViewModels.Verify;
 
-using PellaRen.Views.Calibration.DiagnosticChart;
 
 namespace PellaRen.Views.Verify
 {

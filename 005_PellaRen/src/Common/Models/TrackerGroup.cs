@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace PellaRen.Common.Models
+{
+    /// <summary>
+    /// A group of trackers of one kind, saved as one file named by its id.
+    /// </summary>
+    public class TrackerGroup
+    {
+        public Guid Id { get; set; } = Guid.NewGuid();
+
+        public TrackerGroupType Type { get; set; }
+
+        public List<int> ListOfTrackerID { get; set; } = new List<int>();
+
+        public void Save() => ModelStore.Save(this, Id.ToString());
+
+        public static List<TrackerGroup> LoadAll() => ModelStore.LoadAll<TrackerGroup>();
+    }
+}
