@@ -58,6 +58,7 @@ namespace PellaRen
             DataContext = viewModel;
 
             InitializeComponent();
+            EvaluateResolution(this, EventArgs.Empty);
         }
 
         #endregion Constructor
@@ -114,6 +115,15 @@ namespace PellaRen
                 WindowState = WindowState.Maximized;
                 ExitButtonSidepanel.Visibility = Visibility.Visible;
             }
+        }
+
+        /// <summary>
+        /// The sidebar's exit button, for the borderless window that has no title bar: closing asks
+        /// for confirmation in MainWindow_OnClosing.
+        /// </summary>
+        private void ExitButtonSidepanel_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
         }
 
         private void ToggleExpand_Click(object sender, RoutedEventArgs e)
