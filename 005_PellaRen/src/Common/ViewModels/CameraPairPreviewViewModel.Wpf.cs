@@ -1,0 +1,44 @@
+using System.Drawing;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace PellaRen.Common.ViewModels
+{
+    public partial class CameraPairPreviewViewModel
+    {
+        private WriteableBitmap roiOverlayA;
+        private WriteableBitmap roiOverlayB;
+
+        /// <summary>
+        /// Transparent layers, one pixel per image pixel, that the region of interest is drawn on.
+        /// </summary>
+        public WriteableBitmap RoiOverlayA
+        {
+            get => roiOverlayA;
+            set => SetValue(ref roiOverlayA, value);
+        }
+
+        public WriteableBitmap RoiOverlayB
+        {
+            get => roiOverlayB;
+            set => SetValue(ref roiOverlayB, value);
+        }
+
+        partial void InitializeOverlays()
+        {
+            var sizeA = CameraPair.CameraA.CameraSettings.MaxImageSize;
+            var sizeB = CameraPair.CameraB.CameraSettings.MaxImageSize;
+            RoiOverlayA = new WriteableBitmap(sizeA.Width, sizeA.Height, 96, 96, PixelFormats.Bgra32, null);
+            RoiOverlayB = new WriteableBitmap(sizeB.Width, sizeB.Height, 96, 96, PixelFormats.Bgra32, null);
+        }
+
+        /// <summary>
+        /// Sends camera "A"'s or "B"'s region of interest to the camera and marks it on the overlay
+        /// in the given colour.
+        /// </summary>
+        public void ApplyUserROI(string camera, Rectangle roi, System.Windows.Media.Color color)
+        {
+            // TODO(issue 8)
+        }
+    }
+}

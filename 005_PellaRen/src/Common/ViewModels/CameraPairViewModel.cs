@@ -1,0 +1,61 @@
+using System.Windows.Input;
+using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.Models;
+
+namespace PellaRen.Common.ViewModels
+{
+    /// <summary>
+    /// One camera pair in the calibration list.
+    /// </summary>
+    public partial class CameraPairViewModel : BindableBase
+    {
+        private CameraPair pair;
+        private bool isCalibrationCamera;
+
+        public CameraPairViewModel(CameraPair pair)
+        {
+            Pair = pair;
+            SetActive = new RelayCommand(Activate);
+        }
+
+        public CameraPair Pair
+        {
+            get => pair;
+            set => SetValue(ref pair, value);
+        }
+
+        public bool IsCalibrated => Pair.IsCalibrated;
+
+        /// <summary>
+        /// The frame size of the pair's cameras.
+        /// </summary>
+        public int XResolution => Pair.CameraA.CameraSettings.MaxImageSize.Width;
+
+        public int YResolution => Pair.CameraA.CameraSettings.MaxImageSize.Height;
+
+        /// <summary>
+        /// Whether this is the pair the calibration uses.
+        /// </summary>
+        public bool IsCalibrationCamera
+        {
+            get => isCalibrationCamera;
+            set => SetValue(ref isCalibrationCamera, value);
+        }
+
+        /// <summary>
+        /// Makes this pair the one the calibration uses.
+        /// </summary>
+        public ICommand SetActive { get; }
+
+        private void Activate()
+        {
+            // TODO(issue 8)
+        }
+
+        public void UpdateIsCalibrationCamera()
+        {
+            // TODO(issue 8)
+        }
+    }
+}
