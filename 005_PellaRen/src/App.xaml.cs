@@ -231,6 +231,7 @@ namespace PellaRen
         private void InitializeServices()
         {            
             this.MessageBoxService = new QueuedMessageBoxService();
+            MainViewModel.MessageBoxService = this.MessageBoxService;
         }
 
         /// <summary>

@@ -1,4 +1,6 @@
 using System.Collections.ObjectModel;
+using System.IO;
+using CalvoMex.Data;
 
 namespace PellaRen.Common.Models
 {
@@ -9,6 +11,12 @@ namespace PellaRen.Common.Models
     public class App
     {
         public static Session ActiveSession { get; set; }
+
+        /// <summary>
+        /// Holds the active session's name from the last run that ended through
+        /// AppManager.CloseApplication; read by SplashScreenViewModel.StartupRoutine.
+        /// </summary>
+        public static string ActiveSessionFile => Path.Combine(Settings.AppFullPath, "ActiveSession.txt");
 
         public ObservableCollection<TrackerGroup> TrackerGroups { get; } = new ObservableCollection<TrackerGroup>(TrackerGroup.LoadAll());
 

@@ -1,3 +1,4 @@
+using System.IO;
 using PellaRen.Common.Interfaces;
 
 namespace PellaRen.Common.Models
@@ -28,12 +29,14 @@ namespace PellaRen.Common.Models
         }
 
         /// <summary>
-        /// Releases the devices, then ends the program.
+        /// Releases the devices and keeps the active session's name for the next start, then ends
+        /// the program.
         /// </summary>
         public void CloseApplication()
         {
             HardwareInterface.EndListenHardwareTrigger();
             IOMessagingController.Disconnect();
+            File.WriteAllText(App.ActiveSessionFile, App.ActiveSession?.Name ?? "");
             Shutdown();
         }
 

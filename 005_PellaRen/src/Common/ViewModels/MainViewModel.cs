@@ -54,9 +54,8 @@ namespace PellaRen.Common.ViewModels
         public static MainViewModel Current { get; private set; }
 
         /// <summary>
-        /// Where ShowMessage sends its messages.
+        /// Where ShowMessage sends its messages; App.OnStartup sets it to its queued service.
         /// </summary>
-        // TODO(issue 9): App.OnStartup sets this to its MessageBoxService.
         public static IMessageBoxService MessageBoxService { get; set; }
 
         public Models.App App
@@ -232,8 +231,14 @@ namespace PellaRen.Common.ViewModels
             NoiseViewVisible = viewName == "Noise";
             DriveViewVisible = viewName == "Measure";
             ResultsViewVisible = viewName == "Results";
-            // TODO(issue 9): "Advanced" hides the main window and shows the advanced settings window.
+            if (viewName == "Advanced")
+                ShowAdvancedSettingsWindow();
         }
+
+        /// <summary>
+        /// Hides the main window and shows the advanced settings window (WPF only).
+        /// </summary>
+        partial void ShowAdvancedSettingsWindow();
 
         /// <summary>
         /// Goes back to the screen shown before the last change (e.g. when the advanced settings

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
 
@@ -9,11 +11,23 @@ namespace PellaRen.Common.ViewModels
     public partial class SplashScreenViewModel : BindableBase
     {
         /// <summary>
-        /// The start-up work done before any other view model exists.
+        /// The start-up work done before any other view model exists: the session that was active
+        /// when the program last closed becomes active again, holding the App's tracker groups
+        /// (saved since), and the trigger is set up for the first saved camera pair's frame size.
         /// </summary>
         public void StartupRoutine(Models.App app, AppManager appManager)
         {
-            // TODO(issue 9)
+            var sessionName = File.Exists(Models.App.ActiveSessionFile) ? File.ReadAllText(Models.App.ActiveSessionFile) : "";
+            var session = sessionName.Length == 0 ? null : Session.Load(sessionName);
+            var groups = session?.ActiveAcquisition.TrackerGroupCollection;
+            for (int i = 0; i < (groups?.Count ?? 0); i++)
+                groups[i] = app.TrackerGroups.FirstOrDefault(g => g.Id == groups[i].Id) ?? groups[i];
+            Models.App.ActiveSession = session;
+
+            var frameSize = CameraPair.LoadAll().FirstOrDefault()?.CameraA.CameraSettings.MaxImageSize;
+            var hw = frameSize == null ? null : HardwareInterface.CreateAndReturnHWInterface(frameSize.Value.Width, frameSize.Value.Height);
+            if (hw is not null)
+                AppManager.AssignAndInitializeHardwareInterface(hw, false);
         }
     }
 }

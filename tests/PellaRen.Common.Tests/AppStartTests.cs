@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Linq;
+using PellaRen.Common.Models;
+using PellaRen.Common.Services;
+using PellaRen.Common.ViewModels;
+using Xunit;
+
+// The start works on process-wide state (MainViewModel.Current and its message service, App.ActiveSession,
+// AppManager.HardwareInterface): the tests must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PellaRen.Common.Tests
+{
+    public class AppStartTests
+    {
+        [Fact]
+        public void ShowMessage_WaitsUntilStartupHasFinished()
+        {
+            var shown = new List<string>();
+            var service = new QueuedMessageBoxService((title, message) => shown.Add(title));
+            MainViewModel.MessageBoxService = service;
+            MainViewModel.ShowMessage("No Tracker Group", "Please select a tracker group");
+            Assert.Empty(shown);
+
+            service.AllowShowing = true;
+            Assert.Equal(new[] { "No Tracker Group" }, shown);
+        }
+
+        [Fact]
+        public void ChangeViewCommand_ShowsOneScreen_ChangeToPrevViewReturnsFromAdvanced()
+        {
+            var vm = new MainViewModel();
+            Assert.Same(vm, MainViewModel.Current);
+            Assert.True(vm.SessionViewVisible);
+
+            vm.ChangeViewCommand.Execute("Hardware");
+            vm.ChangeViewCommand.Execute("Measure");
+            vm.ChangeViewCommand.Execute("Measure");
+            Assert.Equal((false, false, true), (vm.SessionViewVisible, vm.HardwareViewVisible, vm.DriveViewVisible));
+            vm.ChangeToPrevView();
+            Assert.Equal((true, false), (vm.HardwareViewVisible, vm.DriveViewVisible));
+
+            vm.ChangeViewCommand.Execute("Advanced");
+            Assert.False(vm.HardwareViewVisible);
+            vm.ChangeToPrevView();
+            Assert.True(vm.HardwareViewVisible);
+        }
+
+        [Fact]
+        public void CloseApplication_ReleasesTheDevices_AndTheNextStartupRoutineRestoresTheActiveSession()
+        {
+            // An earlier run: a tracker group, a session holding it and a camera pair saved.
+            var group = new TrackerGroup { Type = TrackerGroupType.Reference };
+            group.Save();
+            var session = new Session { Name = "Earlier run" };
+            session.ActiveAcquisition.TrackerGroupCollection.Add(group);
+            session.Save();
+            new CameraPair().Save();
+            var earlier = new AppManager(null);
+            Models.App.ActiveSession = session;
+            AppManager.AssignAndInitializeHardwareInterface(HardwareInterface.CreateAndReturnHWInterface(640, 480), true);
+            earlier.CloseApplication();
+            Assert.Equal((false, IOManConnStatus.IOManConnDisconnected), (HardwareInterface.IsListening, earlier.IOMessagingController.ConnStatus));
+
+            // The next start.
+            var app = new Models.App();
+            new SplashScreenViewModel().StartupRoutine(app, new AppManager(null));
+            Assert.NotSame(session, Models.App.ActiveSession);
+            Assert.Equal("Earlier run", Models.App.ActiveSession.Name);
+            Assert.Same(app.TrackerGroups.Single(g => g.Id == group.Id), Models.App.ActiveSession.ActiveAcquisition.TrackerGroupCollection.Single());
+            var camera = CameraPair.LoadAll().First().CameraA.CameraSettings.MaxImageSize;
+            Assert.Equal((camera.Width, camera.Height), (AppManager.HardwareInterface.XResolution, AppManager.HardwareInterface.YResolution));
+
+            // A session closed with none active starts with none.
+            Models.App.ActiveSession = null;
+            earlier.CloseApplication();
+            new SplashScreenViewModel().StartupRoutine(app, new AppManager(null));
+            Assert.Null(Models.App.ActiveSession);
+        }
+    }
+}
