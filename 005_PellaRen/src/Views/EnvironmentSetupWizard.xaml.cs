@@ -30,24 +30,6 @@ namespace PellaRen.Views
     {
         private PellaRen.Common.ViewModels.EnvironmentSetupView.EnvironmentSetupViewModel EnvSetVM;
 
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Grid MainGrid;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Core.DXTabControl TabControl;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Core.DXTabItem OutputTab;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Grid.GridControl GridSession;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Core.DXTabItem ReportTab;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Printing.DocumentPreviewControl documentPreview1;
-
         public EnvironmentSetupWizard()
         {
             // The DataContext is set before InitializeComponent, so bindings in the XAML resolve

@@ -14,15 +14,6 @@ namespace PellaRen.Views.SessionSetup
     /// </summary>
     public partial class SessionRenameModal : DXWindow
     {
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBox NewSessionName;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Button CancelButton;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Button OkButton;
-
         public SessionRenameModal()
         {
             InitializeComponent();
