@@ -32,6 +32,11 @@ namespace PellaRen.Common.Models
 
         public Acquisition ActiveAcquisition { get; set; } = new Acquisition();
 
+        /// <summary>
+        /// How each tracker group of the locations is defined (one per tracker group id).
+        /// </summary>
+        public List<TrackerGroupDefinition> TrackerGroupDefinitions { get; set; } = new List<TrackerGroupDefinition>();
+
         public void Save() => ModelStore.Save(this, Name);
 
         public static Session Load(string name) => ModelStore.Load<Session>(name);

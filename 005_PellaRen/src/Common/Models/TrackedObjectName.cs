@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace PellaRen.Common.Models
@@ -11,6 +12,8 @@ namespace PellaRen.Common.Models
         public string Name { get; set; }
 
         public void Save() => ModelStore.Save(this, Name);
+
+        public static void Delete(string name) => File.Delete(ModelStore.PathOf<TrackedObjectName>(name));
 
         /// <summary>
         /// The names saved so far.

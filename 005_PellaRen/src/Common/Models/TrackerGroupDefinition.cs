@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace PellaRen.Common.Models
 {
@@ -13,5 +14,15 @@ namespace PellaRen.Common.Models
         public TrackerGroupAlignmentOptionType AlignmentType { get; set; }
 
         public bool DefCoordComputedFromOffsets { get; set; }
+
+        /// <summary>
+        /// The position of each tracker of the group in the group's frame (mm).
+        /// </summary>
+        public List<DefinitionCoordinate> DefinitionCoordinates { get; set; } = new List<DefinitionCoordinate>();
+
+        /// <summary>
+        /// The top, left and right shims of the last accepted wheel alignment; null before one.
+        /// </summary>
+        public double[] Shims { get; set; }
     }
 }

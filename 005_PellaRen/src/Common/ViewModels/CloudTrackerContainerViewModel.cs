@@ -1,4 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -10,16 +13,28 @@ namespace PellaRen.Common.ViewModels
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
 
-        // TODO(issue 8): nothing creates the tab yet; the views read it as CloudTab?.ContentVM.
+        /// <summary>
+        /// Made by the first ReloadData; the views read it as CloudTab?.ContentVM.
+        /// </summary>
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
         {
             get => cloudTab;
             set => SetValue(ref cloudTab, value);
         }
 
+        /// <summary>
+        /// Reads the saved cloud tracker groups again into the cloud tab (made on first use),
+        /// keeping the selected group selected.
+        /// </summary>
         public void ReloadData()
         {
-            // TODO(issue 8)
+            CloudTab ??= new TabPageViewModel<CloudTrackerSetupViewModel> { ContentVM = new CloudTrackerSetupViewModel() };
+            var setup = CloudTab.ContentVM;
+            var selectedId = setup.SelectedTrackerGroup?.TrackerGroup.Id;
+            setup.TrackerGroups = new ObservableCollection<TrackerGroupViewModel>(TrackerGroup.LoadAll()
+                .Where(tg => tg.Type == TrackerGroupType.Cloud)
+                .Select(tg => new TrackerGroupViewModel { TrackerGroup = tg }));
+            setup.SelectedTrackerGroup = setup.TrackerGroups.FirstOrDefault(tg => tg.TrackerGroup.Id == selectedId);
         }
 
         public void StopCapturing()

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using CalvoMex.MVVM;
 
 namespace PellaRen.Common.ViewModels
@@ -8,6 +9,16 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerSetupViewModel : BindableBase
     {
         private TrackerGroupViewModel selectedTrackerGroup;
+        private ObservableCollection<TrackerGroupViewModel> trackerGroups = new ObservableCollection<TrackerGroupViewModel>();
+
+        /// <summary>
+        /// The cloud tracker groups.
+        /// </summary>
+        public ObservableCollection<TrackerGroupViewModel> TrackerGroups
+        {
+            get => trackerGroups;
+            set => SetValue(ref trackerGroups, value);
+        }
 
         public TrackerGroupViewModel SelectedTrackerGroup
         {

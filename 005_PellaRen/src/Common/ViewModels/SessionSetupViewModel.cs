@@ -1,15 +1,23 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
     /// <summary>
-    /// The session screen: the saved sessions and the selected one.
+    /// The session screen: the saved sessions, the selected one and the locations it tracks.
     /// </summary>
     public partial class SessionSetupViewModel : BindableBase
     {
+        public const string Engine = "Engine";
+        public const string LeftFront = "Left front";
+        public const string RightFront = "Right front";
+        public const string LeftRear = "Left rear";
+        public const string RightRear = "Right rear";
+
         private ObservableCollection<Session> sessions = new ObservableCollection<Session>();
         private Session selectedSession;
 
@@ -22,8 +30,27 @@ namespace PellaRen.Common.ViewModels
         public Session SelectedSession
         {
             get => selectedSession;
-            set => SetValue(ref selectedSession, value);
+            set
+            {
+                if (SetValue(ref selectedSession, value))
+                    OnPropertyChanged(string.Empty);
+            }
         }
+
+        /// <summary>
+        /// The selected session's locations (a new list each time, so the tree rebuilds).
+        /// </summary>
+        public List<LocationDefinition> Locations => SelectedSession?.LocDefinitions.ToList();
+
+        public bool EngineSelected { get => HasLocation(Engine); set => SetLocation(Engine, value); }
+
+        public bool LeftFrontSelected { get => HasLocation(LeftFront); set => SetLocation(LeftFront, value); }
+
+        public bool RightFrontSelected { get => HasLocation(RightFront); set => SetLocation(RightFront, value); }
+
+        public bool LeftRearSelected { get => HasLocation(LeftRear); set => SetLocation(LeftRear, value); }
+
+        public bool RightRearSelected { get => HasLocation(RightRear); set => SetLocation(RightRear, value); }
 
         /// <summary>
         /// Reloads the saved sessions, keeping the selected one (by name) selected.
@@ -36,12 +63,33 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Makes the selected session the active one.
+        /// Makes the selected session the active one; the screens built from the active session's
+        /// locations are rebuilt.
         /// </summary>
         public void SessionChanged()
         {
-            // TODO(issue 6): anything else a session change updates.
             Models.App.ActiveSession = SelectedSession;
+            MainViewModel.Current?.HardwareSetupViewModel?.ReloadData();
+            MainViewModel.Current?.IdentifyViewModel?.ReloadData();
+            MainViewModel.Current?.TGVerifyContainerViewModel?.ReloadData();
+        }
+
+        private bool HasLocation(string name) => SelectedSession?.LocDefinitions.Any(l => l.Name == name) == true;
+
+        /// <summary>
+        /// Adds the named location to the selected session, or removes it, and stores the session.
+        /// </summary>
+        private void SetLocation(string name, bool tracked, [CallerMemberName] string propertyName = null)
+        {
+            if (SelectedSession == null || HasLocation(name) == tracked)
+                return;
+            if (tracked)
+                SelectedSession.LocDefinitions.Add(new LocationDefinition { Name = name });
+            else
+                SelectedSession.LocDefinitions.RemoveAll(l => l.Name == name);
+            SelectedSession.Save();
+            OnPropertyChanged(propertyName);
+            OnPropertyChanged(nameof(Locations));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
 using PellaRen.Common.ViewModels.WheelSetup;
@@ -14,6 +15,21 @@ namespace PellaRen.Common.ViewModels
         private WheelAlignmentResult wheelAlignmentResult;
         private WheelAlignmentResult wheelAlignmentResultsTemp;
 
+        public TGDefinitionViewModel()
+        {
+        }
+
+        /// <summary>
+        /// Shows a stored definition: its alignment and its last accepted shims.
+        /// </summary>
+        public TGDefinitionViewModel(TrackerGroupDefinition trackerGroupDefinition)
+        {
+            TrackerGroupDefinition = trackerGroupDefinition;
+            AlignmentOptionType = trackerGroupDefinition.AlignmentType;
+            if (trackerGroupDefinition.Shims != null)
+                WheelAlignmentResult = new WheelAlignmentResult { Shims = trackerGroupDefinition.Shims };
+        }
+
         public TrackerGroupDefinition TrackerGroupDefinition
         {
             get => trackerGroupDefinition;
@@ -21,21 +37,35 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// The alignment chosen on screen.
+        /// The definition coordinates, edited in the coordinates grid.
+        /// </summary>
+        public List<DefinitionCoordinate> DefinitionCoordinates => TrackerGroupDefinition?.DefinitionCoordinates;
+
+        /// <summary>
+        /// The alignment chosen on screen; it is also the definition's.
         /// </summary>
         public TrackerGroupAlignmentOptionType AlignmentOptionType
         {
             get => alignmentOptionType;
-            set => SetValue(ref alignmentOptionType, value);
+            set
+            {
+                if (SetValue(ref alignmentOptionType, value) && TrackerGroupDefinition != null)
+                    TrackerGroupDefinition.AlignmentType = value;
+            }
         }
 
         /// <summary>
-        /// The last accepted wheel alignment (verify or correct imbalance).
+        /// The last accepted wheel alignment (verify or correct imbalance); its shims are stored
+        /// in the definition.
         /// </summary>
         public WheelAlignmentResult WheelAlignmentResult
         {
             get => wheelAlignmentResult;
-            set => SetValue(ref wheelAlignmentResult, value);
+            set
+            {
+                if (SetValue(ref wheelAlignmentResult, value) && TrackerGroupDefinition != null)
+                    TrackerGroupDefinition.Shims = value?.Shims;
+            }
         }
 
         /// <summary>

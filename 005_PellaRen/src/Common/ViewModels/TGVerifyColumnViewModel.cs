@@ -9,6 +9,16 @@ namespace PellaRen.Common.ViewModels
     {
         private TGDefinitionViewModel trackerGroupDefinition;
         private bool isSelected;
+        private string locationName;
+
+        /// <summary>
+        /// The location the tracker group is placed at.
+        /// </summary>
+        public string LocationName
+        {
+            get => locationName;
+            set => SetValue(ref locationName, value);
+        }
 
         public TGDefinitionViewModel TrackerGroupDefinition
         {

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -37,9 +40,40 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref tgVerifyPreviewTab, value);
         }
 
+        /// <summary>
+        /// Rebuilds the columns from the active session: one per tracker group of each location,
+        /// with the group's stored definition (made on first use, with a coordinate per tracker).
+        /// The selected group stays selected.
+        /// </summary>
         public void ReloadData()
         {
-            // TODO(issue 6): rebuild the columns from the active session.
+            var columns = TGCoordinatesTab.ContentVM.TGVerifyColumns;
+            var selectedId = columns.FirstOrDefault(c => c.IsSelected)?.TrackerGroupDefinition.TrackerGroupDefinition.TrackerGroupId;
+            columns.Clear();
+            Session session = Models.App.ActiveSession;
+            if (session == null)
+                return;
+            var trackerGroups = TrackerGroup.LoadAll();
+            foreach (var location in session.LocDefinitions)
+            {
+                foreach (var id in location.TrackerGroupIds)
+                {
+                    var definition = session.TrackerGroupDefinitions.FirstOrDefault(d => d.TrackerGroupId == id);
+                    if (definition == null)
+                    {
+                        definition = new TrackerGroupDefinition { TrackerGroupId = id };
+                        foreach (var trackerId in trackerGroups.FirstOrDefault(tg => tg.Id == id)?.ListOfTrackerID ?? new List<int>())
+                            definition.DefinitionCoordinates.Add(new DefinitionCoordinate { TrackerId = trackerId });
+                        session.TrackerGroupDefinitions.Add(definition);
+                    }
+                    columns.Add(new TGVerifyColumnViewModel
+                    {
+                        LocationName = location.Name,
+                        TrackerGroupDefinition = new TGDefinitionViewModel(definition),
+                        IsSelected = id == selectedId
+                    });
+                }
+            }
         }
     }
 }

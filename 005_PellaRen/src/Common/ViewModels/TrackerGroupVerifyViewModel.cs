@@ -1,5 +1,9 @@
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.ViewModels.WheelSetup;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -11,6 +15,11 @@ namespace PellaRen.Common.ViewModels
     {
         private ObservableCollection<TGVerifyColumnViewModel> tgVerifyColumns = new ObservableCollection<TGVerifyColumnViewModel>();
         private bool verifyInProgress;
+
+        public TrackerGroupVerifyViewModel()
+        {
+            VerifyImbalanceCommand = new RelayCommand(VerifyImbalance);
+        }
 
         public ObservableCollection<TGVerifyColumnViewModel> TGVerifyColumns
         {
@@ -25,6 +34,30 @@ namespace PellaRen.Common.ViewModels
         {
             get => verifyInProgress;
             set => SetValue(ref verifyInProgress, value);
+        }
+
+        /// <summary>
+        /// Measures the selected tracker group's wheel and keeps the result (and its shims) as its
+        /// wheel alignment; the active session is saved.
+        /// </summary>
+        public ICommand VerifyImbalanceCommand { get; }
+
+        public void VerifyImbalance()
+        {
+            TGDefinitionViewModel tgDefinitionVM = TGVerifyColumns.FirstOrDefault(c => c.IsSelected)?.TrackerGroupDefinition;
+            if (tgDefinitionVM == null)
+            {
+                MainViewModel.ShowMessage("No Tracker Group", "Please select a tracker group for the verify imbalance procedure");
+                return;
+            }
+            WheelAlignmentResult result = WheelAlignmentResult.Measure(tgDefinitionVM.DefinitionCoordinates);
+            if (result == null)
+            {
+                MainViewModel.ShowMessage("Verify Imbalance Failed.", "The wheel's plane needs at least three tracker coordinates not in one line");
+                return;
+            }
+            tgDefinitionVM.WheelAlignmentResult = result;
+            Models.App.ActiveSession?.Save();
         }
     }
 }

@@ -1,9 +1,9 @@
 namespace PellaRen.Common.ViewModels
 {
     /// <summary>
-    /// Gives views their view models by name.
+    /// Gives views their view models by name. SessionRenameModal only names it (its view model is
+    /// set by SessionSetupView), so it has no member.
     /// </summary>
-    // TODO(issue 6): no member is used yet (SessionRenameModal names it only).
     public partial class ViewModelLocator
     {
     }

@@ -106,6 +106,7 @@ namespace PellaRen.Views.SessionSetup
 
         private void SessionLoaded(object sender, RoutedEventArgs e)
         {
+            ((MainViewModel)DataContext)?.SessionSetupViewModel.ReloadData();
         }
 
         private void RightRearCheckbox_Checked(object sender, RoutedEventArgs e)

@@ -16,6 +16,24 @@ namespace PellaRen.Views.TargetConfig {
       public WheelAlignmentDialog(BindableBase vm): base() {
          InitializeComponent();
          DataContext = vm;
+         vm.PropertyChanged += (s, e) => {
+            if (e.PropertyName == nameof(WheelAlignmentDialogViewModel.CurrentResult) && ((WheelAlignmentDialogViewModel)vm).CurrentResult is WheelAlignmentResult r)
+               ShowResult(r);
+         };
+      }
+
+      /// <summary>
+      /// Draws a measurement: its points, the way back to the origin, and the tolerance colours.
+      /// </summary>
+      private void ShowResult(WheelAlignmentResult r) {
+         PositionSeries.Points.Clear();
+         PositionSeries.Points.Add(new DevExpress.Xpf.Charts.SeriesPoint(r.X, r.Z));
+         RzPoint.Points.Clear();
+         RzPoint.Points.Add(new DevExpress.Xpf.Charts.SeriesPoint(r.Rz, 0));
+         RxPoint.Points.Clear();
+         RxPoint.Points.Add(new DevExpress.Xpf.Charts.SeriesPoint(0, r.Rx));
+         DrawTolDirectionArrow(r.X, r.Z, r.Rx, r.Rz);
+         FindPointColor(r.X, r.Z, r.Rz, r.Rx);
       }
 
       /// <summary>

@@ -14,5 +14,7 @@ namespace PellaRen.Common.ViewModels.EnvironmentSetupView
             get => filteringContext;
             set => SetValue(ref filteringContext, value);
         }
+
+        partial void RefreshFilter() => FilteringContext?.Refresh();
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels.IdentifyView
 {
@@ -34,11 +36,41 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         }
 
         /// <summary>
-        /// Renames the name oldName to newName (already checked to be unused).
+        /// Reads the saved names again; rows of names still saved stay as they are.
+        /// </summary>
+        public void Reload()
+        {
+            var names = TrackedObjectName.Enumerate();
+            CommonTrackedObjects.TrackedObjectsNames = new ObservableCollection<string>(names);
+            foreach (var gone in TrackedObjectNames.Where(n => !names.Contains(n.Name)).ToList())
+                TrackedObjectNames.Remove(gone);
+            foreach (var name in names.Where(n => TrackedObjectNames.All(row => row.Name != n)))
+                TrackedObjectNames.Add(new CommonTrackedObjectNamesViewModel { Name = name });
+        }
+
+        /// <summary>
+        /// Renames the name oldName to newName (already checked to be unused): the saved name, and
+        /// the objects of the active session's locations that have it. An empty name puts the old
+        /// one back.
         /// </summary>
         public void RenameTrackedObjects(string newName, string oldName)
         {
-            // TODO(issue 6)
+            if (string.IsNullOrWhiteSpace(newName))
+            {
+                foreach (var row in TrackedObjectNames.Where(row => string.IsNullOrWhiteSpace(row.Name)))
+                    row.Name = oldName;
+                return;
+            }
+            TrackedObjectName.Delete(oldName);
+            new TrackedObjectName { Name = newName }.Save();
+            CommonTrackedObjects.TrackedObjectsNames = new ObservableCollection<string>(TrackedObjectName.Enumerate());
+            var session = Models.App.ActiveSession;
+            if (session == null)
+                return;
+            foreach (var location in session.LocDefinitions)
+                foreach (var id in location.TrackedObjectNames.Where(n => n.Value == oldName).Select(n => n.Key).ToList())
+                    location.TrackedObjectNames[id] = newName;
+            session.Save();
         }
     }
 }

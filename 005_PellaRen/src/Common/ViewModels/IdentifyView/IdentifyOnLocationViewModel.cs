@@ -1,5 +1,7 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels.IdentifyView
 {
@@ -12,12 +14,29 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         private ObservableCollection<TrackedObjectViewModel> trackedObjects = new ObservableCollection<TrackedObjectViewModel>();
         private TrackedObjectViewModel selectedTrackedObject;
 
+        public IdentifyOnLocationViewModel(Session session, LocationDefinition location, CommonTrackedObjectsViewModel commonTrackedObjectsVM)
+        {
+            Session = session;
+            Location = location;
+            CommonTrackedObjectsVM = commonTrackedObjectsVM;
+            RefreshTrackedObjects();
+        }
+
+        public Session Session { get; }
+
+        public LocationDefinition Location { get; }
+
+        public string LocationName => Location.Name;
+
         public CommonTrackedObjectsViewModel CommonTrackedObjectsVM
         {
             get => commonTrackedObjectsVM;
             set => SetValue(ref commonTrackedObjectsVM, value);
         }
 
+        /// <summary>
+        /// One object per tracker of the tracker groups placed here.
+        /// </summary>
         public ObservableCollection<TrackedObjectViewModel> TrackedObjects
         {
             get => trackedObjects;
@@ -30,14 +49,39 @@ namespace PellaRen.Common.ViewModels.IdentifyView
             set => SetValue(ref selectedTrackedObject, value);
         }
 
+        /// <summary>
+        /// Rebuilds the objects from the trackers of the location's tracker groups, each named as
+        /// stored for the location (or by default); the selected tracker stays selected.
+        /// </summary>
         public void RefreshTrackedObjects()
         {
-            // TODO(issue 6)
+            var selectedId = SelectedTrackedObject?.TrackerId;
+            TrackedObjects = new ObservableCollection<TrackedObjectViewModel>(TrackerGroup.LoadAll()
+                .Where(tg => Location.TrackerGroupIds.Contains(tg.Id))
+                .SelectMany(tg => tg.ListOfTrackerID)
+                .Distinct()
+                .Select(id => new TrackedObjectViewModel(Location.TrackedObjectNames.TryGetValue(id, out var name) ? name : TrackedObjectViewModel.DefaultName(id))
+                {
+                    TrackerId = id,
+                    Owner = this
+                }));
+            SelectedTrackedObject = TrackedObjects.FirstOrDefault(o => o.TrackerId == selectedId);
         }
 
         public void RefreshCommonTrackedObjectNames()
         {
-            // TODO(issue 6)
+            CommonTrackedObjectsVM.Reload();
+        }
+
+        /// <summary>
+        /// Stores the objects' names for the location (a default name is not stored) and saves the
+        /// session.
+        /// </summary>
+        public void SaveNames()
+        {
+            Location.TrackedObjectNames = TrackedObjects.Where(o => o.Name != TrackedObjectViewModel.DefaultName(o.TrackerId))
+                .ToDictionary(o => o.TrackerId, o => o.Name);
+            Session.Save();
         }
     }
 }

@@ -13,6 +13,7 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         public IdentifyViewModel(CommonTrackedObjectsViewModel commonTrackedObjectsVM)
         {
             CommonTrackedObjectsVM = commonTrackedObjectsVM;
+            ReloadData();
         }
 
         public CommonTrackedObjectsViewModel CommonTrackedObjectsVM
@@ -21,7 +22,23 @@ namespace PellaRen.Common.ViewModels.IdentifyView
             set => SetValue(ref commonTrackedObjectsVM, value);
         }
 
-        // TODO(issue 6): fill the tabs from the active session.
         public ObservableCollection<TabPageViewModel<IdentifyOnLocationViewModel>> LocationTabs { get; } = new ObservableCollection<TabPageViewModel<IdentifyOnLocationViewModel>>();
+
+        /// <summary>
+        /// Rebuilds the tabs from the active session's locations (the first one shown) and reads
+        /// the shared names again.
+        /// </summary>
+        public void ReloadData()
+        {
+            CommonTrackedObjectsVM.Reload();
+            LocationTabs.Clear();
+            var session = Models.App.ActiveSession;
+            if (session == null)
+                return;
+            foreach (var location in session.LocDefinitions)
+                LocationTabs.Add(new TabPageViewModel<IdentifyOnLocationViewModel> { ContentVM = new IdentifyOnLocationViewModel(session, location, CommonTrackedObjectsVM) });
+            if (LocationTabs.Count > 0)
+                LocationTabs[0].IsVisible = true;
+        }
     }
 }

@@ -1,6 +1,8 @@
+using System.Linq;
 using System.Windows.Input;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels.IdentifyView
 {
@@ -18,9 +20,19 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         {
             Name = name;
             ExchangeCommand = new RelayCommand(Exchange, () => ExchangeTarget != null);
-            RenameCommand = new RelayCommand(Rename, () => !string.IsNullOrEmpty(RenameText));
+            RenameCommand = new RelayCommand(Rename, () => !string.IsNullOrEmpty(RenameText) && !IsNameTaken(RenameText));
             ResetCommand = new RelayCommand(Reset);
         }
+
+        /// <summary>
+        /// The tracker this object is.
+        /// </summary>
+        public int TrackerId { get; set; }
+
+        /// <summary>
+        /// The location tab listing this object; null for a stand-in swap partner.
+        /// </summary>
+        public IdentifyOnLocationViewModel Owner { get; set; }
 
         public string Name
         {
@@ -46,7 +58,8 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         public ICommand ExchangeCommand { get; }
 
         /// <summary>
-        /// Names this object RenameText.
+        /// Names this object RenameText; refused when another object of the location has that
+        /// name.
         /// </summary>
         public ICommand RenameCommand { get; }
 
@@ -55,19 +68,32 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         /// </summary>
         public ICommand ResetCommand { get; }
 
+        public static string DefaultName(int trackerId) => "Tracker " + trackerId;
+
+        private bool IsNameTaken(string newName) => Owner?.TrackedObjects.Any(o => o != this && o.Name == newName) == true;
+
         private void Exchange()
         {
-            // TODO(issue 6)
+            var other = ExchangeTarget;
+            (Name, other.Name) = (other.Name, Name);
+            Owner?.SaveNames();
         }
 
+        /// <summary>
+        /// A name not yet known joins the shared names.
+        /// </summary>
         private void Rename()
         {
-            // TODO(issue 6)
+            Name = RenameText;
+            if (!TrackedObjectName.Enumerate().Contains(Name))
+                new TrackedObjectName { Name = Name }.Save();
+            Owner?.SaveNames();
         }
 
         private void Reset()
         {
-            // TODO(issue 6)
+            Name = DefaultName(TrackerId);
+            Owner?.SaveNames();
         }
     }
 }

@@ -16,6 +16,9 @@ namespace PellaRen.Common.ViewModels.WheelSetup
         private TrackerGroup trackerGroup;
         private LocationDefinition locationDefinition;
         private bool accepted;
+        private WheelAlignmentResult currentResult;
+        private string notTrackingText;
+        private TaskCompletionSource<bool> finished;
 
         public WheelAlignmentDialogViewModel(TGDefinitionViewModel tgDefinition, TrackerGroup trackerGroup, LocationDefinition locationDefinition)
         {
@@ -23,6 +26,7 @@ namespace PellaRen.Common.ViewModels.WheelSetup
             TrackerGroup = trackerGroup;
             LocationDefinition = locationDefinition;
             CancelResultsCommand = new RelayCommand(CancelResults);
+            AcceptCommand = new RelayCommand(Accept);
         }
 
         public TGDefinitionViewModel TGDefinition
@@ -53,23 +57,65 @@ namespace PellaRen.Common.ViewModels.WheelSetup
         }
 
         /// <summary>
+        /// The last measurement, as the dialog shows it.
+        /// </summary>
+        public WheelAlignmentResult CurrentResult
+        {
+            get => currentResult;
+            set => SetValue(ref currentResult, value);
+        }
+
+        /// <summary>
+        /// Why the last measurement gave no result; empty when it gave one.
+        /// </summary>
+        public string NotTrackingText
+        {
+            get => notTrackingText;
+            set => SetValue(ref notTrackingText, value);
+        }
+
+        /// <summary>
         /// Drops the result of the run.
         /// </summary>
         public ICommand CancelResultsCommand { get; }
 
         /// <summary>
-        /// Measures the wheel until the operator accepts or the dialog closes, putting the result
-        /// in the definition's WheelAlignmentResultsTemp.
+        /// Ends the run keeping its result.
         /// </summary>
-        public Task CorrectImbalance()
+        public ICommand AcceptCommand { get; }
+
+        /// <summary>
+        /// Measures the wheel until the operator accepts or the dialog closes, putting the result
+        /// in the definition's WheelAlignmentResultsTemp: once at the start, then again at each
+        /// press of the hardware trigger (the operator fits the shims shown between presses).
+        /// </summary>
+        public async Task CorrectImbalance()
         {
-            // TODO(issue 6)
-            return Task.CompletedTask;
+            finished = new TaskCompletionSource<bool>();
+            Accepted = false;
+            HardwareInterface.IsTriggerPressed = false;
+            while (!finished.Task.IsCompleted)
+            {
+                CurrentResult = WheelAlignmentResult.Measure(TGDefinition.DefinitionCoordinates);
+                TGDefinition.WheelAlignmentResultsTemp = CurrentResult;
+                NotTrackingText = CurrentResult == null ? "The wheel's tracker group is not tracked" : "";
+                while (!HardwareInterface.IsTriggerPressed && !finished.Task.IsCompleted)
+                    await Task.WhenAny(finished.Task, Task.Delay(50));
+                HardwareInterface.IsTriggerPressed = false;
+            }
+        }
+
+        private void Accept()
+        {
+            Accepted = TGDefinition.WheelAlignmentResultsTemp != null;
+            if (Accepted)
+                finished?.TrySetResult(true);
         }
 
         private void CancelResults()
         {
-            // TODO(issue 6)
+            TGDefinition.WheelAlignmentResultsTemp = null;
+            finished?.TrySetResult(false);
         }
     }
 }
