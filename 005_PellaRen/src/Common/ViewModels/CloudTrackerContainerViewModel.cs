@@ -1,4 +1,3 @@
-using System.Collections.ObjectModel;
 using System.Linq;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
@@ -13,9 +12,7 @@ namespace PellaRen.Common.ViewModels
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
 
-        /// <summary>
-        /// Made by the first ReloadData; the views read it as CloudTab?.ContentVM.
-        /// </summary>
+        // TODO(issue 8): nothing creates the tab yet; the views read it as CloudTab?.ContentVM.
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
         {
             get => cloudTab;
@@ -31,9 +28,9 @@ namespace PellaRen.Common.ViewModels
             CloudTab ??= new TabPageViewModel<CloudTrackerSetupViewModel> { ContentVM = new CloudTrackerSetupViewModel() };
             var setup = CloudTab.ContentVM;
             var selectedId = setup.SelectedTrackerGroup?.TrackerGroup.Id;
-            setup.TrackerGroups = new ObservableCollection<TrackerGroupViewModel>(TrackerGroup.LoadAll()
-                .Where(tg => tg.Type == TrackerGroupType.Cloud)
-                .Select(tg => new TrackerGroupViewModel { TrackerGroup = tg }));
+            setup.TrackerGroups.Clear();
+            foreach (var tg in TrackerGroup.LoadAll().Where(tg => tg.Type == TrackerGroupType.Cloud))
+                setup.TrackerGroups.Add(new TrackerGroupViewModel { TrackerGroup = tg });
             setup.SelectedTrackerGroup = setup.TrackerGroups.FirstOrDefault(tg => tg.TrackerGroup.Id == selectedId);
         }
 

@@ -9,16 +9,11 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerSetupViewModel : BindableBase
     {
         private TrackerGroupViewModel selectedTrackerGroup;
-        private ObservableCollection<TrackerGroupViewModel> trackerGroups = new ObservableCollection<TrackerGroupViewModel>();
 
         /// <summary>
         /// The cloud tracker groups.
         /// </summary>
-        public ObservableCollection<TrackerGroupViewModel> TrackerGroups
-        {
-            get => trackerGroups;
-            set => SetValue(ref trackerGroups, value);
-        }
+        public ObservableCollection<TrackerGroupViewModel> TrackerGroups { get; } = new ObservableCollection<TrackerGroupViewModel>();
 
         public TrackerGroupViewModel SelectedTrackerGroup
         {

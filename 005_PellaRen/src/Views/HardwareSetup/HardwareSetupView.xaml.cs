@@ -59,6 +59,7 @@ namespace PellaRen.Views.HardwareSetup
             var selectedCenterTracker = (TrackerViewModel)((ComboBox)sender).SelectedItem;
             if (selectedCenterTracker is null)
                 return;
+            container.CloudTab.ContentVM.SetCenterTracker(container.CloudTab.ContentVM.SelectedTrackerGroup, selectedCenterTracker);
         }
 
         private void EngineColumnViewColumnSelected(object sender, CheckChangedEventArgs e)
