@@ -87,7 +87,8 @@ namespace PellaRen.Common.ViewModels.WheelSetup
         /// <summary>
         /// Measures the wheel until the operator accepts or the dialog closes, putting the result
         /// in the definition's WheelAlignmentResultsTemp: once at the start, then again at each
-        /// press of the hardware trigger (the operator fits the shims shown between presses).
+        /// press of the hardware trigger (the operator fits the shims shown between presses). Each
+        /// measurement fits the wheel's plane through its trackers' coordinates.
         /// </summary>
         public async Task CorrectImbalance()
         {
