@@ -53,11 +53,12 @@ namespace PellaRen.Common.ViewModels
         public bool RightRearSelected { get => HasLocation(RightRear); set => SetLocation(RightRear, value); }
 
         /// <summary>
-        /// Reloads the saved sessions, keeping the selected one (by name) selected.
+        /// Reloads the saved sessions, keeping the selected one (by name) selected; with none
+        /// selected yet, the active one is.
         /// </summary>
         public void ReloadData()
         {
-            var selectedName = SelectedSession?.Name;
+            var selectedName = SelectedSession?.Name ?? Models.App.ActiveSession?.Name;
             Sessions = new ObservableCollection<Session>(Session.LoadAll());
             SelectedSession = Sessions.FirstOrDefault(s => s.Name == selectedName);
         }
