@@ -49,6 +49,8 @@ namespace PellaRen.Views
 
         private bool adjustringROI = false;
 
+        private string exposureCamera = "A";
+
         /// <summary>
         /// Defines a simple type so this pair view can remain generic and be reused within the UI task
         /// </summary>
@@ -555,10 +557,29 @@ namespace PellaRen.Views
         private void CalibrateTimerOnElapsed(Object sender, ElapsedEventArgs elapsedEventArgs) { }
 
         private void CameraPairView_OnLoaded(Object sender, RoutedEventArgs e) { }
-        private void Slider_ValueChanged(Object sender, RoutedPropertyChangedEventArgs<double> e) { }
-        private void ExposureA_OnClick(Object sender, RoutedEventArgs e) { }
+        /// <summary>
+        /// Sets the exposure of the camera last picked with its Exposure button (A at first).
+        /// </summary>
+        private void Slider_ValueChanged(Object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            if (ViewModel == null)
+                return;
+            ViewModel.SetExposure(exposureCamera, e.NewValue);
+            ExposCamAText.Text = "Exposure A: " + ViewModel.CameraPair.CameraA.CameraSettings.Exposure.ToString("0");
+            ExposCamBTest.Text = "Exposure B: " + ViewModel.CameraPair.CameraB.CameraSettings.Exposure.ToString("0");
+        }
 
-        private void ExposureB_OnClick(Object sender, RoutedEventArgs e) { }
+        private void ExposureA_OnClick(Object sender, RoutedEventArgs e)
+        {
+            exposureCamera = "A";
+            ExposureSlider.Value = ViewModel.CameraPair.CameraA.CameraSettings.Exposure;
+        }
+
+        private void ExposureB_OnClick(Object sender, RoutedEventArgs e)
+        {
+            exposureCamera = "B";
+            ExposureSlider.Value = ViewModel.CameraPair.CameraB.CameraSettings.Exposure;
+        }
 
         /// <summary>
         /// Sets where raw image memory is read from. int.Parse throws on empty or non-numeric text,

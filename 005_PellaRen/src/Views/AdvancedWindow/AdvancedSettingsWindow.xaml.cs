@@ -81,6 +81,11 @@ namespace PellaRen.Views.AdvancedWindow
             }
         }
 
+        private void CloseButton_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
         private void ToggleExpand_Click(object sender, RoutedEventArgs e)
         {
             // The sidebar width is 250 when expanded and 70 when collapsed; it is switched before

@@ -101,7 +101,19 @@ namespace PellaRen.Views.AdvancedWindow
                         CameraPairsGrid.RefreshData();
                     });
                 }
+                // Unselected again, so the option can be picked once more.
+                x.SelectedIndex = -1;
             }
+        }
+
+        /// <summary>
+        /// Opens the grid size (rows and columns of dots) of the selected pair's calibration target.
+        /// </summary>
+        private void GridSize_Click(object sender, RoutedEventArgs e)
+        {
+            var cameraCalibrationVM = (CameraCalibrationViewModel)MainGrid.DataContext;
+            if (cameraCalibrationVM.SelectedCameraPair != null)
+                new CalibrationSettingsWindow { DataContext = cameraCalibrationVM.SelectedCameraPair.Pair }.ShowDialog();
         }
 
         private void CameraCalibrationView_OnKeyUp(object sender, KeyEventArgs e)

@@ -4,6 +4,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
+using PellaRen.Common;
+using PellaRen.Common.Models;
 using PellaRen.Common.ViewModels;
 
 namespace PellaRen.Views.AdvancedWindow
@@ -21,10 +23,14 @@ namespace PellaRen.Views.AdvancedWindow
        #region ContableViewEvent
        private void CameraNameColumn_OnValidate(object sender, GridCellValidationEventArgs e)
        {
+           e.ErrorContent = ((CameraSetupViewModel) CameraGrid.DataContext).ValidateCameraName((GrabberCamera) e.Cell.Row, e.Value?.ToString());
+           e.IsValid = e.ErrorContent == null;
        }
 
        private void CameraPairColumn_OnValidate(object sender, GridCellValidationEventArgs e)
        {
+           e.ErrorContent = ((CameraSetupViewModel) CameraPairGrid.DataContext).ValidateCameraPairName((CameraPair) e.Cell.Row, e.Value?.ToString());
+           e.IsValid = e.ErrorContent == null;
        }
 
         /// <summary>

@@ -42,6 +42,7 @@ namespace PellaRen.Views.AdvancedWindow
             {
                 return;
             }
+            cloudViewModel.CloudTab.ContentVM.SetCenterTracker(selectedGroup, changedTracker);
         }
 
         private void ComboBox_DropDownOpened(object sender, EventArgs e)
