@@ -1,7 +1,8 @@
-// Stands in for the vision engine's stereo calibration of a camera pair: it holds the dot target's settings and whether the pair is calibrated, counts the target's dots in frames (bright blobs), and computes no camera model.
+// Stands in for the vision engine's stereo calibration of a camera pair: it holds the dot target's settings and whether the pair is calibrated, finds dots (bright blobs) in frames and places them as an ideal side-by-side pair would see them; it computes no camera model.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Numerics;
 
 namespace PellaRen.Common
 {
@@ -35,66 +36,76 @@ namespace PellaRen.Common
         /// How many frame pairs show all the target's dots in both cameras.
         /// </summary>
         public int CountFullViews(IEnumerable<(byte[] A, byte[] B)> frames, Size frameSize)
-            => frames.Count(f => CountDots(f.A, frameSize) == Settings.Targets && CountDots(f.B, frameSize) == Settings.Targets);
+            => frames.Count(f => FindDots(f.A, frameSize).Count == Settings.Targets && FindDots(f.B, frameSize).Count == Settings.Targets);
 
         /// <summary>
-        /// The target's position in millimetres (camera A's frame), from the centres of its bright
-        /// pixels in both frames as a side-by-side pair with focal length lensFactor (pixels) sees
-        /// it; null when a frame shows nothing or the centres give no depth.
+        /// Position in millimetres (camera A's axes) of the middle of the dots both frames show;
+        /// null when a frame shows none or they give no depth.
         /// </summary>
-        public System.Numerics.Vector3? Locate(byte[] frameA, byte[] frameB, Size frameSize, double lensFactor)
+        public Vector3? Locate(byte[] frameA, byte[] frameB, Size frameSize, double lensFactor)
         {
-            var a = Centre(frameA, frameSize);
-            var b = Centre(frameB, frameSize);
-            if (a == null || b == null || a.Value.X <= b.Value.X)
+            var a = FindDots(frameA, frameSize);
+            var b = FindDots(frameB, frameSize);
+            if (a.Count == 0 || b.Count == 0)
                 return null;
-            double z = lensFactor * Settings.Baseline / (a.Value.X - b.Value.X);
-            return new System.Numerics.Vector3((float)((a.Value.X - frameSize.Width / 2.0) * z / lensFactor),
-                (float)((a.Value.Y - frameSize.Height / 2.0) * z / lensFactor), (float)z);
-        }
-
-        private static PointF? Centre(byte[] frame, Size frameSize)
-        {
-            double x = 0, y = 0;
-            int n = 0;
-            for (int p = 0; p < frame.Length; p++)
-            {
-                if (frame[p] < 128)
-                    continue;
-                x += p % frameSize.Width;
-                y += p / frameSize.Width;
-                n++;
-            }
-            return n == 0 ? null : new PointF((float)(x / n), (float)(y / n));
+            return Triangulate(new PointF(a.Average(p => p.X), a.Average(p => p.Y)), new PointF(b.Average(p => p.X), b.Average(p => p.Y)), frameSize, lensFactor);
         }
 
         /// <summary>
-        /// Number of bright blobs (pixels of 128 and up, joined by their sides) in an 8-bit frame.
+        /// Distance in millimetres between the outermost dots (leftmost and rightmost) when both
+        /// frames show the same number of dots, at least two; else null.
         /// </summary>
-        public static int CountDots(byte[] frame, Size frameSize)
+        public double? MeasureSpan(byte[] frameA, byte[] frameB, Size frameSize, double lensFactor)
         {
+            var a = FindDots(frameA, frameSize).OrderBy(p => p.X).ToList();
+            var b = FindDots(frameB, frameSize).OrderBy(p => p.X).ToList();
+            if (a.Count < 2 || a.Count != b.Count)
+                return null;
+            var first = Triangulate(a[0], b[0], frameSize, lensFactor);
+            var last = Triangulate(a[^1], b[^1], frameSize, lensFactor);
+            return first == null || last == null ? null : Vector3.Distance(first.Value, last.Value);
+        }
+
+        private Vector3? Triangulate(PointF a, PointF b, Size frameSize, double lensFactor)
+        {
+            if (a.X <= b.X)
+                return null;
+            double z = lensFactor * Settings.Baseline / (a.X - b.X);
+            return new Vector3((float)((a.X - frameSize.Width / 2.0) * z / lensFactor), (float)((a.Y - frameSize.Height / 2.0) * z / lensFactor), (float)z);
+        }
+
+        /// <summary>
+        /// Centres of the bright blobs (pixels of 128 and up, joined by their sides) of an 8-bit frame.
+        /// </summary>
+        public static List<PointF> FindDots(byte[] frame, Size frameSize)
+        {
+            var dots = new List<PointF>();
             var seen = new bool[frame.Length];
-            int dots = 0;
             for (int start = 0; start < frame.Length; start++)
             {
                 if (seen[start] || frame[start] < 128)
                     continue;
-                dots++;
+                double sx = 0, sy = 0;
+                int n = 0;
                 var stack = new Stack<int>();
                 stack.Push(start);
                 seen[start] = true;
                 while (stack.Count > 0)
                 {
                     int p = stack.Pop(), x = p % frameSize.Width;
-                    foreach (int n in new[] { x > 0 ? p - 1 : -1, x < frameSize.Width - 1 ? p + 1 : -1, p - frameSize.Width, p + frameSize.Width })
+                    sx += x;
+                    sy += p / frameSize.Width;
+                    n++;
+                    foreach (int q in new[] { x > 0 ? p - 1 : -1, x < frameSize.Width - 1 ? p + 1 : -1, p - frameSize.Width, p + frameSize.Width })
                     {
-                        if (n >= 0 && n < frame.Length && !seen[n] && frame[n] >= 128)
+                        if (q >= 0 && q < frame.Length && !seen[q] && frame[q] >= 128)
                         {
-                            seen[n] = true;
-                            stack.Push(n);
+                            seen[q] = true;
+                            stack.Push(q);
                         }
                     }
                 }
+                dots.Add(new PointF((float)(sx / n), (float)(sy / n)));
             }
             return dots;
         }

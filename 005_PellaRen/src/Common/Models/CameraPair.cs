@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Serialization;
 
 namespace PellaRen.Common.Models
@@ -11,6 +12,19 @@ namespace PellaRen.Common.Models
     public class CameraPair
     {
         public Guid Id { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Whether this is the pair the calibration, tracker and wheel pages work with (one at most).
+        /// </summary>
+        public bool IsCalibrationCamera { get; set; }
+
+        /// <summary>
+        /// Difference in millimetres between the verification tool's measured and known length at
+        /// the last verification; null until the calibration is verified.
+        /// </summary>
+        public double? VerificationError { get; set; }
 
         public GrabberCamera CameraA { get; set; } = new GrabberCamera();
 
@@ -24,5 +38,10 @@ namespace PellaRen.Common.Models
         public void Save() => ModelStore.Save(this, Id.ToString());
 
         public static List<CameraPair> LoadAll() => ModelStore.LoadAll<CameraPair>();
+
+        /// <summary>
+        /// The saved pair set as the calibration camera; null when none is.
+        /// </summary>
+        public static CameraPair LoadCalibrationCamera() => LoadAll().FirstOrDefault(p => p.IsCalibrationCamera);
     }
 }

@@ -25,6 +25,8 @@ namespace PellaRen.Common.Models
         /// <summary>
         /// Null when nothing is saved under the key.
         /// </summary>
+        internal static void Delete<T>(string key) => File.Delete(PathOf<T>(key));
+
         internal static T Load<T>(string key)
             => File.Exists(PathOf<T>(key)) ? JsonSerializer.Deserialize<T>(File.ReadAllText(PathOf<T>(key)), Options) : default;
 

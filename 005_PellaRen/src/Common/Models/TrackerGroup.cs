@@ -14,6 +14,17 @@ namespace PellaRen.Common.Models
 
         public List<int> ListOfTrackerID { get; set; } = new List<int>();
 
+        /// <summary>
+        /// For a wheel tracker group: its distance in millimetres from the wheel's axis, found by
+        /// the wheel calibration; 0 until then.
+        /// </summary>
+        public double WheelRadius { get; set; }
+
+        /// <summary>
+        /// For a cloud: the tracker the others are placed around.
+        /// </summary>
+        public int CenterTrackerID { get; set; }
+
         public void Save() => ModelStore.Save(this, Id.ToString());
 
         public static List<TrackerGroup> LoadAll() => ModelStore.LoadAll<TrackerGroup>();

@@ -48,5 +48,18 @@ namespace PellaRen.Common.Utilities
             var centre = new Vector3((float)(m[0, 4] / m[0, 0]), (float)(m[1, 4] / m[1, 1]), (float)(m[2, 4] / m[2, 2]));
             return (centre, Math.Sqrt(m[3, 4] / m[3, 3] + centre.LengthSquared()));
         }
+
+        /// <summary>
+        /// The circle through three points: its centre, radius and axis (unit normal); null when
+        /// the points lie on one line.
+        /// </summary>
+        public static (Vector3 Centre, double Radius, Vector3 Axis)? Circle(Vector3 a, Vector3 b, Vector3 c)
+        {
+            Vector3 u = b - a, v = c - a, w = Vector3.Cross(u, v);
+            if (w.LengthSquared() < 1e-9f)
+                return null;
+            var centre = a + (u.LengthSquared() * Vector3.Cross(v, w) + v.LengthSquared() * Vector3.Cross(w, u)) / (2 * w.LengthSquared());
+            return (centre, Vector3.Distance(centre, a), Vector3.Normalize(w));
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
@@ -7,20 +8,47 @@ namespace PellaRen.Common.Utilities
 {
     /// <summary>
     /// Snaps one frame from each camera of a pair each time the hardware trigger (or a key standing
-    /// in for it) is pressed.
+    /// in for it) is pressed, until stopped.
     /// </summary>
-    public static class TriggeredCapture
+    public class TriggeredCapture
     {
+        private CancellationTokenSource cts;
+
+        public bool IsRunning => cts != null;
+
         /// <summary>
-        /// Waits for a trigger press, takes it back and grabs the frames; throws
-        /// OperationCanceledException when the token is cancelled first.
+        /// Hands each snapped frame pair to onFrames (on the starting thread's context).
         /// </summary>
-        public static async Task<(byte[] A, byte[] B)> SnapOnTriggerAsync(CameraPair pair, CancellationToken token)
+        public void Start(CameraPair pair, Action<(byte[] A, byte[] B)> onFrames)
         {
-            while (!HardwareInterface.IsTriggerPressed)
-                await Task.Delay(20, token);
-            HardwareInterface.IsTriggerPressed = false;
-            return (pair.CameraA.GrabFrame(), pair.CameraB.GrabFrame());
+            Stop();
+            cts = new CancellationTokenSource();
+            _ = RunAsync(pair, onFrames, cts.Token);
+        }
+
+        public void Stop()
+        {
+            cts?.Cancel();
+            cts = null;
+        }
+
+        private static async Task RunAsync(CameraPair pair, Action<(byte[] A, byte[] B)> onFrames, CancellationToken token)
+        {
+            try
+            {
+                while (true)
+                {
+                    while (!HardwareInterface.IsTriggerPressed)
+                        await Task.Delay(20, token);
+                    // The press is taken back, so one press snaps one frame pair.
+                    token.ThrowIfCancellationRequested();
+                    HardwareInterface.IsTriggerPressed = false;
+                    onFrames((pair.CameraA.GrabFrame(), pair.CameraB.GrabFrame()));
+                }
+            }
+            catch (OperationCanceledException)
+            {
+            }
         }
 
         public static Size FrameSize(CameraPair pair) => pair.CameraA.CameraSettings.MaxImageSize;

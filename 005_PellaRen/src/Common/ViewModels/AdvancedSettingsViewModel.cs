@@ -1,4 +1,5 @@
 using System.Windows.Input;
+using CalvoMex.DRM;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.ViewModels.WheelSetup;
@@ -28,6 +29,13 @@ namespace PellaRen.Common.ViewModels
         private CloudTrackerContainerViewModel cloudTrackerContainerViewModel;
         private ImageProcessingViewModel imageProcessingViewModel;
         private IOViewModel ioViewModel;
+        private bool manageViewVisible = true;
+        private bool hardwareViewVisible;
+        private bool trackersViewVisible;
+        private bool wheelViewVisible;
+        private bool imageProcessingViewVisible;
+        private bool outputsViewVisible;
+        private bool generalViewVisible;
 
         public AdvancedSettingsViewModel(AppSettingsViewModel appSettingsViewModel)
         {
@@ -74,7 +82,11 @@ namespace PellaRen.Common.ViewModels
         public CameraCalibrationViewModel CameraCalibrationViewModel
         {
             get => cameraCalibrationViewModel;
-            set => SetValue(ref cameraCalibrationViewModel, value);
+            set
+            {
+                SetValue(ref cameraCalibrationViewModel, value);
+                value.AppSettings = AppSettingsViewModel;
+            }
         }
 
         public EngineTrackerGroupsViewModel EngineTrackerGroupsViewModel
@@ -138,21 +150,75 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
+        /// Camera setup, the first page shown.
+        /// </summary>
+        public bool ManageViewVisible
+        {
+            get => manageViewVisible;
+            set => SetValue(ref manageViewVisible, value);
+        }
+
+        /// <summary>
+        /// Camera calibration.
+        /// </summary>
+        public bool HardwareViewVisible
+        {
+            get => hardwareViewVisible;
+            set => SetValue(ref hardwareViewVisible, value);
+        }
+
+        /// <summary>
+        /// Tracker, cloud, engine probe and procedure designers.
+        /// </summary>
+        public bool TrackersViewVisible
+        {
+            get => trackersViewVisible;
+            set => SetValue(ref trackersViewVisible, value);
+        }
+
+        public bool WheelViewVisible
+        {
+            get => wheelViewVisible;
+            set => SetValue(ref wheelViewVisible, value);
+        }
+
+        public bool ImageProcessingViewVisible
+        {
+            get => imageProcessingViewVisible;
+            set => SetValue(ref imageProcessingViewVisible, value);
+        }
+
+        public bool OutputsViewVisible
+        {
+            get => outputsViewVisible;
+            set => SetValue(ref outputsViewVisible, value);
+        }
+
+        public bool GeneralViewVisible
+        {
+            get => generalViewVisible;
+            set => SetValue(ref generalViewVisible, value);
+        }
+
+        /// <summary>
         /// Takes the page's name (a string, e.g. "Trackers") and shows that page.
         /// </summary>
         public ICommand ChangeViewCommand { get; }
 
         public void ChangeView(string viewName)
         {
-            // TODO(issue 8): show the named page (and its *ViewVisible flag) alone.
+            ManageViewVisible = viewName == "Manage";
+            HardwareViewVisible = viewName == "Hardware";
+            TrackersViewVisible = viewName == "Trackers";
+            WheelViewVisible = viewName == "Wheel";
+            ImageProcessingViewVisible = viewName == "ImageProcessing";
+            OutputsViewVisible = viewName == "Outputs";
+            GeneralViewVisible = viewName == "General";
         }
 
         /// <summary>
-        /// Opens the software administration (licence) window.
+        /// The licence check of this program, as the software administration window shows it.
         /// </summary>
-        public void LaunchSAWindow()
-        {
-            // TODO(issue 8)
-        }
+        public static ProductChecker CreateProductChecker() => new ProductChecker(Product.PellaRen);
     }
 }

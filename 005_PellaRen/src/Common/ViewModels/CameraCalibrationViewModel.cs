@@ -1,6 +1,10 @@
+using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using System.Xml;
+using System.Xml.Linq;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.Models;
@@ -21,9 +25,13 @@ namespace PellaRen.Common.ViewModels
         public CameraCalibrationViewModel()
         {
             ImportVerificationFileCommand = new RelayCommand<string>(ImportVerificationFile);
+            Verifications = new ObservableCollection<VerificationToolViewModel>(ModelStore.LoadAll<VerificationToolViewModel>());
+            UpdateCameraPairs();
         }
 
-        // TODO(issue 8): nothing sets this yet (App.OnStartup builds the view model without it).
+        /// <summary>
+        /// Set by the advanced settings view model that holds this page.
+        /// </summary>
         public AppSettingsViewModel AppSettings
         {
             get => appSettings;
@@ -42,7 +50,7 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref selectedCameraPair, value);
         }
 
-        public ObservableCollection<VerificationToolViewModel> Verifications { get; } = new ObservableCollection<VerificationToolViewModel>();
+        public ObservableCollection<VerificationToolViewModel> Verifications { get; }
 
         public VerificationToolViewModel SelectedVerification
         {
@@ -57,7 +65,35 @@ namespace PellaRen.Common.ViewModels
 
         private void ImportVerificationFile(string fileName)
         {
-            // TODO(issue 8): read the tool from the file into Verifications.
+            // The file's root element names the tool (Name, else the file's name) and gives the
+            // known length between its end dots in millimetres (Length).
+            XElement root;
+            try
+            {
+                root = XDocument.Load(fileName).Root;
+            }
+            catch (Exception ex) when (ex is XmlException || ex is IOException)
+            {
+                MainViewModel.ShowMessage("Import Verification Tool", $"{fileName} is not a verification tool file: {ex.Message}");
+                return;
+            }
+            if (!double.TryParse((string)root.Attribute("Length"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double length) || length <= 0)
+            {
+                MainViewModel.ShowMessage("Import Verification Tool", $"{fileName} gives no positive Length.");
+                return;
+            }
+            var tool = new VerificationToolViewModel
+            {
+                Name = (string)root.Attribute("Name") ?? Path.GetFileNameWithoutExtension(fileName),
+                FilePath = fileName,
+                Length = length
+            };
+            var same = Verifications.FirstOrDefault(v => v.Name == tool.Name);
+            if (same != null)
+                Verifications.Remove(same);
+            Verifications.Add(tool);
+            ModelStore.Save(tool, tool.Name);
+            SelectedVerification = tool;
         }
 
         /// <summary>
@@ -77,12 +113,14 @@ namespace PellaRen.Common.ViewModels
 
         public void ClearSelectedCameraCalibration()
         {
-            // TODO(issue 8)
+            SelectedCameraPair.Pair.Calibration.IsCalibrated = false;
+            SelectedCameraPair.Pair.Save();
         }
 
         public void ClearSelectedCameraVerification()
         {
-            // TODO(issue 8)
+            SelectedCameraPair.Pair.VerificationError = null;
+            SelectedCameraPair.Pair.Save();
         }
 
         /// <summary>
@@ -90,7 +128,8 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void OnCalibChanged()
         {
-            // TODO(issue 8)
+            // The selected pair's calibration state is shown again from its new values.
+            OnPropertyChanged(nameof(SelectedCameraPair));
         }
     }
 }

@@ -38,7 +38,18 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void ApplyUserROI(string camera, Rectangle roi, System.Windows.Media.Color color)
         {
-            // TODO(issue 8)
+            var overlay = camera == "A" ? RoiOverlayA : RoiOverlayB;
+            // Outside the region is dimmed, and the region gets a frame in the given colour.
+            overlay.Clear();
+            overlay.FillRectangle(0, 0, overlay.PixelWidth, overlay.PixelHeight, System.Windows.Media.Color.FromArgb(128, 0, 0, 0));
+            overlay.FillRectangle(roi.X - 6, roi.Y - 6, roi.Right + 6, roi.Bottom + 6, color);
+            overlay.FillRectangle(roi.X, roi.Y, roi.Right, roi.Bottom, System.Windows.Media.Color.FromArgb(0, 0, 0, 0));
+            ApplyROI(camera, roi);
+        }
+
+        partial void ClearOverlay(string camera)
+        {
+            (camera == "A" ? RoiOverlayA : RoiOverlayB).Clear();
         }
     }
 }

@@ -112,21 +112,71 @@ namespace PellaRen.Common.ViewModels
         /// <summary>
         /// The region of interest the camera accepts for a dragged area (x, y, width, height in
         /// image pixels), kept inside the camera's maxWidth by maxHeight image.
+        /// The area is widened outwards to whole steps of RoiStep pixels and to at least
+        /// MinRoiSize, then moved back inside the image if it sticks out. E.g. (10, 10, 100, 30)
+        /// gives (8, 8, 104, 64).
         /// </summary>
         public static Rectangle GetMinValidROIRect(double x, double y, double width, double height, int maxWidth, int maxHeight)
         {
-            // TODO(issue 8): snap to the sizes and steps the camera accepts.
-            int left = Math.Clamp((int)Math.Round(x), 0, maxWidth);
-            int top = Math.Clamp((int)Math.Round(y), 0, maxHeight);
-            return new Rectangle(left, top, Math.Clamp((int)Math.Round(width), 0, maxWidth - left), Math.Clamp((int)Math.Round(height), 0, maxHeight - top));
+            var (left, w) = SnapRange(x, width, maxWidth);
+            var (top, h) = SnapRange(y, height, maxHeight);
+            return new Rectangle(left, top, w, h);
         }
+
+        public const int RoiStep = 8;
+
+        public const int MinRoiSize = 64;
+
+        private static (int Start, int Size) SnapRange(double start, double size, int max)
+        {
+            double end = start + size;
+            int from = (int)Math.Floor(Math.Min(start, end) / RoiStep) * RoiStep;
+            int to = (int)Math.Ceiling(Math.Max(start, end) / RoiStep) * RoiStep;
+            int length = Math.Min(Math.Max(to - from, MinRoiSize), max);
+            return (Math.Clamp(from, 0, max - length), length);
+        }
+
+        /// <summary>
+        /// Sends camera "A"'s or "B"'s region of interest to the camera; drawing it again is then
+        /// refused until it is cleared.
+        /// </summary>
+        public void ApplyROI(string camera, Rectangle roi)
+        {
+            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Roi = roi;
+            CameraPair.Save();
+            if (camera == "A")
+            {
+                ROIAApplied = true;
+                RoiAApplyButtonEnabled = false;
+                RoiAClearButtonEnabled = true;
+            }
+            else
+            {
+                ROIBApplied = true;
+                RoiBApplyButtonEnabled = false;
+                RoiBClearButtonEnabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Sets camera "A"'s or "B"'s exposure time (microseconds).
+        /// </summary>
+        public void SetExposure(string camera, double exposure)
+        {
+            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Exposure = exposure;
+            CameraPair.Save();
+        }
+
+        partial void ClearOverlay(string camera);
 
         /// <summary>
         /// Removes camera "A"'s or "B"'s region of interest.
         /// </summary>
         public void ClearROI(string camera)
         {
-            // TODO(issue 8): reset the camera's region and clear its overlay.
+            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Roi = Rectangle.Empty;
+            CameraPair.Save();
+            ClearOverlay(camera);
             if (camera == "A")
             {
                 ROIAApplied = false;

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Input;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
@@ -17,7 +18,10 @@ namespace PellaRen.Common.ViewModels
         {
             Pair = pair;
             SetActive = new RelayCommand(Activate);
+            IsCalibrationCamera = pair.IsCalibrationCamera;
         }
+
+        public string Name => Pair.Name;
 
         public CameraPair Pair
         {
@@ -48,14 +52,27 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public ICommand SetActive { get; }
 
+        /// <summary>
+        /// Marks this pair, and no other saved pair, as the calibration camera.
+        /// </summary>
         private void Activate()
         {
-            // TODO(issue 8)
+            foreach (var saved in CameraPair.LoadAll().Where(p => p.IsCalibrationCamera && p.Id != Pair.Id))
+            {
+                saved.IsCalibrationCamera = false;
+                saved.Save();
+            }
+            Pair.IsCalibrationCamera = true;
+            Pair.Save();
         }
 
+        /// <summary>
+        /// Takes the flag as it is saved, since activating another pair changes it on disk.
+        /// </summary>
         public void UpdateIsCalibrationCamera()
         {
-            // TODO(issue 8)
+            Pair.IsCalibrationCamera = CameraPair.LoadAll().Any(p => p.Id == Pair.Id && p.IsCalibrationCamera);
+            IsCalibrationCamera = Pair.IsCalibrationCamera;
         }
     }
 }

@@ -1,4 +1,7 @@
+using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -7,12 +10,49 @@ namespace PellaRen.Common.ViewModels
     /// </summary>
     public partial class CameraSetupViewModel : BindableBase
     {
+        public CameraSetupViewModel()
+        {
+            CameraPairs = new ObservableCollection<CameraPair>(CameraPair.LoadAll());
+            Cameras = new ObservableCollection<GrabberCamera>(CameraPairs.SelectMany(p => new[] { p.CameraA, p.CameraB }));
+        }
+
+        public ObservableCollection<CameraPair> CameraPairs { get; }
+
         /// <summary>
-        /// Recomputes the lens factor after a camera's values were edited.
+        /// The cameras of the pairs, A then B of each.
+        /// </summary>
+        public ObservableCollection<GrabberCamera> Cameras { get; }
+
+        /// <summary>
+        /// Recomputes the lens factor after a camera's values were edited: the focal length in
+        /// pixels, e.g. 16 mm over 5.3 µm pixels gives about 3019. The pairs are saved with it.
         /// </summary>
         public void UpdateCameraLensFactor()
         {
-            // TODO(issue 8)
+            foreach (var camera in Cameras)
+                camera.CameraSettings.LensFactor = camera.CameraSettings.FocalLength * 1000 / camera.CameraSettings.PixelSize;
+            foreach (var pair in CameraPairs)
+                pair.Save();
+        }
+
+        /// <summary>
+        /// Null when the name can be given to the camera; else why not.
+        /// </summary>
+        public string ValidateCameraName(GrabberCamera camera, string name)
+        {
+            if (string.IsNullOrWhiteSpace(name))
+                return "A camera needs a name.";
+            return Cameras.Any(c => c != camera && c.Name == name) ? "Another camera has this name." : null;
+        }
+
+        /// <summary>
+        /// Null when the name can be given to the pair; else why not.
+        /// </summary>
+        public string ValidateCameraPairName(CameraPair pair, string name)
+        {
+            if (string.IsNullOrWhiteSpace(name))
+                return "A camera pair needs a name.";
+            return CameraPairs.Any(p => p != pair && p.Name == name) ? "Another camera pair has this name." : null;
         }
     }
 }

@@ -1,4 +1,5 @@
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -9,8 +10,22 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerContainerViewModel : BindableBase
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
+        private CameraPairPreviewViewModel cameraPairPreview;
 
-        // TODO(issue 8): nothing creates the tab yet; the views read it as CloudTab?.ContentVM.
+        public CloudTrackerContainerViewModel()
+        {
+            CloudTab = new TabPageViewModel<CloudTrackerSetupViewModel> { IsVisible = true, ContentVM = new CloudTrackerSetupViewModel() };
+        }
+
+        /// <summary>
+        /// The calibration camera's preview while the preview tab shows.
+        /// </summary>
+        public CameraPairPreviewViewModel CameraPairPreview
+        {
+            get => cameraPairPreview;
+            set => SetValue(ref cameraPairPreview, value);
+        }
+
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
         {
             get => cloudTab;
@@ -22,9 +37,18 @@ namespace PellaRen.Common.ViewModels
             // TODO(issue 8)
         }
 
+        /// <summary>
+        /// Shows the calibration camera's preview; none when no calibration camera is set.
+        /// </summary>
+        public void StartPreview()
+        {
+            var pair = CameraPair.LoadCalibrationCamera();
+            CameraPairPreview = pair == null ? null : new CameraPairPreviewViewModel(pair, null, null, null);
+        }
+
         public void StopCapturing()
         {
-            // TODO(issue 8)
+            CameraPairPreview = null;
         }
     }
 }

@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Windows.Input;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.Utilities;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -14,6 +16,10 @@ namespace PellaRen.Common.ViewModels
         private VerificationToolViewModel verification;
         private CameraCalibrationViewModel cameraCalibrationViewModel;
         private bool calibrationInProgress;
+        private int snappedImagesCount;
+        private string statusText;
+        private readonly List<(byte[] A, byte[] B)> snappedImages = new List<(byte[] A, byte[] B)>();
+        private readonly TriggeredCapture capture = new TriggeredCapture();
 
         public CreateCalibrationViewModel(CameraPairPreviewViewModel cameraPairPreview, VerificationToolViewModel verification, CameraCalibrationViewModel cameraCalibrationViewModel)
         {
@@ -22,6 +28,8 @@ namespace PellaRen.Common.ViewModels
             CameraCalibrationViewModel = cameraCalibrationViewModel;
             CancelCalibrationCommand = new RelayCommand(CancelCalibration, () => CalibrationInProgress);
             BackButtonCommand = new RelayCommand(Back);
+            SnapImageCommand = new RelayCommand(() => HardwareInterface.IsTriggerPressed = true, () => CalibrationInProgress);
+            CreateCalibrationCommand = new RelayCommand(CreateCalibration, () => CalibrationInProgress && SnappedImagesCount >= StereoCalibration.MinImages);
         }
 
         public CameraPairPreviewViewModel CameraPairPreview
@@ -45,29 +53,106 @@ namespace PellaRen.Common.ViewModels
         public bool CalibrationInProgress
         {
             get => calibrationInProgress;
-            set => SetValue(ref calibrationInProgress, value);
+            set
+            {
+                SetValue(ref calibrationInProgress, value);
+                RaiseCanExecuteChanged();
+            }
+        }
+
+        /// <summary>
+        /// Frame pairs snapped since capturing started.
+        /// </summary>
+        public int SnappedImagesCount
+        {
+            get => snappedImagesCount;
+            set
+            {
+                SetValue(ref snappedImagesCount, value);
+                RaiseCanExecuteChanged();
+            }
+        }
+
+        public string StatusText
+        {
+            get => statusText;
+            set => SetValue(ref statusText, value);
         }
 
         public ICommand CancelCalibrationCommand { get; }
+
+        /// <summary>
+        /// Presses the trigger, as Enter, Space and the page keys do.
+        /// </summary>
+        public ICommand SnapImageCommand { get; }
+
+        /// <summary>
+        /// Calibrates the pair from the snapped images, once MinImages are snapped.
+        /// </summary>
+        public ICommand CreateCalibrationCommand { get; }
 
         /// <summary>
         /// Stops capturing and drops the images of an unfinished calibration.
         /// </summary>
         public ICommand BackButtonCommand { get; }
 
+        /// <summary>
+        /// Snaps a frame pair at each trigger press until the calibration is made or cancelled.
+        /// </summary>
         public void StartCapturing()
         {
-            // TODO(issue 8)
+            CalibrationInProgress = true;
+            StatusText = $"Press the trigger to snap the target ({StereoCalibration.MinImages} images at least).";
+            capture.Start(CameraPairPreview.CameraPair, frames =>
+            {
+                snappedImages.Add(frames);
+                SnappedImagesCount = snappedImages.Count;
+            });
+        }
+
+        /// <summary>
+        /// Capturing goes on when too few images show the whole target, so more can be snapped.
+        /// </summary>
+        private void CreateCalibration()
+        {
+            var pair = CameraPairPreview.CameraPair;
+            var calibration = pair.Calibration;
+            if (calibration.Calibrate(snappedImages, TriggeredCapture.FrameSize(pair)))
+            {
+                pair.Save();
+                StopCapturing();
+                StatusText = $"Calibrated from {snappedImages.Count} images.";
+            }
+            else if (calibration.Settings.Targets == 0)
+                StatusText = "Set the target's grid size first.";
+            else
+                StatusText = $"{calibration.CountFullViews(snappedImages, TriggeredCapture.FrameSize(pair))} of {snappedImages.Count} images show all {calibration.Settings.Targets} dots; {StereoCalibration.MinImages} are needed.";
         }
 
         private void CancelCalibration()
         {
-            // TODO(issue 8)
+            Back();
+            StatusText = "Calibration cancelled.";
         }
 
         private void Back()
         {
-            // TODO(issue 8)
+            StopCapturing();
+            snappedImages.Clear();
+            SnappedImagesCount = 0;
+        }
+
+        private void StopCapturing()
+        {
+            capture.Stop();
+            CalibrationInProgress = false;
+        }
+
+        private void RaiseCanExecuteChanged()
+        {
+            ((RelayCommand)CancelCalibrationCommand)?.RaiseCanExecuteChanged();
+            ((RelayCommand)SnapImageCommand)?.RaiseCanExecuteChanged();
+            ((RelayCommand)CreateCalibrationCommand)?.RaiseCanExecuteChanged();
         }
     }
 }

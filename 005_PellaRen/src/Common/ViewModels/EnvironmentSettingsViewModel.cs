@@ -5,7 +5,6 @@ namespace PellaRen.Common.ViewModels
     /// <summary>
     /// The general (environment) settings page of the advanced settings window.
     /// </summary>
-    // TODO(issue 8): no other member is used yet.
     public partial class EnvironmentSettingsViewModel : BindableBase
     {
         private Models.App app;

@@ -1,4 +1,6 @@
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -9,6 +11,8 @@ namespace PellaRen.Common.ViewModels
     {
         private Models.App app;
         private IOManConnStatus connStatus;
+        private bool saveImages;
+        private bool useIOManager;
 
         public IOViewModel(Models.App app, IOMessagingController ioMessagingController)
         {
@@ -16,7 +20,52 @@ namespace PellaRen.Common.ViewModels
             IOMessagingController = ioMessagingController;
             ConnStatus = ioMessagingController.ConnStatus;
             ioMessagingController.ConnStatusChanged += (sender, e) => ConnStatus = ioMessagingController.ConnStatus;
+            ConnectCommand = new RelayCommand(async () => await ioMessagingController.ConnectAsync());
+            DisconnectCommand = new RelayCommand(ioMessagingController.Disconnect);
         }
+
+        /// <summary>
+        /// Whether the measured images are saved.
+        /// </summary>
+        public bool SaveImages
+        {
+            get => saveImages;
+            set => SetValue(ref saveImages, value);
+        }
+
+        /// <summary>
+        /// Whether outputs go to the IO manager; turning it off drops the link.
+        /// </summary>
+        public bool UseIOManager
+        {
+            get => useIOManager;
+            set
+            {
+                SetValue(ref useIOManager, value);
+                if (!value)
+                    IOMessagingController.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// The IO manager's address, used at the next connect.
+        /// </summary>
+        public string IOManagerAddress
+        {
+            get => IOMessagingController.Address;
+            set
+            {
+                IOMessagingController.Address = value;
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
+        /// Connects to the IO manager; ConnStatus shows how it goes.
+        /// </summary>
+        public ICommand ConnectCommand { get; }
+
+        public ICommand DisconnectCommand { get; }
 
         public Models.App App
         {

@@ -5,7 +5,6 @@ namespace PellaRen.Common.ViewModels
     /// <summary>
     /// The image processing page of the advanced settings window.
     /// </summary>
-    // TODO(issue 8): no other member is used yet.
     public partial class ImageProcessingViewModel : BindableBase
     {
         private AppSettingsViewModel appSettingsViewModel;

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -10,6 +12,49 @@ namespace PellaRen.Common.ViewModels
         private int nominalWidth;
         private int nominalHeight;
         private int dotCount;
+        private int id;
+        private string name;
+        private bool isCalibrated;
+        private double pivotRadius;
+
+        /// <summary>
+        /// The number tracker groups list it by (TrackerGroup.ListOfTrackerID).
+        /// </summary>
+        public int Id
+        {
+            get => id;
+            set => SetValue(ref id, value);
+        }
+
+        public string Name
+        {
+            get => name;
+            set => SetValue(ref name, value);
+        }
+
+        /// <summary>
+        /// Whether both cameras have seen all its dots at a snap.
+        /// </summary>
+        public bool IsCalibrated
+        {
+            get => isCalibrated;
+            set => SetValue(ref isCalibrated, value);
+        }
+
+        /// <summary>
+        /// Distance in millimetres from the tracker to the pivot it turns about (sphere fit).
+        /// </summary>
+        public double PivotRadius
+        {
+            get => pivotRadius;
+            set => SetValue(ref pivotRadius, value);
+        }
+
+        public void Save() => ModelStore.Save(this, Id.ToString());
+
+        public void Delete() => ModelStore.Delete<TrackerViewModel>(Id.ToString());
+
+        public static List<TrackerViewModel> LoadAll() => ModelStore.LoadAll<TrackerViewModel>();
 
         /// <summary>
         /// Columns of dots.

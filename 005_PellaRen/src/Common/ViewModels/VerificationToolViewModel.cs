@@ -10,6 +10,7 @@ namespace PellaRen.Common.ViewModels
     {
         private string name;
         private string filePath;
+        private double length;
 
         public string Name
         {
@@ -21,6 +22,15 @@ namespace PellaRen.Common.ViewModels
         {
             get => filePath;
             set => SetValue(ref filePath, value);
+        }
+
+        /// <summary>
+        /// Known distance between the tool's end dots in millimetres.
+        /// </summary>
+        public double Length
+        {
+            get => length;
+            set => SetValue(ref length, value);
         }
     }
 }

@@ -17,8 +17,17 @@ namespace PellaRen.Views.AdvancedWindow
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// The preview runs only while its tab (index 1) shows.
+        /// </summary>
         private void MainTabControl_SelectionChanged(object sender, TabControlSelectionChangedEventArgs e)
         {
+            if (!(DataContext is AdvancedSettingsViewModel viewModel))
+                return;
+            if (e.NewSelectedIndex == 1)
+                viewModel.CloudTrackerContainerViewModel.StartPreview();
+            else
+                viewModel.CloudTrackerContainerViewModel.StopCapturing();
         }
 
         private void VerifyCalibrationButton_Click(object sender, RoutedEventArgs e)

@@ -18,7 +18,7 @@ namespace PellaRen.Views.AdvancedWindow
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-
+            (DataContext as PellaRen.Common.ViewModels.AdvancedSettingsViewModel)?.EngineTrackerGroupsViewModel.ReloadData();
         }
     }
 }
