@@ -209,6 +209,9 @@ namespace PellaRen.Common.ViewModels
         {
             ManageViewVisible = viewName == "Manage";
             HardwareViewVisible = viewName == "Hardware";
+            // The calibration page lists the pairs as saved now (camera setup may have added some).
+            if (HardwareViewVisible)
+                CameraCalibrationViewModel?.UpdateCameraPairs();
             TrackersViewVisible = viewName == "Trackers";
             WheelViewVisible = viewName == "Wheel";
             ImageProcessingViewVisible = viewName == "ImageProcessing";

@@ -9,13 +9,18 @@ namespace PellaRen.Common.ViewModels
     public partial class AppSettingsViewModel : BindableBase
     {
         private Models.App app;
-        private double imageScale = 1;
-        private int threshold = DefaultThreshold;
-        private double exposure = DefaultExposure;
+        private int scaleMin;
+        private int scaleMax = 255;
 
-        public const int DefaultThreshold = 128;
+        /// <summary>
+        /// The stored image scale: the grey levels shown as black (Min) and white (Max).
+        /// </summary>
+        public class ScaleSettings
+        {
+            public int Min { get; set; }
 
-        public const double DefaultExposure = 1000;
+            public int Max { get; set; } = 255;
+        }
 
         public AppSettingsViewModel(Models.App app)
         {
@@ -28,68 +33,42 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref app, value);
         }
 
-        /// <summary>
-        /// Millimetres per image pixel.
-        /// </summary>
-        public double ImageScale
+        public int ScaleMin
         {
-            get => imageScale;
-            set => SetValue(ref imageScale, value);
+            get => scaleMin;
+            set => SetValue(ref scaleMin, value);
+        }
+
+        public int ScaleMax
+        {
+            get => scaleMax;
+            set => SetValue(ref scaleMax, value);
         }
 
         /// <summary>
-        /// Grey level (0-255) from which a pixel counts as part of a dot.
-        /// </summary>
-        public int Threshold
-        {
-            get => threshold;
-            set => SetValue(ref threshold, value);
-        }
-
-        /// <summary>
-        /// Exposure time of the cameras in microseconds.
-        /// </summary>
-        public double Exposure
-        {
-            get => exposure;
-            set => SetValue(ref exposure, value);
-        }
-
-        /// <summary>
-        /// Takes the saved settings, if any were saved.
+        /// Takes the stored image scale; the defaults when none is stored.
         /// </summary>
         public void LoadScaleSettings()
         {
-            var saved = ModelStore.Load<ScaleSettings>(nameof(ScaleSettings));
-            if (saved == null)
-                return;
-            ImageScale = saved.ImageScale;
-            Threshold = saved.Threshold;
-            Exposure = saved.Exposure;
+            var stored = ModelStore.Load<ScaleSettings>(nameof(ScaleSettings)) ?? new ScaleSettings();
+            ScaleMin = stored.Min;
+            ScaleMax = stored.Max;
         }
 
         public void SaveScaleSettings()
-            => ModelStore.Save(new ScaleSettings { ImageScale = ImageScale, Threshold = Threshold, Exposure = Exposure }, nameof(ScaleSettings));
+        {
+            ModelStore.Save(new ScaleSettings { Min = ScaleMin, Max = ScaleMax }, nameof(ScaleSettings));
+        }
 
         /// <summary>
         /// Puts the image settings back to their defaults before a calibration or verification.
         /// </summary>
         public void SetDefaultImageSettings()
         {
-            Threshold = DefaultThreshold;
-            Exposure = DefaultExposure;
-        }
-
-        /// <summary>
-        /// The saved form of the settings.
-        /// </summary>
-        public class ScaleSettings
-        {
-            public double ImageScale { get; set; }
-
-            public int Threshold { get; set; }
-
-            public double Exposure { get; set; }
+            var defaults = new ScaleSettings();
+            ScaleMin = defaults.Min;
+            ScaleMax = defaults.Max;
+            SaveScaleSettings();
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
@@ -14,6 +16,23 @@ namespace PellaRen.Common.ViewModels
         {
             CameraPairs = new ObservableCollection<CameraPair>(CameraPair.LoadAll());
             Cameras = new ObservableCollection<GrabberCamera>(CameraPairs.SelectMany(p => new[] { p.CameraA, p.CameraB }));
+            AddCameraPairCommand = new RelayCommand(AddCameraPair);
+        }
+
+        /// <summary>
+        /// Adds and saves a pair of two new cameras, named after their number.
+        /// </summary>
+        public ICommand AddCameraPairCommand { get; }
+
+        private void AddCameraPair()
+        {
+            var pair = new CameraPair { Name = $"Camera pair {CameraPairs.Count + 1}" };
+            pair.CameraA.Name = $"Camera {Cameras.Count + 1}";
+            pair.CameraB.Name = $"Camera {Cameras.Count + 2}";
+            pair.Save();
+            CameraPairs.Add(pair);
+            Cameras.Add(pair.CameraA);
+            Cameras.Add(pair.CameraB);
         }
 
         public ObservableCollection<CameraPair> CameraPairs { get; }

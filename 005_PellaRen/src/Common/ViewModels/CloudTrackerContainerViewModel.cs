@@ -1,3 +1,4 @@
+using System.Linq;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
 
@@ -10,40 +11,27 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerContainerViewModel : BindableBase
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
-        private CameraPairPreviewViewModel cameraPairPreview;
 
-        public CloudTrackerContainerViewModel()
-        {
-            CloudTab = new TabPageViewModel<CloudTrackerSetupViewModel> { IsVisible = true, ContentVM = new CloudTrackerSetupViewModel() };
-        }
-
-        /// <summary>
-        /// The calibration camera's preview while the preview tab shows.
-        /// </summary>
-        public CameraPairPreviewViewModel CameraPairPreview
-        {
-            get => cameraPairPreview;
-            set => SetValue(ref cameraPairPreview, value);
-        }
-
+        // TODO(issue 8): nothing creates the tab yet; the views read it as CloudTab?.ContentVM.
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
         {
             get => cloudTab;
             set => SetValue(ref cloudTab, value);
         }
 
+        /// <summary>
+        /// Reads the saved cloud tracker groups again into the cloud tab (made on first use),
+        /// keeping the selected group selected.
+        /// </summary>
         public void ReloadData()
         {
-            // TODO(issue 8)
-        }
-
-        /// <summary>
-        /// Shows the calibration camera's preview; none when no calibration camera is set.
-        /// </summary>
-        public void StartPreview()
-        {
-            var pair = CameraPair.LoadCalibrationCamera();
-            CameraPairPreview = pair == null ? null : new CameraPairPreviewViewModel(pair, null, null, null);
+            CloudTab ??= new TabPageViewModel<CloudTrackerSetupViewModel> { ContentVM = new CloudTrackerSetupViewModel() };
+            var setup = CloudTab.ContentVM;
+            var selectedId = setup.SelectedTrackerGroup?.TrackerGroup.Id;
+            setup.TrackerGroups.Clear();
+            foreach (var tg in TrackerGroup.LoadAll().Where(tg => tg.Type == TrackerGroupType.Cloud))
+                setup.TrackerGroups.Add(new TrackerGroupViewModel { TrackerGroup = tg });
+            setup.SelectedTrackerGroup = setup.TrackerGroups.FirstOrDefault(tg => tg.TrackerGroup.Id == selectedId);
         }
 
         public void StopCapturing()

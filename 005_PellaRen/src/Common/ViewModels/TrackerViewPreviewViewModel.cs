@@ -167,7 +167,7 @@ namespace PellaRen.Common.ViewModels
         private void OnSpherePosition((byte[] A, byte[] B) frames)
         {
             var pair = CameraPairPreview.CameraPair;
-            var position = pair.Calibration.Locate(frames.A, frames.B, TriggeredCapture.FrameSize(pair), pair.CameraA.CameraSettings.LensFactor);
+            var position = pair.Calibration.LocateInMillimetres(frames.A, frames.B, TriggeredCapture.FrameSize(pair), pair.CameraA.CameraSettings.LensFactor);
             if (position == null)
             {
                 StatusText = "Tracker not found; press the trigger again.";

@@ -18,7 +18,8 @@ namespace PellaRen.Views.AdvancedWindow
         }
 
         /// <summary>
-        /// The preview runs only while its tab (index 1) shows.
+        /// The cloud groups are read again when their tab (index 0) shows; the preview runs only
+        /// while its tab (index 1) shows.
         /// </summary>
         private void MainTabControl_SelectionChanged(object sender, TabControlSelectionChangedEventArgs e)
         {
@@ -27,7 +28,10 @@ namespace PellaRen.Views.AdvancedWindow
             if (e.NewSelectedIndex == 1)
                 viewModel.CloudTrackerContainerViewModel.StartPreview();
             else
+            {
                 viewModel.CloudTrackerContainerViewModel.StopCapturing();
+                viewModel.CloudTrackerContainerViewModel.ReloadData();
+            }
         }
 
         private void VerifyCalibrationButton_Click(object sender, RoutedEventArgs e)

@@ -1,0 +1,24 @@
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace PellaRen.Common.ViewModels
+{
+    public partial class CloudTrackerSetupViewModel
+    {
+        /// <summary>
+        /// The trackers a cloud's centre can be chosen from.
+        /// </summary>
+        public ObservableCollection<TrackerViewModel> Trackers { get; } = new ObservableCollection<TrackerViewModel>(TrackerViewModel.LoadAll().OrderBy(t => t.Id));
+
+        /// <summary>
+        /// Makes the tracker the group's centre; a tracker not yet in the cloud joins it.
+        /// </summary>
+        public void SetCenterTracker(TrackerGroupViewModel group, TrackerViewModel tracker)
+        {
+            group.TrackerGroup.CenterTrackerID = tracker.Id;
+            if (!group.TrackerGroup.ListOfTrackerID.Contains(tracker.Id))
+                group.TrackerGroup.ListOfTrackerID.Add(tracker.Id);
+            group.TrackerGroup.Save();
+        }
+    }
+}
