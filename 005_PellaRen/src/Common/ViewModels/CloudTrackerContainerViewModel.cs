@@ -12,7 +12,7 @@ namespace PellaRen.Common.ViewModels
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
 
-        // TODO(issue 8): nothing creates the tab yet; the views read it as CloudTab?.ContentVM.
+        // Made by the first ReloadData; the views read it as CloudTab?.ContentVM.
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
         {
             get => cloudTab;
