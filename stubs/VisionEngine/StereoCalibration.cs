@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace PellaRen.Common
 {
-    public class StereoCalibration
+    public partial class StereoCalibration
     {
         public CalibrationSettings Settings { get; set; } = new CalibrationSettings();
 
