@@ -5,10 +5,6 @@ using PellaRen.Common.Services;
 using PellaRen.Common.ViewModels;
 using Xunit;
 
-// The start works on process-wide state (MainViewModel.Current and its message service, App.ActiveSession,
-// AppManager.HardwareInterface): the tests must not run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace PellaRen.Common.Tests
 {
     public class AppStartTests
@@ -49,16 +45,18 @@ namespace PellaRen.Common.Tests
         [Fact]
         public void CloseApplication_ReleasesTheDevices_AndTheNextStartupRoutineRestoresTheActiveSession()
         {
-            // An earlier run: a tracker group, a session holding it and a camera pair saved.
+            // An earlier run: a tracker group, a session holding it and the calibration camera pair saved.
             var group = new TrackerGroup { Type = TrackerGroupType.Reference };
             group.Save();
             var session = new Session { Name = "Earlier run" };
             session.ActiveAcquisition.TrackerGroupCollection.Add(group);
             session.Save();
-            new CameraPair().Save();
+            var calibrationCamera = new CameraPair();
+            calibrationCamera.CameraA.CameraSettings.MaxImageSize = new System.Drawing.Size(640, 480);
+            new CameraPairViewModel(calibrationCamera).SetActive.Execute(null);
             var earlier = new AppManager(null);
             Models.App.ActiveSession = session;
-            AppManager.AssignAndInitializeHardwareInterface(HardwareInterface.CreateAndReturnHWInterface(640, 480), true);
+            AppManager.AssignAndInitializeHardwareInterface(HardwareInterface.CreateAndReturnHWInterface(1280, 1024), true);
             earlier.CloseApplication();
             Assert.Equal((false, IOManConnStatus.IOManConnDisconnected), (HardwareInterface.IsListening, earlier.IOMessagingController.ConnStatus));
 
@@ -68,8 +66,7 @@ namespace PellaRen.Common.Tests
             Assert.NotSame(session, Models.App.ActiveSession);
             Assert.Equal("Earlier run", Models.App.ActiveSession.Name);
             Assert.Same(app.TrackerGroups.Single(g => g.Id == group.Id), Models.App.ActiveSession.ActiveAcquisition.TrackerGroupCollection.Single());
-            var camera = CameraPair.LoadAll().First().CameraA.CameraSettings.MaxImageSize;
-            Assert.Equal((camera.Width, camera.Height), (AppManager.HardwareInterface.XResolution, AppManager.HardwareInterface.YResolution));
+            Assert.Equal((640, 480), (AppManager.HardwareInterface.XResolution, AppManager.HardwareInterface.YResolution));
 
             // A session closed with none active starts with none.
             Models.App.ActiveSession = null;

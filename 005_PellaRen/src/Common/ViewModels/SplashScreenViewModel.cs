@@ -13,7 +13,8 @@ namespace PellaRen.Common.ViewModels
         /// <summary>
         /// The start-up work done before any other view model exists: the session that was active
         /// when the program last closed becomes active again, holding the App's tracker groups
-        /// (saved since), and the trigger is set up for the first saved camera pair's frame size.
+        /// (saved since), and the trigger is set up, as the calibration does, for the calibration
+        /// camera pair's frame size.
         /// </summary>
         public void StartupRoutine(Models.App app, AppManager appManager)
         {
@@ -24,7 +25,7 @@ namespace PellaRen.Common.ViewModels
                 groups[i] = app.TrackerGroups.FirstOrDefault(g => g.Id == groups[i].Id) ?? groups[i];
             Models.App.ActiveSession = session;
 
-            var frameSize = CameraPair.LoadAll().FirstOrDefault()?.CameraA.CameraSettings.MaxImageSize;
+            var frameSize = CameraPair.LoadCalibrationCamera()?.CameraA.CameraSettings.MaxImageSize;
             var hw = frameSize == null ? null : HardwareInterface.CreateAndReturnHWInterface(frameSize.Value.Width, frameSize.Value.Height);
             if (hw is not null)
                 AppManager.AssignAndInitializeHardwareInterface(hw, false);
