@@ -1,4 +1,5 @@
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -8,6 +9,18 @@ namespace PellaRen.Common.ViewModels
     public partial class AppSettingsViewModel : BindableBase
     {
         private Models.App app;
+        private int scaleMin;
+        private int scaleMax = 255;
+
+        /// <summary>
+        /// The stored image scale: the grey levels shown as black (Min) and white (Max).
+        /// </summary>
+        public class ScaleSettings
+        {
+            public int Min { get; set; }
+
+            public int Max { get; set; } = 255;
+        }
 
         public AppSettingsViewModel(Models.App app)
         {
@@ -20,14 +33,31 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref app, value);
         }
 
+        public int ScaleMin
+        {
+            get => scaleMin;
+            set => SetValue(ref scaleMin, value);
+        }
+
+        public int ScaleMax
+        {
+            get => scaleMax;
+            set => SetValue(ref scaleMax, value);
+        }
+
+        /// <summary>
+        /// Takes the stored image scale; the defaults when none is stored.
+        /// </summary>
         public void LoadScaleSettings()
         {
-            // TODO(issue 8)
+            var stored = ModelStore.Load<ScaleSettings>(nameof(ScaleSettings)) ?? new ScaleSettings();
+            ScaleMin = stored.Min;
+            ScaleMax = stored.Max;
         }
 
         public void SaveScaleSettings()
         {
-            // TODO(issue 8)
+            ModelStore.Save(new ScaleSettings { Min = ScaleMin, Max = ScaleMax }, nameof(ScaleSettings));
         }
 
         /// <summary>
@@ -35,7 +65,10 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void SetDefaultImageSettings()
         {
-            // TODO(issue 8)
+            var defaults = new ScaleSettings();
+            ScaleMin = defaults.Min;
+            ScaleMax = defaults.Max;
+            SaveScaleSettings();
         }
     }
 }

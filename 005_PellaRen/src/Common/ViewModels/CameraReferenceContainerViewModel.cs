@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
 
 namespace PellaRen.Common.ViewModels
@@ -31,9 +32,22 @@ namespace PellaRen.Common.ViewModels
 
         public ObservableCollection<CameraReferenceColumnViewModel> Columns { get; } = new ObservableCollection<CameraReferenceColumnViewModel>();
 
+        /// <summary>
+        /// Rebuilds Columns from the active session's locations, each offering the tracker groups
+        /// of the session's acquisition placed there; none without an active session.
+        /// </summary>
         public void ReloadData()
         {
-            // TODO(issue 7): rebuild Columns from the active session's locations.
+            Columns.Clear();
+            var session = Models.App.ActiveSession;
+            if (session == null)
+                return;
+            int number = 1;
+            foreach (var location in session.LocDefinitions)
+            {
+                var groups = session.ActiveAcquisition.TrackerGroupCollection.Where(tg => location.TrackerGroupIds.Contains(tg.Id));
+                Columns.Add(new CameraReferenceColumnViewModel("Location " + number++, groups));
+            }
         }
     }
 }

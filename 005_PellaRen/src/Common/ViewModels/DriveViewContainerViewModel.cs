@@ -1,4 +1,6 @@
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -11,11 +13,67 @@ namespace PellaRen.Common.ViewModels
         private RecordingStatusViewModel recordingStatusViewModel;
         private ProcedureSetupViewModel procedureSetupViewModel = new ProcedureSetupViewModel();
         private int selectedTabIndex;
+        private TrackedPose latestPose;
+        private bool detailsTabVisible = true;
 
         public DriveViewContainerViewModel(VerifyViewModel verifyViewModel, RecordingStatusViewModel recordingStatusViewModel)
         {
             VerifyViewModel = verifyViewModel;
             RecordingStatusViewModel = recordingStatusViewModel;
+            StartRecordingCommand = new RelayCommand(StartRecording);
+            StopRecordingCommand = new RelayCommand(() => StopRecording());
+            verifyViewModel.FrameProcessed += (preview, pose) => LatestPose = pose;
+        }
+
+        public ICommand StartRecordingCommand { get; }
+
+        public ICommand StopRecordingCommand { get; }
+
+        /// <summary>
+        /// Where the tracker was last found (the details tab); null when the last frame pair
+        /// found none.
+        /// </summary>
+        public TrackedPose LatestPose
+        {
+            get => latestPose;
+            set => SetValue(ref latestPose, value);
+        }
+
+        public bool DetailsTabVisible
+        {
+            get => detailsTabVisible;
+            set => SetValue(ref detailsTabVisible, value);
+        }
+
+        /// <summary>
+        /// Records the selected measurement of the selected procedure, capturing if the preview
+        /// was not; without a selected measurement it says so.
+        /// </summary>
+        public void StartRecording()
+        {
+            var procedure = ProcedureSetupViewModel.SelectedProcedure;
+            var measurement = ProcedureSetupViewModel.SelectedMeasurement;
+            if (procedure == null || measurement == null || !procedure.Measurements.Contains(measurement))
+            {
+                MainViewModel.ShowMessage("No Measurement", "Please select a procedure and one of its measurements to record");
+                return;
+            }
+            RecordingStatusViewModel.StartRecording(procedure.Name, measurement.Name);
+            VerifyViewModel.StartCapturing();
+        }
+
+        /// <summary>
+        /// Ends the recording (its result goes to the results screen) and selects the procedure's
+        /// next measurement.
+        /// </summary>
+        public Models.MeasurementResult StopRecording()
+        {
+            var result = RecordingStatusViewModel.StopRecording();
+            var measurements = ProcedureSetupViewModel.SelectedProcedure?.Measurements;
+            int next = measurements?.IndexOf(ProcedureSetupViewModel.SelectedMeasurement) + 1 ?? 0;
+            if (result != null && next > 0 && next < measurements.Count)
+                ProcedureSetupViewModel.SelectedMeasurement = measurements[next];
+            return result;
         }
 
         public VerifyViewModel VerifyViewModel
@@ -45,9 +103,12 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref selectedTabIndex, value);
         }
 
+        /// <summary>
+        /// Shows the saved procedures again.
+        /// </summary>
         public void ReloadData()
         {
-            // TODO(issue 7)
+            ProcedureSetupViewModel.ReloadData();
         }
     }
 }

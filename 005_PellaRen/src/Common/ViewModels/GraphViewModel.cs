@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
 using CalvoMex.MVVM;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -13,6 +16,8 @@ namespace PellaRen.Common.ViewModels
         private AxisType selectedYAxisType = AxisType.X;
         private Dictionary<Guid, List<GraphPoint>> graphData = new Dictionary<Guid, List<GraphPoint>>();
         private Dictionary<Guid, string> resultIdToNameDict = new Dictionary<Guid, string>();
+        private ObservableCollection<MeasurementResult> results = new ObservableCollection<MeasurementResult>();
+        private MeasurementResult selectedResult;
 
         /// <summary>
         /// One point of a series, read by the chart by member name.
@@ -22,6 +27,26 @@ namespace PellaRen.Common.ViewModels
             public double X { get; set; }
 
             public double Y { get; set; }
+        }
+
+        /// <summary>
+        /// The choices of both axes.
+        /// </summary>
+        public List<AxisType> AxisTypes { get; } = Enum.GetValues<AxisType>().ToList();
+
+        public ObservableCollection<MeasurementResult> Results
+        {
+            get => results;
+            set => SetValue(ref results, value);
+        }
+
+        /// <summary>
+        /// The result drawn; none draws them all.
+        /// </summary>
+        public MeasurementResult SelectedResult
+        {
+            get => selectedResult;
+            set => SetValue(ref selectedResult, value);
         }
 
         public AxisType SelectedXAxisType
@@ -60,8 +85,18 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public string GetSeries()
         {
-            // TODO(issue 7)
-            return "Line";
+            var data = new Dictionary<Guid, List<GraphPoint>>();
+            var names = new Dictionary<Guid, string>();
+            foreach (var result in SelectedResult == null ? Results.ToList() : new List<MeasurementResult> { SelectedResult })
+            {
+                data[result.Id] = result.Samples.Select(s => new GraphPoint { X = s.Get(SelectedXAxisType), Y = s.Get(SelectedYAxisType) }).ToList();
+                names[result.Id] = result.Name;
+            }
+            ResultIdToNameDict = names;
+            GraphData = data;
+            // Against time the samples follow each other as a line; against another axis they
+            // are a cloud of dots.
+            return SelectedXAxisType == AxisType.T ? "Line" : "Point";
         }
     }
 }

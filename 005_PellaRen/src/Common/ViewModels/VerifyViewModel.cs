@@ -1,5 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -12,12 +20,21 @@ namespace PellaRen.Common.ViewModels
         private AppSettingsViewModel appSettingsViewModel;
         private RecordingStatusViewModel recordingStatusViewModel;
         private bool isCapturing;
+        private CameraPairPreviewViewModel selectedPreview;
+        private CancellationTokenSource captureCancel;
+        private readonly object captureLock = new object();
 
         public VerifyViewModel(AppSettingsViewModel appSettingsViewModel, RecordingStatusViewModel recordingStatusViewModel)
         {
             AppSettingsViewModel = appSettingsViewModel;
             RecordingStatusViewModel = recordingStatusViewModel;
+            StartCapturingCommand = new RelayCommand(StartCapturing);
+            StopCapturingCommand = new RelayCommand(StopCapturing);
         }
+
+        public ICommand StartCapturingCommand { get; }
+
+        public ICommand StopCapturingCommand { get; }
 
         public AppSettingsViewModel AppSettingsViewModel
         {
@@ -31,7 +48,28 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref recordingStatusViewModel, value);
         }
 
+        /// <summary>
+        /// The measuring camera pairs, one tab each.
+        /// </summary>
         public ObservableCollection<CameraPairPreviewViewModel> CameraPairPreviews { get; } = new ObservableCollection<CameraPairPreviewViewModel>();
+
+        public CameraPairPreviewViewModel SelectedPreview
+        {
+            get => selectedPreview;
+            set => SetValue(ref selectedPreview, value);
+        }
+
+        /// <summary>
+        /// How often each camera pair's frames are grabbed (the stand-in cameras have no frame
+        /// rate of their own).
+        /// </summary>
+        public static TimeSpan FrameInterval { get; set; } = TimeSpan.FromMilliseconds(10);
+
+        /// <summary>
+        /// Raised on the capture thread for each frame pair: the pair and where the engine found
+        /// the tracker, or null when it found none.
+        /// </summary>
+        public event Action<CameraPairPreviewViewModel, TrackedPose> FrameProcessed;
 
         /// <summary>
         /// Set while frames are captured; cleared once capturing has stopped.
@@ -42,16 +80,81 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref isCapturing, value);
         }
 
-        public void StartCapturing()
+        /// <summary>
+        /// Makes a tab for each saved camera pair.
+        /// </summary>
+        public void ReloadCameraPairs()
         {
-            // TODO(issue 7): start grabbing frames of the camera pairs.
-            IsCapturing = true;
+            CameraPairPreviews.Clear();
+            foreach (var pair in CameraPair.LoadAll())
+                CameraPairPreviews.Add(new CameraPairPreviewViewModel(pair, AppSettingsViewModel, new AutoROIViewModel(AppSettingsViewModel), RecordingStatusViewModel));
+            SelectedPreview = CameraPairPreviews.FirstOrDefault();
         }
 
+        /// <summary>
+        /// Grabs the camera pairs' frames on a worker until StopCapturing; does nothing while
+        /// already capturing.
+        /// </summary>
+        public void StartCapturing()
+        {
+            if (CameraPairPreviews.Count == 0)
+                ReloadCameraPairs();
+            CancellationTokenSource cancel;
+            lock (captureLock)
+            {
+                if (captureCancel != null)
+                    return;
+                cancel = captureCancel = new CancellationTokenSource();
+                IsCapturing = true;
+            }
+            var previews = CameraPairPreviews.ToList();
+            Task.Run(() => Capture(previews, cancel));
+        }
+
+        /// <summary>
+        /// Asks the worker to stop; IsCapturing turns false once it has.
+        /// </summary>
         public void StopCapturing()
         {
-            // TODO(issue 7): stop grabbing frames.
-            IsCapturing = false;
+            lock (captureLock)
+            {
+                captureCancel?.Cancel();
+                captureCancel = null;
+            }
+        }
+
+        private async Task Capture(List<CameraPairPreviewViewModel> previews, CancellationTokenSource cancel)
+        {
+            try
+            {
+                while (!cancel.IsCancellationRequested)
+                {
+                    foreach (var preview in previews.Where(p => !p.Freeze))
+                        ProcessFrames(preview);
+                    await Task.Delay(FrameInterval);
+                }
+            }
+            finally
+            {
+                lock (captureLock)
+                {
+                    // A StartCapturing made meanwhile keeps its own worker running.
+                    if (captureCancel == null)
+                        IsCapturing = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Grabs one frame of each camera, lets the vision engine locate the tracker and hands the
+        /// result to the recording.
+        /// </summary>
+        private void ProcessFrames(CameraPairPreviewViewModel preview)
+        {
+            var pair = preview.CameraPair;
+            var pose = pair.Calibration.Locate(pair.CameraA.GrabFrame(), pair.CameraB.GrabFrame(), pair.CameraA.CameraSettings.MaxImageSize);
+            RecordingStatusViewModel?.AddSample(pose);
+            FrameProcessed?.Invoke(preview, pose);
         }
 
         /// <summary>

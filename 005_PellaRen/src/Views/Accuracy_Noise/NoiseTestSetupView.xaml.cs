@@ -18,9 +18,24 @@ namespace PellaRen.Views.Accuracy_Noise
             // element is touched.
             InitializeComponent();
         }
+        /// <summary>
+        /// Buttons inside the scroller bubble their Click up to here; the button's Tag names the
+        /// view model's method to run, any other Tag is ignored.
+        /// </summary>
         private void Imbalance_Click_Proxy(object sender, RoutedEventArgs e)
         {
-
+            if (e.OriginalSource is Button b && DataContext is Common.ViewModels.NoiseTest.NoiseTestContainerViewModel vm)
+            {
+                switch (b.Tag?.ToString())
+                {
+                    case nameof(vm.StartNoiseTest):
+                        vm.StartNoiseTest();
+                        break;
+                    case nameof(vm.StopNoiseTest):
+                        vm.StopNoiseTest();
+                        break;
+                }
+            }
         }
     }
 }

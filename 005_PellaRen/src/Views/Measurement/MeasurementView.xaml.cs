@@ -27,34 +27,6 @@ namespace PellaRen.Views.Measurement
     {
         public PanelType PanelType { get; set; }
 
-        /// <summary>
-        /// InitializeComponent fills these fields from named XAML elements. The suppression stops
-        /// code analysis from flagging the ones that code never reads.
-        /// </summary>
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Core.DXTabControl MainTabControl;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal StackPanel CalibrationPanel;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal StackPanel VerifyPanel;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal StackPanel ReferencingPanel;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal StackPanel MeasurementPanel;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal StackPanel MainProgressPanel;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal ProgressRing MainProgressRing;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal TextBlock MainProgressBarTextBlock;
-
         private bool oninit = false;
         public MeasurementView()
         {

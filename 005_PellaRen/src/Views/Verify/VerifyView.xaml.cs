@@ -17,15 +17,6 @@ namespace PellaRen.Views.Verify
     /// </summary>
     public partial class VerifyView : UserControl
     {
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal Grid MainGrid;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DevExpress.Xpf.Core.DXTabItem cameras;
-
-        [SuppressMessage("Microsoft.Performance", "CA1823:AvoidUnusedPrivateFields")]
-        internal DXTabControl MainTabControl;
-
         private bool oninit = false;
         public VerifyView()
         {
