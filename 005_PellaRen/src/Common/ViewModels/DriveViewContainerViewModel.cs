@@ -47,10 +47,12 @@ namespace PellaRen.Common.ViewModels
 
         /// <summary>
         /// Records the selected measurement of the selected procedure, capturing if the preview
-        /// was not; without a selected measurement it says so.
+        /// was not; without a selected measurement it says so, while recording it does nothing.
         /// </summary>
         public void StartRecording()
         {
+            if (RecordingStatusViewModel.IsRecording)
+                return;
             var procedure = ProcedureSetupViewModel.SelectedProcedure;
             var measurement = ProcedureSetupViewModel.SelectedMeasurement;
             if (procedure == null || measurement == null || !procedure.Measurements.Contains(measurement))

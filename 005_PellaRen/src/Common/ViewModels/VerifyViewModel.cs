@@ -92,13 +92,11 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Grabs the camera pairs' frames on a worker until StopCapturing; does nothing while
-        /// already capturing.
+        /// Makes the tabs of the saved camera pairs and grabs their frames on a worker until
+        /// StopCapturing; does nothing while already capturing.
         /// </summary>
         public void StartCapturing()
         {
-            if (CameraPairPreviews.Count == 0)
-                ReloadCameraPairs();
             CancellationTokenSource cancel;
             lock (captureLock)
             {
@@ -107,6 +105,7 @@ namespace PellaRen.Common.ViewModels
                 cancel = captureCancel = new CancellationTokenSource();
                 IsCapturing = true;
             }
+            ReloadCameraPairs();
             var previews = CameraPairPreviews.ToList();
             Task.Run(() => Capture(previews, cancel));
         }
