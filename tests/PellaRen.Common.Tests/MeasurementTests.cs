@@ -38,6 +38,20 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void ScaleSettings_LoadGivesWhatWasSaved_DefaultsAreStoredToo()
+        {
+            new AppSettingsViewModel(null) { ScaleMin = 10, ScaleMax = 200 }.SaveScaleSettings();
+            var settings = new AppSettingsViewModel(null);
+            settings.LoadScaleSettings();
+            Assert.Equal((10, 200), (settings.ScaleMin, settings.ScaleMax));
+
+            settings.SetDefaultImageSettings();
+            settings.ScaleMin = 50;
+            settings.LoadScaleSettings();
+            Assert.Equal((0, 255), (settings.ScaleMin, settings.ScaleMax));
+        }
+
+        [Fact]
         public void Procedures_RenamesRefuseEmptyAndTakenNames_MeasurementsMove()
         {
             var setup = new ProcedureSetupViewModel();
