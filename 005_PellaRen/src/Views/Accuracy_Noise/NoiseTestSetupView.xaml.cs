@@ -24,7 +24,7 @@ namespace PellaRen.Views.Accuracy_Noise
         /// </summary>
         private void Imbalance_Click_Proxy(object sender, RoutedEventArgs e)
         {
-            if (e.OriginalSource is Button b && DataContext is Common.ViewModels.NoiseTest.NoiseTestContainerViewModel vm)
+            if (e.OriginalSource is Button b && ((FrameworkElement)sender).DataContext is Common.ViewModels.NoiseTest.NoiseTestContainerViewModel vm)
             {
                 switch (b.Tag?.ToString())
                 {
