@@ -137,7 +137,10 @@ namespace PellaRen.Common.ViewModels
             {
                 lock (captureLock)
                 {
-                    // A StartCapturing made meanwhile keeps its own worker running.
+                    // A worker that failed ends the capture; a StartCapturing made meanwhile
+                    // keeps its own worker running.
+                    if (captureCancel == cancel)
+                        captureCancel = null;
                     if (captureCancel == null)
                         IsCapturing = false;
                 }
