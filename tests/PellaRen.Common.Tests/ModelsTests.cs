@@ -8,6 +8,9 @@ using PellaRen.Common.Services;
 using PellaRen.Common.Utilities;
 using Xunit;
 
+// The view models share static state (the active session, the hardware trigger): test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PellaRen.Common.Tests
 {
     public class ModelsTests

@@ -35,6 +35,19 @@ namespace PellaRen.Common.Models
     }
 
     /// <summary>
+    /// Where a tracker is: position (mm, camera A's axes) and rotation.
+    /// </summary>
+    public class TrackedPose
+    {
+        public double X { get; set; }
+        public double Y { get; set; }
+        public double Z { get; set; }
+        public double RX { get; set; }
+        public double RY { get; set; }
+        public double RZ { get; set; }
+    }
+
+    /// <summary>
     /// A tracker's pose T seconds after the recording started.
     /// </summary>
     public class PoseSample : TrackedPose

@@ -42,11 +42,10 @@ namespace PellaRen.Common.ViewModels
             var session = Models.App.ActiveSession;
             if (session == null)
                 return;
-            int number = 1;
             foreach (var location in session.LocDefinitions)
             {
                 var groups = session.ActiveAcquisition.TrackerGroupCollection.Where(tg => location.TrackerGroupIds.Contains(tg.Id));
-                Columns.Add(new CameraReferenceColumnViewModel("Location " + number++, groups));
+                Columns.Add(new CameraReferenceColumnViewModel(location.Name, groups));
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using CalvoMex.MVVM;
 
 namespace PellaRen.Common.ViewModels
@@ -8,6 +9,11 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerSetupViewModel : BindableBase
     {
         private TrackerGroupViewModel selectedTrackerGroup;
+
+        /// <summary>
+        /// The cloud tracker groups.
+        /// </summary>
+        public ObservableCollection<TrackerGroupViewModel> TrackerGroups { get; } = new ObservableCollection<TrackerGroupViewModel>();
 
         public TrackerGroupViewModel SelectedTrackerGroup
         {

@@ -1,6 +1,7 @@
 using System.Windows.Input;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
+using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -68,7 +69,7 @@ namespace PellaRen.Common.ViewModels
         /// Ends the recording (its result goes to the results screen) and selects the procedure's
         /// next measurement.
         /// </summary>
-        public Models.MeasurementResult StopRecording()
+        public MeasurementResult StopRecording()
         {
             var result = RecordingStatusViewModel.StopRecording();
             var measurements = ProcedureSetupViewModel.SelectedProcedure?.Measurements;

@@ -17,8 +17,21 @@ namespace PellaRen.Views.AdvancedWindow
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// The cloud groups are read again when their tab (index 0) shows; the preview runs only
+        /// while its tab (index 1) shows.
+        /// </summary>
         private void MainTabControl_SelectionChanged(object sender, TabControlSelectionChangedEventArgs e)
         {
+            if (!(DataContext is AdvancedSettingsViewModel viewModel))
+                return;
+            if (e.NewSelectedIndex == 1)
+                viewModel.CloudTrackerContainerViewModel.StartPreview();
+            else
+            {
+                viewModel.CloudTrackerContainerViewModel.StopCapturing();
+                viewModel.CloudTrackerContainerViewModel.ReloadData();
+            }
         }
 
         private void VerifyCalibrationButton_Click(object sender, RoutedEventArgs e)
@@ -42,6 +55,7 @@ namespace PellaRen.Views.AdvancedWindow
             {
                 return;
             }
+            cloudViewModel.CloudTab.ContentVM.SetCenterTracker(selectedGroup, changedTracker);
         }
 
         private void ComboBox_DropDownOpened(object sender, EventArgs e)
