@@ -40,12 +40,6 @@ namespace NICCheckList
 		}
 
 		/// <summary>
-		/// The key is closed only when the garbage collector finalizes the opener, so keys opened
-		/// by the static helpers stay open until then.
-		/// </summary>
-		~KeyOpener() => Key?.Close();
-
-		/// <summary>
 		/// Enumerate the current subkey(s) from the given path
 		/// </summary>
 		/// <returns> the name of the current subkey</returns>
