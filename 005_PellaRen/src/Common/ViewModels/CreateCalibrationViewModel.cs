@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.Windows.Input;
-using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.Utilities;
 
@@ -10,16 +8,10 @@ namespace PellaRen.Common.ViewModels
     /// The create calibration window: captures images of the verification tool with a camera pair
     /// and computes the pair's calibration.
     /// </summary>
-    public partial class CreateCalibrationViewModel : BindableBase
+    public partial class CreateCalibrationViewModel : SnapImagesViewModel
     {
-        private CameraPairPreviewViewModel cameraPairPreview;
-        private VerificationToolViewModel verification;
         private CameraCalibrationViewModel cameraCalibrationViewModel;
         private bool calibrationInProgress;
-        private int snappedImagesCount;
-        private string statusText;
-        private readonly List<(byte[] A, byte[] B)> snappedImages = new List<(byte[] A, byte[] B)>();
-        private readonly TriggeredCapture capture = new TriggeredCapture();
 
         public CreateCalibrationViewModel(CameraPairPreviewViewModel cameraPairPreview, VerificationToolViewModel verification, CameraCalibrationViewModel cameraCalibrationViewModel)
         {
@@ -32,18 +24,6 @@ namespace PellaRen.Common.ViewModels
             CreateCalibrationCommand = new RelayCommand(CreateCalibration, () => CalibrationInProgress && SnappedImagesCount >= StereoCalibration.MinImages);
         }
 
-        public CameraPairPreviewViewModel CameraPairPreview
-        {
-            get => cameraPairPreview;
-            set => SetValue(ref cameraPairPreview, value);
-        }
-
-        public VerificationToolViewModel Verification
-        {
-            get => verification;
-            set => SetValue(ref verification, value);
-        }
-
         public CameraCalibrationViewModel CameraCalibrationViewModel
         {
             get => cameraCalibrationViewModel;
@@ -53,30 +33,7 @@ namespace PellaRen.Common.ViewModels
         public bool CalibrationInProgress
         {
             get => calibrationInProgress;
-            set
-            {
-                SetValue(ref calibrationInProgress, value);
-                RaiseCanExecuteChanged();
-            }
-        }
-
-        /// <summary>
-        /// Frame pairs snapped since capturing started.
-        /// </summary>
-        public int SnappedImagesCount
-        {
-            get => snappedImagesCount;
-            set
-            {
-                SetValue(ref snappedImagesCount, value);
-                RaiseCanExecuteChanged();
-            }
-        }
-
-        public string StatusText
-        {
-            get => statusText;
-            set => SetValue(ref statusText, value);
+            set => SetValueAndRaise(ref calibrationInProgress, value);
         }
 
         public ICommand CancelCalibrationCommand { get; }
@@ -102,12 +59,7 @@ namespace PellaRen.Common.ViewModels
         public void StartCapturing()
         {
             CalibrationInProgress = true;
-            StatusText = $"Press the trigger to snap the target ({StereoCalibration.MinImages} images at least).";
-            capture.Start(CameraPairPreview.CameraPair, frames =>
-            {
-                snappedImages.Add(frames);
-                SnappedImagesCount = snappedImages.Count;
-            });
+            StartSnapping($"Press the trigger to snap the target ({StereoCalibration.MinImages} images at least).");
         }
 
         /// <summary>
@@ -138,8 +90,7 @@ namespace PellaRen.Common.ViewModels
         private void Back()
         {
             StopCapturing();
-            snappedImages.Clear();
-            SnappedImagesCount = 0;
+            DropImages();
         }
 
         private void StopCapturing()
@@ -148,11 +99,6 @@ namespace PellaRen.Common.ViewModels
             CalibrationInProgress = false;
         }
 
-        private void RaiseCanExecuteChanged()
-        {
-            ((RelayCommand)CancelCalibrationCommand)?.RaiseCanExecuteChanged();
-            ((RelayCommand)SnapImageCommand)?.RaiseCanExecuteChanged();
-            ((RelayCommand)CreateCalibrationCommand)?.RaiseCanExecuteChanged();
-        }
+        protected override ICommand[] Commands => new[] { CancelCalibrationCommand, SnapImageCommand, CreateCalibrationCommand };
     }
 }

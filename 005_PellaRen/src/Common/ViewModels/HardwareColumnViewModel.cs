@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
@@ -88,19 +90,6 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref cpListViewEnabled, value);
         }
 
-        /// <summary>
-        /// The camera pair picked in the picker; -1 for none. Picking one places it here.
-        /// </summary>
-        public int CPListSelIndex
-        {
-            get => cpListSelIndex;
-            set
-            {
-                if (SetValue(ref cpListSelIndex, value) && value >= 0 && value < AvailableCameraPairs.Count)
-                    AddCameraPair(AvailableCameraPairs[value]);
-            }
-        }
-
         public bool TGListViewEnabled
         {
             get => tgListViewEnabled;
@@ -108,16 +97,24 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// The tracker group picked in the picker; -1 for none. Picking one places it here.
+        /// The camera pair (tracker group) picked in its picker; -1 for none. Picking one places it here.
         /// </summary>
+        public int CPListSelIndex
+        {
+            get => cpListSelIndex;
+            set => Pick(ref cpListSelIndex, value, AvailableCameraPairs, AddCameraPair);
+        }
+
         public int TGListSelIndex
         {
             get => tgListSelIndex;
-            set
-            {
-                if (SetValue(ref tgListSelIndex, value) && value >= 0 && value < AvailableTrackerGroups.Count)
-                    AddTrackerGroup(AvailableTrackerGroups[value]);
-            }
+            set => Pick(ref tgListSelIndex, value, AvailableTrackerGroups, AddTrackerGroup);
+        }
+
+        private void Pick<T>(ref int index, int value, List<T> available, Action<T> add, [CallerMemberName] string propertyName = null)
+        {
+            if (SetValue(ref index, value, propertyName) && value >= 0 && value < available.Count)
+                add(available[value]);
         }
 
         private void AddCameraPair(CameraPair cameraPair)

@@ -1,12 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Numerics;
 using System.Windows.Input;
-using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
-using PellaRen.Common.Models;
 using PellaRen.Common.Utilities;
 
 namespace PellaRen.Common.ViewModels
@@ -15,22 +11,16 @@ namespace PellaRen.Common.ViewModels
     /// The trackers page of the advanced settings window: the trackers and the camera preview
     /// used to measure them (sphere fit, snap calibration).
     /// </summary>
-    public partial class TrackerViewPreviewViewModel : BindableBase
+    public partial class TrackerViewPreviewViewModel : CalibrationCameraOperationViewModel
     {
         /// <summary>
         /// Positions a sphere measurement takes before it fits the sphere.
         /// </summary>
         public const int SpherePoints = 10;
 
-        private AppSettingsViewModel appSettingsViewModel;
         private bool isMeasuringSphere;
-        private bool isPerfOperation;
         private TrackerViewModel selectedTracker;
-        private CameraPairPreviewViewModel cameraPairPreview;
-        private string statusText;
         private bool showCalibrationOptions;
-        private readonly List<Vector3> spherePositions = new List<Vector3>();
-        private readonly TriggeredCapture capture = new TriggeredCapture();
 
         public TrackerViewPreviewViewModel(AppSettingsViewModel appSettingsViewModel)
         {
@@ -44,33 +34,12 @@ namespace PellaRen.Common.ViewModels
             VerifyCalibrationCommand = new RelayCommand(() => StartOperation(false, frames => CheckDots(frames, false)));
         }
 
-        public AppSettingsViewModel AppSettingsViewModel
-        {
-            get => appSettingsViewModel;
-            set => SetValue(ref appSettingsViewModel, value);
-        }
-
         public ObservableCollection<TrackerViewModel> Trackers { get; }
 
         public TrackerViewModel SelectedTracker
         {
             get => selectedTracker;
             set => SetValue(ref selectedTracker, value);
-        }
-
-        /// <summary>
-        /// The calibration camera's preview, made when an operation starts.
-        /// </summary>
-        public CameraPairPreviewViewModel CameraPairPreview
-        {
-            get => cameraPairPreview;
-            set => SetValue(ref cameraPairPreview, value);
-        }
-
-        public string StatusText
-        {
-            get => statusText;
-            set => SetValue(ref statusText, value);
         }
 
         /// <summary>
@@ -85,20 +54,7 @@ namespace PellaRen.Common.ViewModels
         public bool IsMeasuringSphere
         {
             get => isMeasuringSphere;
-            set
-            {
-                SetValue(ref isMeasuringSphere, value);
-                ((RelayCommand)CancelSphereMeasurementCommand).RaiseCanExecuteChanged();
-            }
-        }
-
-        /// <summary>
-        /// While set, PageDown also acts as the hardware trigger.
-        /// </summary>
-        public bool IsPerfOperation
-        {
-            get => isPerfOperation;
-            set => SetValue(ref isPerfOperation, value);
+            set => SetMeasuring(ref isMeasuringSphere, value, CancelSphereMeasurementCommand);
         }
 
         public ICommand CancelSphereMeasurementCommand { get; }
@@ -141,59 +97,27 @@ namespace PellaRen.Common.ViewModels
             Trackers.Remove(SelectedTracker);
         }
 
-        /// <summary>
-        /// Starts snapping with the calibration camera for the selected tracker; refused, with the
-        /// reason in StatusText, without a tracker or a calibrated calibration camera.
-        /// </summary>
-        private void StartOperation(bool sphere, Action<(byte[] A, byte[] B)> onFrames)
-        {
-            var pair = CameraPair.LoadCalibrationCamera();
-            if (SelectedTracker == null)
-                StatusText = "Select a tracker first.";
-            else if (pair == null || !pair.IsCalibrated)
-                StatusText = "Set a calibrated calibration camera first.";
-            else
-            {
-                StopCapturing();
-                CameraPairPreview = new CameraPairPreviewViewModel(pair, AppSettingsViewModel, null, null);
-                spherePositions.Clear();
-                IsMeasuringSphere = sphere;
-                IsPerfOperation = true;
-                StatusText = "Press the trigger.";
-                capture.Start(pair, onFrames);
-            }
-        }
+        private void StartOperation(bool sphere, Action<(byte[] A, byte[] B)> onFrames) =>
+            StartOperation(SelectedTracker != null, "Select a tracker first.", sphere, onFrames);
+
+        protected override void SetMeasuring(bool measuring) => IsMeasuringSphere = measuring;
 
         private void OnSpherePosition((byte[] A, byte[] B) frames)
         {
-            var pair = CameraPairPreview.CameraPair;
-            var position = pair.Calibration.LocateInMillimetres(frames.A, frames.B, TriggeredCapture.FrameSize(pair), pair.CameraA.CameraSettings.LensFactor);
-            if (position == null)
+            if (!AddPosition(frames, "Tracker not found; press the trigger again.", SpherePoints, "."))
+                return;
+            EndMeasurement(SphereFit.Fit(Positions), "The positions lie on one plane; turn the tracker further and measure again.", sphere =>
             {
-                StatusText = "Tracker not found; press the trigger again.";
-                return;
-            }
-            spherePositions.Add(position.Value);
-            StatusText = $"{spherePositions.Count} of {SpherePoints} positions.";
-            if (spherePositions.Count < SpherePoints)
-                return;
-            var sphere = SphereFit.Fit(spherePositions);
-            CancelSphereMeasurement(true);
-            if (sphere == null)
-            {
-                StatusText = "The positions lie on one plane; turn the tracker further and measure again.";
-                return;
-            }
-            SelectedTracker.PivotRadius = sphere.Value.Radius;
-            SelectedTracker.Save();
-            StatusText = $"Pivot at {sphere.Value.Centre}, {sphere.Value.Radius:0.00} mm from the tracker.";
+                SelectedTracker.PivotRadius = sphere.Radius;
+                SelectedTracker.Save();
+                return $"Pivot at {sphere.Centre}, {sphere.Radius:0.00} mm from the tracker.";
+            });
         }
 
         private void CheckDots((byte[] A, byte[] B) frames, bool calibrate)
         {
             StopCapturing();
-            var size = TriggeredCapture.FrameSize(CameraPairPreview.CameraPair);
-            int a = StereoCalibration.FindDots(frames.A, size).Count, b = StereoCalibration.FindDots(frames.B, size).Count;
+            var (a, b) = CountDots(frames);
             bool allSeen = a == SelectedTracker.DotCount && b == SelectedTracker.DotCount;
             if (calibrate && allSeen)
             {
@@ -213,16 +137,8 @@ namespace PellaRen.Common.ViewModels
             if (!IsMeasuringSphere)
                 return;
             StopCapturing();
-            spherePositions.Clear();
             if (!closing)
                 StatusText = "Sphere measurement cancelled.";
-        }
-
-        public void StopCapturing()
-        {
-            capture.Stop();
-            IsMeasuringSphere = false;
-            IsPerfOperation = false;
         }
 
         /// <summary>

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using CalvoMex.MVVM;
 using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.Utilities;
 
@@ -12,15 +10,9 @@ namespace PellaRen.Common.ViewModels
     /// The verify calibration window: measures the verification tool with a calibrated camera pair
     /// and compares it with the tool's known dimensions.
     /// </summary>
-    public partial class VerifyCalibrationViewModel : BindableBase
+    public partial class VerifyCalibrationViewModel : SnapImagesViewModel
     {
-        private CameraPairPreviewViewModel cameraPairPreview;
-        private VerificationToolViewModel verification;
         private bool verificationInProgress;
-        private int snappedImagesCount;
-        private string statusText;
-        private readonly List<(byte[] A, byte[] B)> snappedImages = new List<(byte[] A, byte[] B)>();
-        private readonly TriggeredCapture capture = new TriggeredCapture();
 
         public VerifyCalibrationViewModel(CameraPairPreviewViewModel cameraPairPreview, VerificationToolViewModel verification)
         {
@@ -31,45 +23,10 @@ namespace PellaRen.Common.ViewModels
             VerifyCommand = new RelayCommand(Verify, () => VerificationInProgress && SnappedImagesCount > 0);
         }
 
-        public CameraPairPreviewViewModel CameraPairPreview
-        {
-            get => cameraPairPreview;
-            set => SetValue(ref cameraPairPreview, value);
-        }
-
-        public VerificationToolViewModel Verification
-        {
-            get => verification;
-            set => SetValue(ref verification, value);
-        }
-
         public bool VerificationInProgress
         {
             get => verificationInProgress;
-            set
-            {
-                SetValue(ref verificationInProgress, value);
-                RaiseCanExecuteChanged();
-            }
-        }
-
-        /// <summary>
-        /// Frame pairs snapped since capturing started.
-        /// </summary>
-        public int SnappedImagesCount
-        {
-            get => snappedImagesCount;
-            set
-            {
-                SetValue(ref snappedImagesCount, value);
-                RaiseCanExecuteChanged();
-            }
-        }
-
-        public string StatusText
-        {
-            get => statusText;
-            set => SetValue(ref statusText, value);
+            set => SetValueAndRaise(ref verificationInProgress, value);
         }
 
         /// <summary>
@@ -96,12 +53,7 @@ namespace PellaRen.Common.ViewModels
                 return;
             }
             VerificationInProgress = true;
-            StatusText = "Press the trigger to snap the verification tool.";
-            capture.Start(CameraPairPreview.CameraPair, frames =>
-            {
-                snappedImages.Add(frames);
-                SnappedImagesCount = snappedImages.Count;
-            });
+            StartSnapping("Press the trigger to snap the verification tool.");
         }
 
         private void Verify()
@@ -131,14 +83,9 @@ namespace PellaRen.Common.ViewModels
         {
             capture.Stop();
             VerificationInProgress = false;
-            snappedImages.Clear();
-            SnappedImagesCount = 0;
+            DropImages();
         }
 
-        private void RaiseCanExecuteChanged()
-        {
-            ((RelayCommand)CancelVerificationCommand)?.RaiseCanExecuteChanged();
-            ((RelayCommand)VerifyCommand)?.RaiseCanExecuteChanged();
-        }
+        protected override ICommand[] Commands => new[] { CancelVerificationCommand, VerifyCommand };
     }
 }
