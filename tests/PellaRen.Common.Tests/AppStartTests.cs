@@ -16,10 +16,11 @@ namespace PellaRen.Common.Tests
             var service = new QueuedMessageBoxService((title, message) => shown.Add(title));
             MainViewModel.MessageBoxService = service;
             MainViewModel.ShowMessage("No Tracker Group", "Please select a tracker group");
+            MainViewModel.ShowMessage("No Active Session", "An active session is required");
             Assert.Empty(shown);
 
             service.AllowShowing = true;
-            Assert.Equal(new[] { "No Tracker Group" }, shown);
+            Assert.Equal(new[] { "No Tracker Group", "No Active Session" }, shown);
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using PellaRen.Common;
 using PellaRen.Common.Models;
-using PellaRen.Common.Services;
 using PellaRen.Common.Utilities;
 using Xunit;
 
@@ -54,20 +53,6 @@ namespace PellaRen.Common.Tests
         [Fact]
         public void CleanName_DropsCharactersAFileNameCannotHold()
             => Assert.Equal("Session 1", NameUtilities.CleanName(" Se<s>sion:\t 1?. "));
-
-        [Fact]
-        public void QueuedMessageBoxService_HoldsMessagesUntilAllowed_ThenShowsInOrder()
-        {
-            var shown = new List<string>();
-            var service = new QueuedMessageBoxService((title, message) => shown.Add(title + ": " + message));
-            service.ShowMessage("A", "1");
-            service.ShowMessage("B", "2");
-            Assert.Empty(shown);
-
-            service.AllowShowing = true;
-            service.ShowMessage("C", "3");
-            Assert.Equal(new[] { "A: 1", "B: 2", "C: 3" }, shown);
-        }
 
         [Fact]
         public void CameraPair_SaveKeepsCalibrationSettings()
