@@ -36,6 +36,8 @@ namespace PellaRen
         private const string MutexName = @"Global\PellaRen.SingleInstance";
 
         public PellaRen.Common.Models.App ApplicationData { get; set; }
+        // The tracker groups of the program's ApplicationData, as TGDefToVisibilityConverter reads them.
+        public static System.Collections.ObjectModel.ObservableCollection<TrackerGroup> TrackerGroups => ((App)Current).ApplicationData.TrackerGroups;
         public AppManager AppManager { get; set; }
 
         public AdvancedSettingsWindow AdvancedSettingsWindow { get; set; }

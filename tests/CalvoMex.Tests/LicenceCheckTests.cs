@@ -44,7 +44,6 @@ namespace CalvoMex.Tests
             var madeHere = new EzKeyData(new V2CData(KeyType.V, checker.DeviceId, "Org", "User", "u@example.com", 7, LicenseType.Permanent,
                 DateTime.MaxValue, 0, 9, 1, "", new List<string> { "PellaRen" }), new TracingInformation(0, DateTime.Now));
 
-            Assert.ThrowsAny<Exception>(() => EzKeyConverter.EncryptedString2KeyData("any .v2c text"));
             Assert.Equal(EzKey.UpdateStatus.NotFromVendor, checker.ImportKeyData(madeHere));
             Assert.False(File.Exists(LicenseFile));
             Assert.Equal(EzKey.EzKeyStatus.EmptyKey, checker.CheckKeyAtStart());

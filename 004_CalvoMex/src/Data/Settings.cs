@@ -326,8 +326,8 @@ namespace CalvoMex.Data
 			{
 				// What happens when you load a new or updated Architecture with a custom Settings file?  The Settings don't Exist.  Let's fix that.
 				Logger.Log("File " + _settingsFilePath + " does not exist.", LogType.Error);
-				// The new file holds only the ParentWindow line. That line is not loaded into the
-				// in-memory list, so the next save drops it.
+				// The new file holds only the ParentWindow line (an element in xml mode). It is not
+				// loaded into the in-memory list, so the next save drops it.
 				File.AppendAllText(_settingsFilePath, fileType == "xml" ? new XElement("Settings", new XElement("ParentWindow", parentSettingFileName)).ToString() : "ParentWindow=" + parentSettingFileName);
 			}
 			else if (fileType == "data")

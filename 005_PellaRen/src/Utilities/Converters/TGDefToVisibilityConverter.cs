@@ -25,11 +25,11 @@ namespace PellaRen.Utilities.Converters
             {
                 // A definition whose group id is not in App.TrackerGroups gives UnsetValue, so
                 // First below never runs on an empty sequence.
-                if (((App)Application.Current).ApplicationData.TrackerGroups.Where(group => group.Id == tgDef.TrackerGroupId).Count() <= 0)
+                if (App.TrackerGroups.Where(group => group.Id == tgDef.TrackerGroupId).Count() <= 0)
                 {
                     return DependencyProperty.UnsetValue;
                 }
-                trackerGroup = ((App)Application.Current).ApplicationData.TrackerGroups.Where(group => group.Id == tgDef.TrackerGroupId).First();
+                trackerGroup = App.TrackerGroups.Where(group => group.Id == tgDef.TrackerGroupId).First();
                 alignmentOptionType = tgDef.AlignmentType;
             }
             else
@@ -39,11 +39,11 @@ namespace PellaRen.Utilities.Converters
                 TGDefinitionViewModel tgDefVM = value as TGDefinitionViewModel;
                 if (tgDefVM != null)
                 {
-                    if (((App)Application.Current).ApplicationData.TrackerGroups.Where(group => group.Id == tgDefVM.TrackerGroupDefinition.TrackerGroupId).Count() <= 0)
+                    if (App.TrackerGroups.Where(group => group.Id == tgDefVM.TrackerGroupDefinition.TrackerGroupId).Count() <= 0)
                     {
                         return DependencyProperty.UnsetValue;
                     }
-                    trackerGroup = ((App)Application.Current).ApplicationData.TrackerGroups.Where(group => group.Id == tgDefVM.TrackerGroupDefinition.TrackerGroupId).First();
+                    trackerGroup = App.TrackerGroups.Where(group => group.Id == tgDefVM.TrackerGroupDefinition.TrackerGroupId).First();
                     alignmentOptionType = tgDefVM.AlignmentOptionType;
                 }
                 else
