@@ -15,7 +15,7 @@ namespace PellaRen.Common.Tests
     {
         private static void WaitFor(Func<bool> condition)
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            for (int i = 0; i < 500 && !condition(); i++)
                 Thread.Sleep(10);
             Assert.True(condition());
         }

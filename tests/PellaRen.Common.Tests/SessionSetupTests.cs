@@ -158,7 +158,9 @@ namespace PellaRen.Common.Tests
             run = dialog.CorrectImbalance();
             SetPlane(definition, 0);
             HardwareInterface.IsTriggerPressed = true;
-            await Task.Delay(200);
+            // The press is taken on the dialog's next poll; wait (at most 5 s) for the new measurement.
+            for (var i = 0; i < 500 && definition.WheelAlignmentResultsTemp.Shims[0] != 0; i++)
+                await Task.Delay(10);
             dialog.AcceptCommand.Execute(null);
             await run;
             Assert.True(dialog.Accepted);
