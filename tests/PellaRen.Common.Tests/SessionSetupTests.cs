@@ -50,7 +50,7 @@ namespace PellaRen.Common.Tests
 
             rename.NewName = " :? ";
             Assert.False(rename.ValidateName().Item1);
-            rename.NewName = "Rename two";
+            rename.NewName = "rename TWO";
             Assert.False(rename.ValidateName().Item1);
             rename.NewName = "Rename one";
             Assert.True(rename.ValidateName().Item1);

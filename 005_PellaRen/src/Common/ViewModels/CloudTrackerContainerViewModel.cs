@@ -20,7 +20,7 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Reads the saved cloud tracker groups again into the cloud tab (made on first use),
+        /// Reads the saved trackers and cloud tracker groups again into the cloud tab (made on first use),
         /// keeping the selected group selected.
         /// </summary>
         public void ReloadData()
@@ -28,6 +28,9 @@ namespace PellaRen.Common.ViewModels
             CloudTab ??= new TabPageViewModel<CloudTrackerSetupViewModel> { ContentVM = new CloudTrackerSetupViewModel() };
             var setup = CloudTab.ContentVM;
             var selectedId = setup.SelectedTrackerGroup?.TrackerGroup.Id;
+            setup.Trackers.Clear();
+            foreach (var tracker in TrackerViewModel.LoadAll().OrderBy(t => t.Id))
+                setup.Trackers.Add(tracker);
             setup.TrackerGroups.Clear();
             foreach (var tg in TrackerGroup.LoadAll().Where(tg => tg.Type == TrackerGroupType.Cloud))
                 setup.TrackerGroups.Add(new TrackerGroupViewModel { TrackerGroup = tg });

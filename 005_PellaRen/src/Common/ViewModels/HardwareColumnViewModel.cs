@@ -32,6 +32,9 @@ namespace PellaRen.Common.ViewModels
             CameraPairs = new ObservableCollection<CameraPair>(cameraPairs.Where(cp => location.CameraPairIds.Contains(cp.Id)));
             TrackerGroups = new ObservableCollection<TrackerGroupViewModel>(trackerGroups.Where(tg => location.TrackerGroupIds.Contains(tg.TrackerGroup.Id)));
             SelectedTrackerGroup = TrackerGroups.FirstOrDefault();
+            // The barcode icon binds the selected group itself, so its barcode changing tells the group again.
+            foreach (var tg in AvailableTrackerGroups)
+                tg.PropertyChanged += (s, e) => { if (s == SelectedTrackerGroup && e.PropertyName == nameof(TrackerGroupViewModel.Barcode)) OnPropertyChanged(nameof(SelectedTrackerGroup)); };
             AddCameraPairCommand = new RelayCommand(() => CPListViewEnabled = true);
             RemoveCameraPairCommand = new RelayCommand(RemoveCameraPair);
             AddTrackerGroupCommand = new RelayCommand(() => TGListViewEnabled = true);

@@ -231,6 +231,12 @@ namespace PellaRen.Common.ViewModels
             NoiseViewVisible = viewName == "Noise";
             DriveViewVisible = viewName == "Measure";
             ResultsViewVisible = viewName == "Results";
+            if (viewName == "Hardware")
+            {
+                // Cameras, tracker groups and cloud trackers may have changed since it was last shown.
+                HardwareSetupViewModel?.ReloadData();
+                CloudTrackerContainerViewModel?.ReloadData();
+            }
             if (viewName == "Advanced")
                 ShowAdvancedSettingsWindow();
         }

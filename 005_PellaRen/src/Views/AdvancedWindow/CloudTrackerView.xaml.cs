@@ -43,6 +43,9 @@ namespace PellaRen.Views.AdvancedWindow
 
         private void SelectedCenterTracker_Changed(object sender, SelectionChangedEventArgs e)
         {
+            // Showing a row's saved centre also selects; only the user's choice is stored.
+            if (!((ComboBox)sender).IsKeyboardFocusWithin)
+                return;
             AdvancedSettingsViewModel viewModel = (AdvancedSettingsViewModel)DataContext;
             CloudTrackerContainerViewModel cloudViewModel = viewModel.CloudTrackerContainerViewModel;
             // Leaves when there is no tab, no content or no selected group, since any null in the

@@ -51,6 +51,9 @@ namespace PellaRen.Views.HardwareSetup
 
         private void SelectedCenterTracker_Changed(object sender, SelectionChangedEventArgs e)
         {
+            // Showing a row's saved centre also selects; only the user's choice is stored.
+            if (!((ComboBox)sender).IsKeyboardFocusWithin)
+                return;
             CloudTrackerContainerViewModel container = ((MainViewModel)DataContext).CloudTrackerContainerViewModel;
             if(container.CloudTab?.ContentVM?.SelectedTrackerGroup is null)
             {

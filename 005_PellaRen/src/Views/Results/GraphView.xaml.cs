@@ -20,6 +20,8 @@ namespace PellaRen.Views.Results
         public GraphView()
         {
             InitializeComponent();
+            // A reload refills the results in place, so the graph is redrawn on each change.
+            DataContextChanged += (s, e) => { if (e.NewValue is GraphViewModel vm) vm.Results.CollectionChanged += (_, _) => IndexChanged(null, null); };
         }
 
         public void UpdateGraphAxes()

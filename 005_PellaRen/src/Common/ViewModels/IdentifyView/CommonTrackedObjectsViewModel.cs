@@ -71,6 +71,10 @@ namespace PellaRen.Common.ViewModels.IdentifyView
                 foreach (var id in location.TrackedObjectNames.Where(n => n.Value == oldName).Select(n => n.Key).ToList())
                     location.TrackedObjectNames[id] = newName;
             session.Save();
+            // The open location tabs would otherwise save the old names back.
+            if (MainViewModel.Current?.IdentifyViewModel is { } identify)
+                foreach (var tab in identify.LocationTabs)
+                    tab.ContentVM.RefreshTrackedObjects();
         }
     }
 }

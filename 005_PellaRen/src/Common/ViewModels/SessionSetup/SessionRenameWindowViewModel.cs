@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using CalvoMex.MVVM;
 using PellaRen.Common.Utilities;
 
@@ -35,7 +37,7 @@ namespace PellaRen.Common.ViewModels.SessionSetup
         }
 
         /// <summary>
-        /// True when NewName, cleaned as a file name, is not empty and no other session has it;
+        /// True when NewName, cleaned as a file name, is not empty and no other session has it (case ignored, as file names);
         /// otherwise false and the reason.
         /// </summary>
         public (bool, string) ValidateName()
@@ -43,7 +45,7 @@ namespace PellaRen.Common.ViewModels.SessionSetup
             var name = NameUtilities.CleanName(NewName ?? "");
             if (name.Length == 0)
                 return (false, "The name cannot be empty.");
-            if (name != CurrentName && SessionNames.Contains(name))
+            if (!StringComparer.OrdinalIgnoreCase.Equals(name, CurrentName) && SessionNames.Contains(name, StringComparer.OrdinalIgnoreCase))
                 return (false, "A session named \"" + name + "\" already exists.");
             return (true, "");
         }
