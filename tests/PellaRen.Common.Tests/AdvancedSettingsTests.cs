@@ -54,6 +54,7 @@ namespace PellaRen.Common.Tests
             var checker = AdvancedSettingsViewModel.CreateProductChecker();
             Assert.Equal(Product.PellaRen, checker.MyProduct);
             Assert.Equal(EzKey.EzKeyStatus.EmptyKey, checker.CheckProductLicense());
+            Assert.Same(checker, AdvancedSettingsViewModel.CreateProductChecker());
         }
 
         [Fact]
@@ -84,6 +85,29 @@ namespace PellaRen.Common.Tests
             camera.CameraSettings.PixelSize = 5;
             vm.UpdateCameraLensFactor();
             Assert.Equal(5000, CameraPair.LoadAll().Single(p => p.Id == pair.Id).CameraA.CameraSettings.LensFactor);
+        }
+
+        [Fact]
+        public void CameraSetup_ReloadsOnManage_SoItKeepsACalibrationSavedMeanwhile()
+        {
+            var vm = new AdvancedSettingsViewModel(null) { CameraSetupViewModel = new CameraSetupViewModel() };
+            vm.CameraSetupViewModel.AddCameraPairCommand.Execute(null);
+            var added = vm.CameraSetupViewModel.CameraPairs.Last();
+            Assert.Equal(16 * 1000 / 5.3, added.CameraA.CameraSettings.LensFactor);
+            var saved = CameraPair.LoadAll().Single(p => p.Id == added.Id);
+            saved.Calibration.IsCalibrated = true;
+            saved.Save();
+            vm.ChangeView("Manage");
+            vm.CameraSetupViewModel.UpdateCameraLensFactor();
+            Assert.True(CameraPair.LoadAll().Single(p => p.Id == added.Id).IsCalibrated);
+        }
+
+        [Fact]
+        public void CameraCalibration_SelectsTheFirstPairWhenNoneIs()
+        {
+            SmallPair();
+            var vm = new CameraCalibrationViewModel();
+            Assert.Same(vm.CameraPairs[0], vm.SelectedCameraPair);
         }
 
         [Fact]

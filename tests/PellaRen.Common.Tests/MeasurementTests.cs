@@ -73,8 +73,7 @@ namespace PellaRen.Common.Tests
 
             setup.MoveMeasurement_VM(Direction.Up);
             setup.MoveMeasurement_VM(Direction.Up);
-            setup.ReloadData();
-            var saved = setup.Procedures.Single(p => p.Procedure.Id == procedure.Procedure.Id);
+            var saved = new ProcedureSetupViewModel().Procedures.Single(p => p.Procedure.Id == procedure.Procedure.Id);
             Assert.Equal("Braking", saved.Name);
             Assert.Equal(new[] { "Stop", "Measurement 1" }, saved.Measurements.Select(m => m.Name));
         }

@@ -75,6 +75,13 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void App_KeepsTheTolerancesSet()
+        {
+            new Models.App { OriginTol = 2.5, ImbalanceTol = 0.2 };
+            Assert.Equal((2.5, 0.2), (new Models.App().OriginTol, new Models.App().ImbalanceTol));
+        }
+
+        [Fact]
         public void TrackedObjectName_EnumerateListsSavedNames()
         {
             new TrackedObjectName { Name = "Knee" }.Save();

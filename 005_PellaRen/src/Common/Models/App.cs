@@ -23,11 +23,31 @@ namespace PellaRen.Common.Models
         /// <summary>
         /// Largest distance of a wheel's position from the origin that still counts as aligned.
         /// </summary>
-        public double OriginTol { get; set; } = 1.0;
+        public double OriginTol
+        {
+            get => tolerances.OriginTol;
+            set { tolerances.OriginTol = value; ModelStore.Save(tolerances, nameof(Tolerances)); }
+        }
 
         /// <summary>
         /// Largest Rx or Rz, either way, that still counts as balanced.
         /// </summary>
-        public double ImbalanceTol { get; set; } = 0.1;
+        public double ImbalanceTol
+        {
+            get => tolerances.ImbalanceTol;
+            set { tolerances.ImbalanceTol = value; ModelStore.Save(tolerances, nameof(Tolerances)); }
+        }
+
+        private readonly Tolerances tolerances = ModelStore.Load<Tolerances>(nameof(Tolerances)) ?? new Tolerances();
+
+        /// <summary>
+        /// The tolerances as saved (Settings.AppFullPath/Tolerances/Tolerances.json).
+        /// </summary>
+        private class Tolerances
+        {
+            public double OriginTol { get; set; } = 1.0;
+
+            public double ImbalanceTol { get; set; } = 0.1;
+        }
     }
 }

@@ -208,6 +208,9 @@ namespace PellaRen.Common.ViewModels
         public void ChangeView(string viewName)
         {
             ManageViewVisible = viewName == "Manage";
+            // Camera setup saves its pairs whole, so it starts again from what was saved meanwhile.
+            if (ManageViewVisible)
+                CameraSetupViewModel?.Reload();
             HardwareViewVisible = viewName == "Hardware";
             // The calibration page lists the pairs as saved now (camera setup may have added some).
             if (HardwareViewVisible)
@@ -219,9 +222,12 @@ namespace PellaRen.Common.ViewModels
             GeneralViewVisible = viewName == "General";
         }
 
+        private static readonly System.Lazy<ProductChecker> productChecker = new System.Lazy<ProductChecker>(() => new ProductChecker(Product.PellaRen));
+
         /// <summary>
-        /// The licence check of this program, as the software administration window shows it.
+        /// The licence check of this program, as the software administration window shows it;
+        /// made once a run, as making it counts one use of the licence.
         /// </summary>
-        public static ProductChecker CreateProductChecker() => new ProductChecker(Product.PellaRen);
+        public static ProductChecker CreateProductChecker() => productChecker.Value;
     }
 }

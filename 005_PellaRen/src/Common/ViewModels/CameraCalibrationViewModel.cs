@@ -97,13 +97,13 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Reloads the saved camera pairs, keeping the selected one selected.
+        /// Reloads the saved camera pairs, keeping the selected one selected, else selecting the first.
         /// </summary>
         public void UpdateCameraPairs()
         {
             var selectedId = SelectedCameraPair?.Pair.Id;
             CameraPairs = new ObservableCollection<CameraPairViewModel>(CameraPair.LoadAll().Select(pair => new CameraPairViewModel(pair)));
-            SelectedCameraPair = CameraPairs.FirstOrDefault(cp => cp.Pair.Id == selectedId);
+            SelectedCameraPair = CameraPairs.FirstOrDefault(cp => cp.Pair.Id == selectedId) ?? CameraPairs.FirstOrDefault();
         }
 
         public void SetSelectedCPVM(CameraPairViewModel cameraPair)

@@ -14,9 +14,24 @@ namespace PellaRen.Common.ViewModels
     {
         public CameraSetupViewModel()
         {
-            CameraPairs = new ObservableCollection<CameraPair>(CameraPair.LoadAll());
-            Cameras = new ObservableCollection<GrabberCamera>(CameraPairs.SelectMany(p => new[] { p.CameraA, p.CameraB }));
             AddCameraPairCommand = new RelayCommand(AddCameraPair);
+            Reload();
+        }
+
+        /// <summary>
+        /// Shows the pairs as saved now, so a later save keeps what other pages saved meanwhile
+        /// (calibrations, ROIs, the calibration camera).
+        /// </summary>
+        public void Reload()
+        {
+            CameraPairs.Clear();
+            Cameras.Clear();
+            foreach (var pair in CameraPair.LoadAll())
+            {
+                CameraPairs.Add(pair);
+                Cameras.Add(pair.CameraA);
+                Cameras.Add(pair.CameraB);
+            }
         }
 
         /// <summary>
@@ -33,14 +48,15 @@ namespace PellaRen.Common.ViewModels
             CameraPairs.Add(pair);
             Cameras.Add(pair.CameraA);
             Cameras.Add(pair.CameraB);
+            UpdateCameraLensFactor();
         }
 
-        public ObservableCollection<CameraPair> CameraPairs { get; }
+        public ObservableCollection<CameraPair> CameraPairs { get; } = new ObservableCollection<CameraPair>();
 
         /// <summary>
         /// The cameras of the pairs, A then B of each.
         /// </summary>
-        public ObservableCollection<GrabberCamera> Cameras { get; }
+        public ObservableCollection<GrabberCamera> Cameras { get; } = new ObservableCollection<GrabberCamera>();
 
         /// <summary>
         /// Recomputes the lens factor after a camera's values were edited: the focal length in

@@ -13,6 +13,7 @@ namespace PellaRen.Common.ViewModels
         {
             var advancedSettingsWindow = Application.Current.Windows.OfType<Window>()
                 .First(w => w.DataContext == AdvancedSettingsViewModel);
+            AdvancedSettingsViewModel.CameraSetupViewModel.Reload();
             Application.Current.MainWindow.Hide();
             advancedSettingsWindow.Show();
         }

@@ -20,6 +20,7 @@ namespace PellaRen.Common.ViewModels
         {
             AddProcedureCommand = new RelayCommand(AddProcedure);
             AddMeasurementCommand = new RelayCommand(AddMeasurement);
+            ReloadData();
         }
 
         public ObservableCollection<ProcedureViewModel> Procedures { get; } = new ObservableCollection<ProcedureViewModel>();

@@ -35,6 +35,7 @@ namespace PellaRen.Views.AdvancedWindow
             this.DataContext = viewModel;
             _mainWindow = mainWindow;
             InitializeComponent();
+            EvaluateResolution(this, EventArgs.Empty);
         }
 
         /// <summary>
