@@ -1,5 +1,5 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.IO;
 using CalvoMex.Data;
 
 namespace PellaRen.Common.Models
@@ -13,10 +13,14 @@ namespace PellaRen.Common.Models
         public static Session ActiveSession { get; set; }
 
         /// <summary>
-        /// Holds the active session's name from the last run that ended through
+        /// The active session's name from the last run that ended through
         /// AppManager.CloseApplication; read by SplashScreenViewModel.StartupRoutine.
         /// </summary>
-        public static string ActiveSessionFile => Path.Combine(Settings.AppFullPath, "ActiveSession.txt");
+        public static string ActiveSessionName
+        {
+            get => settings.GetSetting(nameof(ActiveSessionName), "");
+            set => settings.SetSetting(nameof(ActiveSessionName), value);
+        }
 
         public ObservableCollection<TrackerGroup> TrackerGroups { get; } = new ObservableCollection<TrackerGroup>(TrackerGroup.LoadAll());
 
@@ -25,8 +29,8 @@ namespace PellaRen.Common.Models
         /// </summary>
         public double OriginTol
         {
-            get => tolerances.OriginTol;
-            set { tolerances.OriginTol = value; ModelStore.Save(tolerances, nameof(Tolerances)); }
+            get => settings.GetSetting(nameof(OriginTol), 1.0);
+            set => settings.SetSetting(nameof(OriginTol), value);
         }
 
         /// <summary>
@@ -34,20 +38,13 @@ namespace PellaRen.Common.Models
         /// </summary>
         public double ImbalanceTol
         {
-            get => tolerances.ImbalanceTol;
-            set { tolerances.ImbalanceTol = value; ModelStore.Save(tolerances, nameof(Tolerances)); }
+            get => settings.GetSetting(nameof(ImbalanceTol), 0.1);
+            set => settings.SetSetting(nameof(ImbalanceTol), value);
         }
-
-        private readonly Tolerances tolerances = ModelStore.Load<Tolerances>(nameof(Tolerances)) ?? new Tolerances();
 
         /// <summary>
-        /// The tolerances as saved (Settings.AppFullPath/Tolerances/Tolerances.json).
+        /// The tolerances and the active session's name as saved (Settings.AppFullPath/App.data).
         /// </summary>
-        private class Tolerances
-        {
-            public double OriginTol { get; set; } = 1.0;
-
-            public double ImbalanceTol { get; set; } = 0.1;
-        }
+        private static readonly Settings settings = new Settings(new List<string>(), nameof(App));
     }
 }

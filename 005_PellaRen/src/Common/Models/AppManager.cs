@@ -1,4 +1,3 @@
-using System.IO;
 using PellaRen.Common.Interfaces;
 
 namespace PellaRen.Common.Models
@@ -36,7 +35,7 @@ namespace PellaRen.Common.Models
         {
             HardwareInterface.EndListenHardwareTrigger();
             IOMessagingController.Disconnect();
-            File.WriteAllText(App.ActiveSessionFile, App.ActiveSession?.Name ?? "");
+            App.ActiveSessionName = App.ActiveSession?.Name ?? "";
             Shutdown();
         }
 

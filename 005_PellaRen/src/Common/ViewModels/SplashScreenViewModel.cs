@@ -18,7 +18,7 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void StartupRoutine(Models.App app, AppManager appManager)
         {
-            var sessionName = File.Exists(Models.App.ActiveSessionFile) ? File.ReadAllText(Models.App.ActiveSessionFile) : "";
+            var sessionName = Models.App.ActiveSessionName;
             var session = sessionName.Length == 0 ? null : Session.Load(sessionName);
             var groups = session?.ActiveAcquisition.TrackerGroupCollection;
             for (int i = 0; i < (groups?.Count ?? 0); i++)
