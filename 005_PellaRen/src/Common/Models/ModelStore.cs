@@ -22,13 +22,16 @@ namespace PellaRen.Common.Models
         internal static void Save<T>(T item, string key)
             => File.WriteAllText(PathOf<T>(key), JsonSerializer.Serialize(item, Options));
 
+        internal static void Delete<T>(string key) => File.Delete(PathOf<T>(key));
+
         /// <summary>
         /// Null when nothing is saved under the key.
         /// </summary>
-        internal static void Delete<T>(string key) => File.Delete(PathOf<T>(key));
-
         internal static T Load<T>(string key)
-            => File.Exists(PathOf<T>(key)) ? JsonSerializer.Deserialize<T>(File.ReadAllText(PathOf<T>(key)), Options) : default;
+        {
+            var path = PathOf<T>(key);
+            return File.Exists(path) ? JsonSerializer.Deserialize<T>(File.ReadAllText(path), Options) : default;
+        }
 
         internal static List<T> LoadAll<T>()
             => Directory.GetFiles(Folder<T>(), "*.json").OrderBy(f => f)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace PellaRen.Common.Models
@@ -13,7 +12,7 @@ namespace PellaRen.Common.Models
 
         public void Save() => ModelStore.Save(this, Name);
 
-        public static void Delete(string name) => File.Delete(ModelStore.PathOf<TrackedObjectName>(name));
+        public static void Delete(string name) => ModelStore.Delete<TrackedObjectName>(name);
 
         /// <summary>
         /// The names saved so far.
