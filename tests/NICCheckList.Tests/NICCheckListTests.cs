@@ -85,9 +85,11 @@ namespace NICCheckList.Tests
 		/// </summary>
 		static NICCheckListForm NewForm()
 		{
-			typeof(Program).GetProperty(nameof(Program.EditableNICs)).SetValue(null, new Dictionary<string, NIC>());
+			ClearEditableNICs();
 			return new();
 		}
+
+		static void ClearEditableNICs() => typeof(Program).GetProperty(nameof(Program.EditableNICs)).SetValue(null, new Dictionary<string, NIC>());
 
 		static IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => All(c).Prepend(c));
 
@@ -264,7 +266,7 @@ namespace NICCheckList.Tests
 			{
 				for (int i = 0; i < 100; i++)
 				{
-					typeof(Program).GetProperty(nameof(Program.EditableNICs)).SetValue(null, new Dictionary<string, NIC>());
+					ClearEditableNICs();
 					NIC.FillEditableNICs();
 				}
 			}

@@ -11,6 +11,7 @@ using PellaRen.Common.Models;
 using PellaRen.Common.Services;
 using PellaRen.Common.ViewModels;
 using Xunit;
+using static PellaRen.Common.Tests.Waiting;
 
 namespace PellaRen.Common.Tests
 {
@@ -20,13 +21,6 @@ namespace PellaRen.Common.Tests
     /// </summary>
     public class AdvancedSettingsTests
     {
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 500 && !condition(); i++)
-                Thread.Sleep(10);
-            Assert.True(condition());
-        }
-
         /// <summary>
         /// A small pair, so its blank frames are quick to search for dots.
         /// </summary>

@@ -4,6 +4,7 @@ using System.Threading;
 using PellaRen.Common.Models;
 using PellaRen.Common.ViewModels;
 using Xunit;
+using static PellaRen.Common.Tests.Waiting;
 using Direction = PellaRen.Common.ViewModels.ProcedureViewModel.MoveMeasurementDirection;
 
 namespace PellaRen.Common.Tests
@@ -13,13 +14,6 @@ namespace PellaRen.Common.Tests
     /// </summary>
     public class MeasurementTests
     {
-        private static void WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 500 && !condition(); i++)
-                Thread.Sleep(10);
-            Assert.True(condition());
-        }
-
         [Fact]
         public void Capture_StopEndsIt_ButARestartRightAfterKeepsCapturing()
         {

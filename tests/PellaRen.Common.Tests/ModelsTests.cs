@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using PellaRen.Common;
 using PellaRen.Common.Models;
 using PellaRen.Common.Utilities;
@@ -14,12 +12,6 @@ namespace PellaRen.Common.Tests
 {
     public class ModelsTests
     {
-        /// <summary>
-        /// Linux has no common Documents folder, so the CalvoMex folder is relative: the tests run in a fresh temp folder.
-        /// </summary>
-        [ModuleInitializer]
-        internal static void EnterTempFolder() => Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory("PellaRenTests").FullName);
-
         [Fact]
         public void Session_SaveAndReload()
         {

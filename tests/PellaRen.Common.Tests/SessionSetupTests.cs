@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using PellaRen.Common.Interfaces;
 using PellaRen.Common.Models;
+using PellaRen.Common.Services;
 using PellaRen.Common.Utilities;
 using PellaRen.Common.ViewModels;
 using PellaRen.Common.ViewModels.EnvironmentSetupView;
@@ -19,15 +19,6 @@ namespace PellaRen.Common.Tests
     /// </summary>
     public class SessionSetupTests
     {
-        private class RecordingMessageBoxService : IMessageBoxService
-        {
-            public List<string> Titles { get; } = new List<string>();
-
-            public bool AllowShowing { get; set; } = true;
-
-            public void ShowMessage(string title, string message) => Titles.Add(title);
-        }
-
         // A saved session with one location holding a saved tracker group of the given trackers.
         private static (Session Session, TrackerGroup Group) SavedSession(string name, params int[] trackerIds)
         {
@@ -120,8 +111,8 @@ namespace PellaRen.Common.Tests
         [Fact]
         public void VerifyImbalance_RefusesWithoutASelectedGroupOrAPlane_ThenStoresTheShims()
         {
-            var messages = new RecordingMessageBoxService();
-            MainViewModel.MessageBoxService = messages;
+            var titles = new List<string>();
+            MainViewModel.MessageBoxService = new QueuedMessageBoxService((title, message) => titles.Add(title)) { AllowShowing = true };
             var (session, _) = SavedSession("Verify", 1, 2, 3, 4);
             App.ActiveSession = session;
             var container = new TGVerifyContainerViewModel(null, null);
@@ -132,7 +123,7 @@ namespace PellaRen.Common.Tests
             verify.VerifyImbalance();
             verify.TGVerifyColumns.Single().IsSelected = true;
             verify.VerifyImbalance();
-            Assert.Equal(new[] { "No Tracker Group", "Verify Imbalance Failed." }, messages.Titles);
+            Assert.Equal(new[] { "No Tracker Group", "Verify Imbalance Failed." }, titles);
             // The correct imbalance check "verify first" holds until a verify gives shims.
             Assert.Null(definition.WheelAlignmentResult);
 
