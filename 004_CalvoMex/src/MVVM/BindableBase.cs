@@ -24,12 +24,10 @@ namespace CalvoMex.MVVM
         }
 
         /// <summary>
-        /// Raises PropertyChanged for propertyName; with checkProperty, only when this type has such a property.
+        /// Raises PropertyChanged for propertyName.
         /// </summary>
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null, bool checkProperty = false)
         {
-            if (checkProperty && GetType().GetProperty(propertyName) == null)
-                return;
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
