@@ -29,13 +29,6 @@ namespace PellaRen.Common.ViewModels
         private CloudTrackerContainerViewModel cloudTrackerContainerViewModel;
         private ImageProcessingViewModel imageProcessingViewModel;
         private IOViewModel ioViewModel;
-        private bool manageViewVisible = true;
-        private bool hardwareViewVisible;
-        private bool trackersViewVisible;
-        private bool wheelViewVisible;
-        private bool imageProcessingViewVisible;
-        private bool outputsViewVisible;
-        private bool generalViewVisible;
 
         public AdvancedSettingsViewModel(AppSettingsViewModel appSettingsViewModel)
         {
@@ -150,55 +143,32 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
+        /// The name of the page shown, as ChangeView took it.
+        /// </summary>
+        public string Page { get; private set; } = "Manage";
+
+        /// <summary>
         /// Camera setup, the first page shown.
         /// </summary>
-        public bool ManageViewVisible
-        {
-            get => manageViewVisible;
-            set => SetValue(ref manageViewVisible, value);
-        }
+        public bool ManageViewVisible => Page == "Manage";
 
         /// <summary>
         /// Camera calibration.
         /// </summary>
-        public bool HardwareViewVisible
-        {
-            get => hardwareViewVisible;
-            set => SetValue(ref hardwareViewVisible, value);
-        }
+        public bool HardwareViewVisible => Page == "Hardware";
 
         /// <summary>
         /// Tracker, cloud, engine probe and procedure designers.
         /// </summary>
-        public bool TrackersViewVisible
-        {
-            get => trackersViewVisible;
-            set => SetValue(ref trackersViewVisible, value);
-        }
+        public bool TrackersViewVisible => Page == "Trackers";
 
-        public bool WheelViewVisible
-        {
-            get => wheelViewVisible;
-            set => SetValue(ref wheelViewVisible, value);
-        }
+        public bool WheelViewVisible => Page == "Wheel";
 
-        public bool ImageProcessingViewVisible
-        {
-            get => imageProcessingViewVisible;
-            set => SetValue(ref imageProcessingViewVisible, value);
-        }
+        public bool ImageProcessingViewVisible => Page == "ImageProcessing";
 
-        public bool OutputsViewVisible
-        {
-            get => outputsViewVisible;
-            set => SetValue(ref outputsViewVisible, value);
-        }
+        public bool OutputsViewVisible => Page == "Outputs";
 
-        public bool GeneralViewVisible
-        {
-            get => generalViewVisible;
-            set => SetValue(ref generalViewVisible, value);
-        }
+        public bool GeneralViewVisible => Page == "General";
 
         /// <summary>
         /// Takes the page's name (a string, e.g. "Trackers") and shows that page.
@@ -207,19 +177,15 @@ namespace PellaRen.Common.ViewModels
 
         public void ChangeView(string viewName)
         {
-            ManageViewVisible = viewName == "Manage";
+            Page = viewName;
+            // The *ViewVisible flags follow Page.
+            OnPropertyChanged(string.Empty);
             // Camera setup saves its pairs whole, so it starts again from what was saved meanwhile.
             if (ManageViewVisible)
                 CameraSetupViewModel?.Reload();
-            HardwareViewVisible = viewName == "Hardware";
             // The calibration page lists the pairs as saved now (camera setup may have added some).
             if (HardwareViewVisible)
                 CameraCalibrationViewModel?.UpdateCameraPairs();
-            TrackersViewVisible = viewName == "Trackers";
-            WheelViewVisible = viewName == "Wheel";
-            ImageProcessingViewVisible = viewName == "ImageProcessing";
-            OutputsViewVisible = viewName == "Outputs";
-            GeneralViewVisible = viewName == "General";
         }
 
         private static readonly System.Lazy<ProductChecker> productChecker = new System.Lazy<ProductChecker>(() => new ProductChecker(Product.PellaRen));

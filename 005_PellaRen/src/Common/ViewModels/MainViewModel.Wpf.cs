@@ -13,7 +13,8 @@ namespace PellaRen.Common.ViewModels
         {
             var advancedSettingsWindow = Application.Current.Windows.OfType<Window>()
                 .First(w => w.DataContext == AdvancedSettingsViewModel);
-            AdvancedSettingsViewModel.CameraSetupViewModel.Reload();
+            // Reloads the page shown, as its pairs may have changed meanwhile.
+            AdvancedSettingsViewModel.ChangeView(AdvancedSettingsViewModel.Page);
             Application.Current.MainWindow.Hide();
             advancedSettingsWindow.Show();
         }

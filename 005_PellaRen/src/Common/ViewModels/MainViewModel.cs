@@ -30,15 +30,6 @@ namespace PellaRen.Common.ViewModels
         private EngineTrackerGroupsViewModel engineTrackerGroupsViewModel;
         private CloudTrackerContainerViewModel cloudTrackerContainerViewModel;
         private IOViewModel ioViewModel;
-        private bool sessionViewVisible = true;
-        private bool hardwareViewVisible;
-        private bool verifyViewVisible;
-        private bool identifyViewVisible;
-        private bool trackerViewVisible;
-        private bool referenceViewVisible;
-        private bool noiseViewVisible;
-        private bool driveViewVisible;
-        private bool resultsViewVisible;
         private string currentView = "Session";
         private string previousView = "Session";
 
@@ -148,59 +139,23 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref ioViewModel, value);
         }
 
-        public bool SessionViewVisible
-        {
-            get => sessionViewVisible;
-            set => SetValue(ref sessionViewVisible, value);
-        }
+        public bool SessionViewVisible => currentView == "Session";
 
-        public bool HardwareViewVisible
-        {
-            get => hardwareViewVisible;
-            set => SetValue(ref hardwareViewVisible, value);
-        }
+        public bool HardwareViewVisible => currentView == "Hardware";
 
-        public bool VerifyViewVisible
-        {
-            get => verifyViewVisible;
-            set => SetValue(ref verifyViewVisible, value);
-        }
+        public bool VerifyViewVisible => currentView == "Verify";
 
-        public bool IdentifyViewVisible
-        {
-            get => identifyViewVisible;
-            set => SetValue(ref identifyViewVisible, value);
-        }
+        public bool IdentifyViewVisible => currentView == "Identify";
 
-        public bool TrackerViewVisible
-        {
-            get => trackerViewVisible;
-            set => SetValue(ref trackerViewVisible, value);
-        }
+        public bool TrackerViewVisible => currentView == "Tracker";
 
-        public bool ReferenceViewVisible
-        {
-            get => referenceViewVisible;
-            set => SetValue(ref referenceViewVisible, value);
-        }
+        public bool ReferenceViewVisible => currentView == "Reference";
 
-        public bool NoiseViewVisible
-        {
-            get => noiseViewVisible;
-            set => SetValue(ref noiseViewVisible, value);
-        }
+        public bool NoiseViewVisible => currentView == "Noise";
 
-        public bool DriveViewVisible
-        {
-            get => driveViewVisible;
-            set => SetValue(ref driveViewVisible, value);
-        }
+        public bool DriveViewVisible => currentView == "Measure";
 
-        public bool ResultsViewVisible
-        {
-            get => resultsViewVisible;
-            set => SetValue(ref resultsViewVisible, value);
-        }
+        public bool ResultsViewVisible => currentView == "Results";
 
         /// <summary>
         /// Takes the screen's name (a string) and shows that screen.
@@ -222,15 +177,8 @@ namespace PellaRen.Common.ViewModels
                 previousView = currentView;
                 currentView = viewName;
             }
-            SessionViewVisible = viewName == "Session";
-            HardwareViewVisible = viewName == "Hardware";
-            VerifyViewVisible = viewName == "Verify";
-            IdentifyViewVisible = viewName == "Identify";
-            TrackerViewVisible = viewName == "Tracker";
-            ReferenceViewVisible = viewName == "Reference";
-            NoiseViewVisible = viewName == "Noise";
-            DriveViewVisible = viewName == "Measure";
-            ResultsViewVisible = viewName == "Results";
+            // The *ViewVisible flags follow currentView.
+            OnPropertyChanged(string.Empty);
             if (viewName == "Hardware")
             {
                 // Cameras, tracker groups and cloud trackers may have changed since it was last shown.
