@@ -11,6 +11,7 @@ namespace PellaRen.Common.ViewModels
     public partial class ResultViewModel : BindableBase
     {
         private GraphViewModel graphViewModel = new GraphViewModel();
+        private ObservableCollection<MeasurementResult> results;
 
         /// <summary>
         /// Shows the saved results, and again each time a recording ends.
@@ -18,7 +19,8 @@ namespace PellaRen.Common.ViewModels
         public ResultViewModel()
         {
             ReloadData();
-            Messenger.Default.Register<MeasurementResult>(this, _ => ReloadData());
+            // A recording's result started last, so it goes last.
+            Messenger.Default.Register<MeasurementResult>(this, result => Results.Add(result));
         }
 
         public GraphViewModel GraphViewModel
@@ -30,13 +32,15 @@ namespace PellaRen.Common.ViewModels
         /// <summary>
         /// The saved results, oldest first (the overview rows and the graph's list).
         /// </summary>
-        public ObservableCollection<MeasurementResult> Results { get; } = new ObservableCollection<MeasurementResult>();
+        public ObservableCollection<MeasurementResult> Results
+        {
+            get => results;
+            set => SetValue(ref results, value);
+        }
 
         public void ReloadData()
         {
-            Results.Clear();
-            foreach (var result in MeasurementResult.LoadAll())
-                Results.Add(result);
+            Results = new ObservableCollection<MeasurementResult>(MeasurementResult.LoadAll());
             GraphViewModel.Results = Results;
         }
     }

@@ -20,8 +20,21 @@ namespace PellaRen.Views.Results
         public GraphView()
         {
             InitializeComponent();
-            // A reload refills the results in place, so the graph is redrawn on each change.
-            DataContextChanged += (s, e) => { if (e.NewValue is GraphViewModel vm) vm.Results.CollectionChanged += (_, _) => IndexChanged(null, null); };
+            // The graph is redrawn when a reload replaces the results and when a recording adds one.
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is not GraphViewModel vm)
+                    return;
+                void WatchResults() => vm.Results.CollectionChanged += (_, _) => IndexChanged(null, null);
+                WatchResults();
+                vm.PropertyChanged += (_, a) =>
+                {
+                    if (a.PropertyName != nameof(GraphViewModel.Results))
+                        return;
+                    WatchResults();
+                    IndexChanged(null, null);
+                };
+            };
         }
 
         public void UpdateGraphAxes()
