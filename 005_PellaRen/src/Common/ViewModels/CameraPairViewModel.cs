@@ -71,7 +71,7 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void UpdateIsCalibrationCamera()
         {
-            Pair.IsCalibrationCamera = CameraPair.LoadAll().Any(p => p.Id == Pair.Id && p.IsCalibrationCamera);
+            Pair.IsCalibrationCamera = ModelStore.Load<CameraPair>(Pair.Id.ToString())?.IsCalibrationCamera == true;
             IsCalibrationCamera = Pair.IsCalibrationCamera;
         }
     }

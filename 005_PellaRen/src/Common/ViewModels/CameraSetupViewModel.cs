@@ -44,7 +44,6 @@ namespace PellaRen.Common.ViewModels
             var pair = new CameraPair { Name = $"Camera pair {CameraPairs.Count + 1}" };
             pair.CameraA.Name = $"Camera {Cameras.Count + 1}";
             pair.CameraB.Name = $"Camera {Cameras.Count + 2}";
-            pair.Save();
             CameraPairs.Add(pair);
             Cameras.Add(pair.CameraA);
             Cameras.Add(pair.CameraB);

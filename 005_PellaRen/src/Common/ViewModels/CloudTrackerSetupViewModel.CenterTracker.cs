@@ -1,14 +1,13 @@
 using System.Collections.ObjectModel;
-using System.Linq;
 
 namespace PellaRen.Common.ViewModels
 {
     public partial class CloudTrackerSetupViewModel
     {
         /// <summary>
-        /// The trackers a cloud's centre can be chosen from.
+        /// The trackers a cloud's centre can be chosen from; CloudTrackerContainerViewModel.ReloadData fills it.
         /// </summary>
-        public ObservableCollection<TrackerViewModel> Trackers { get; } = new ObservableCollection<TrackerViewModel>(TrackerViewModel.LoadAll().OrderBy(t => t.Id));
+        public ObservableCollection<TrackerViewModel> Trackers { get; } = new ObservableCollection<TrackerViewModel>();
 
         /// <summary>
         /// Makes the tracker the group's centre; a tracker not yet in the cloud joins it.
