@@ -63,7 +63,7 @@ namespace PellaRen.Common.ViewModels.IdentifyView
             }
             TrackedObjectName.Delete(oldName);
             new TrackedObjectName { Name = newName }.Save();
-            CommonTrackedObjects.TrackedObjectsNames = new ObservableCollection<string>(TrackedObjectName.Enumerate());
+            Reload();
             var session = Models.App.ActiveSession;
             if (session == null)
                 return;
@@ -73,8 +73,11 @@ namespace PellaRen.Common.ViewModels.IdentifyView
             session.Save();
             // The open location tabs would otherwise save the old names back.
             if (MainViewModel.Current?.IdentifyViewModel is { } identify)
+            {
+                var trackerGroups = TrackerGroup.LoadAll();
                 foreach (var tab in identify.LocationTabs)
-                    tab.ContentVM.RefreshTrackedObjects();
+                    tab.ContentVM.RefreshTrackedObjects(trackerGroups);
+            }
         }
     }
 }

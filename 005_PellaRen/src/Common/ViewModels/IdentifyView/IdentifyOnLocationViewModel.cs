@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using CalvoMex.MVVM;
@@ -14,12 +15,13 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         private ObservableCollection<TrackedObjectViewModel> trackedObjects = new ObservableCollection<TrackedObjectViewModel>();
         private TrackedObjectViewModel selectedTrackedObject;
 
-        public IdentifyOnLocationViewModel(Session session, LocationDefinition location, CommonTrackedObjectsViewModel commonTrackedObjectsVM)
+        /// <param name="trackerGroups">The saved tracker groups, when the caller has read them already.</param>
+        public IdentifyOnLocationViewModel(Session session, LocationDefinition location, CommonTrackedObjectsViewModel commonTrackedObjectsVM, List<TrackerGroup> trackerGroups = null)
         {
             Session = session;
             Location = location;
             CommonTrackedObjectsVM = commonTrackedObjectsVM;
-            RefreshTrackedObjects();
+            RefreshTrackedObjects(trackerGroups);
         }
 
         public Session Session { get; }
@@ -51,12 +53,13 @@ namespace PellaRen.Common.ViewModels.IdentifyView
 
         /// <summary>
         /// Rebuilds the objects from the trackers of the location's tracker groups, each named as
-        /// stored for the location (or by default); the selected tracker stays selected.
+        /// stored for the location (or by default); the selected tracker stays selected. The
+        /// tracker groups are read when not given.
         /// </summary>
-        public void RefreshTrackedObjects()
+        public void RefreshTrackedObjects(List<TrackerGroup> trackerGroups = null)
         {
             var selectedId = SelectedTrackedObject?.TrackerId;
-            TrackedObjects = new ObservableCollection<TrackedObjectViewModel>(TrackerGroup.LoadAll()
+            TrackedObjects = new ObservableCollection<TrackedObjectViewModel>((trackerGroups ?? TrackerGroup.LoadAll())
                 .Where(tg => Location.TrackerGroupIds.Contains(tg.Id))
                 .SelectMany(tg => tg.ListOfTrackerID)
                 .Distinct()

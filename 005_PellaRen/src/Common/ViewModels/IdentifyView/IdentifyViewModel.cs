@@ -35,8 +35,9 @@ namespace PellaRen.Common.ViewModels.IdentifyView
             var session = Models.App.ActiveSession;
             if (session == null)
                 return;
+            var trackerGroups = Models.TrackerGroup.LoadAll();
             foreach (var location in session.LocDefinitions)
-                LocationTabs.Add(new TabPageViewModel<IdentifyOnLocationViewModel> { ContentVM = new IdentifyOnLocationViewModel(session, location, CommonTrackedObjectsVM) });
+                LocationTabs.Add(new TabPageViewModel<IdentifyOnLocationViewModel> { ContentVM = new IdentifyOnLocationViewModel(session, location, CommonTrackedObjectsVM, trackerGroups) });
             if (LocationTabs.Count > 0)
                 LocationTabs[0].IsVisible = true;
         }

@@ -80,13 +80,12 @@ namespace PellaRen.Common.ViewModels.IdentifyView
         }
 
         /// <summary>
-        /// A name not yet known joins the shared names.
+        /// A name not yet known joins the shared names (a known one is saved again as it was).
         /// </summary>
         private void Rename()
         {
             Name = RenameText;
-            if (!TrackedObjectName.Enumerate().Contains(Name))
-                new TrackedObjectName { Name = Name }.Save();
+            new TrackedObjectName { Name = Name }.Save();
             Owner?.SaveNames();
         }
 
