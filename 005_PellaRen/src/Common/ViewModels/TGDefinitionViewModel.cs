@@ -11,13 +11,8 @@ namespace PellaRen.Common.ViewModels
     public partial class TGDefinitionViewModel : BindableBase
     {
         private TrackerGroupDefinition trackerGroupDefinition;
-        private TrackerGroupAlignmentOptionType alignmentOptionType;
         private WheelAlignmentResult wheelAlignmentResult;
         private WheelAlignmentResult wheelAlignmentResultsTemp;
-
-        public TGDefinitionViewModel()
-        {
-        }
 
         /// <summary>
         /// Shows a stored definition: its alignment and its last accepted shims.
@@ -25,7 +20,6 @@ namespace PellaRen.Common.ViewModels
         public TGDefinitionViewModel(TrackerGroupDefinition trackerGroupDefinition)
         {
             TrackerGroupDefinition = trackerGroupDefinition;
-            AlignmentOptionType = trackerGroupDefinition.AlignmentType;
             if (trackerGroupDefinition.Shims != null)
                 WheelAlignmentResult = new WheelAlignmentResult { Shims = trackerGroupDefinition.Shims };
         }
@@ -39,18 +33,20 @@ namespace PellaRen.Common.ViewModels
         /// <summary>
         /// The definition coordinates, edited in the coordinates grid.
         /// </summary>
-        public List<DefinitionCoordinate> DefinitionCoordinates => TrackerGroupDefinition?.DefinitionCoordinates;
+        public List<DefinitionCoordinate> DefinitionCoordinates => TrackerGroupDefinition.DefinitionCoordinates;
 
         /// <summary>
         /// The alignment chosen on screen; it is also the definition's.
         /// </summary>
         public TrackerGroupAlignmentOptionType AlignmentOptionType
         {
-            get => alignmentOptionType;
+            get => TrackerGroupDefinition.AlignmentType;
             set
             {
-                if (SetValue(ref alignmentOptionType, value) && TrackerGroupDefinition != null)
-                    TrackerGroupDefinition.AlignmentType = value;
+                if (value == TrackerGroupDefinition.AlignmentType)
+                    return;
+                TrackerGroupDefinition.AlignmentType = value;
+                OnPropertyChanged();
             }
         }
 
@@ -63,7 +59,7 @@ namespace PellaRen.Common.ViewModels
             get => wheelAlignmentResult;
             set
             {
-                if (SetValue(ref wheelAlignmentResult, value) && TrackerGroupDefinition != null)
+                if (SetValue(ref wheelAlignmentResult, value))
                     TrackerGroupDefinition.Shims = value?.Shims;
             }
         }
