@@ -142,20 +142,9 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void ApplyROI(string camera, Rectangle roi)
         {
-            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Roi = roi;
+            Camera(camera).CameraSettings.Roi = roi;
             CameraPair.Save();
-            if (camera == "A")
-            {
-                ROIAApplied = true;
-                RoiAApplyButtonEnabled = false;
-                RoiAClearButtonEnabled = true;
-            }
-            else
-            {
-                ROIBApplied = true;
-                RoiBApplyButtonEnabled = false;
-                RoiBClearButtonEnabled = true;
-            }
+            SetRoiState(camera, true);
         }
 
         /// <summary>
@@ -163,7 +152,7 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void SetExposure(string camera, double exposure)
         {
-            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Exposure = exposure;
+            Camera(camera).CameraSettings.Exposure = exposure;
             CameraPair.Save();
         }
 
@@ -174,21 +163,27 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         public void ClearROI(string camera)
         {
-            (camera == "A" ? CameraPair.CameraA : CameraPair.CameraB).CameraSettings.Roi = Rectangle.Empty;
+            Camera(camera).CameraSettings.Roi = Rectangle.Empty;
             CameraPair.Save();
             ClearOverlay(camera);
+            SetRoiState(camera, false);
+        }
+
+        /// <summary>
+        /// Camera "A" or "B" of the pair.
+        /// </summary>
+        private GrabberCamera Camera(string camera) => camera == "A" ? CameraPair.CameraA : CameraPair.CameraB;
+
+        /// <summary>
+        /// After an apply or a clear the apply button is off; the clear button follows whether a
+        /// region is applied.
+        /// </summary>
+        private void SetRoiState(string camera, bool applied)
+        {
             if (camera == "A")
-            {
-                ROIAApplied = false;
-                RoiAApplyButtonEnabled = false;
-                RoiAClearButtonEnabled = false;
-            }
+                (ROIAApplied, RoiAApplyButtonEnabled, RoiAClearButtonEnabled) = (applied, false, applied);
             else
-            {
-                ROIBApplied = false;
-                RoiBApplyButtonEnabled = false;
-                RoiBClearButtonEnabled = false;
-            }
+                (ROIBApplied, RoiBApplyButtonEnabled, RoiBClearButtonEnabled) = (applied, false, applied);
         }
     }
 }
