@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Text.Json.Serialization;
 
@@ -34,6 +35,12 @@ namespace PellaRen.Common.Models
 
         [JsonIgnore]
         public bool IsCalibrated => Calibration.IsCalibrated;
+
+        /// <summary>
+        /// The size of the frames the pair's cameras give (camera A's).
+        /// </summary>
+        [JsonIgnore]
+        public Size FrameSize => CameraA.CameraSettings.MaxImageSize;
 
         public void Save() => ModelStore.Save(this, Id.ToString());
 

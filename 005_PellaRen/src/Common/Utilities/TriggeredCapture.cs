@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 using PellaRen.Common.Models;
@@ -50,7 +49,5 @@ namespace PellaRen.Common.Utilities
             {
             }
         }
-
-        public static Size FrameSize(CameraPair pair) => pair.CameraA.CameraSettings.MaxImageSize;
     }
 }

@@ -100,7 +100,7 @@ namespace PellaRen.Common.ViewModels
         protected bool AddPosition((byte[] A, byte[] B) frames, string notFound, int count, string more)
         {
             var pair = CameraPairPreview.CameraPair;
-            var position = pair.Calibration.LocateInMillimetres(frames.A, frames.B, TriggeredCapture.FrameSize(pair), pair.CameraA.CameraSettings.LensFactor);
+            var position = pair.Calibration.LocateInMillimetres(frames.A, frames.B, pair.FrameSize, pair.CameraA.CameraSettings.LensFactor);
             if (position == null)
             {
                 StatusText = notFound;
@@ -125,7 +125,7 @@ namespace PellaRen.Common.ViewModels
         /// </summary>
         protected (int A, int B) CountDots((byte[] A, byte[] B) frames)
         {
-            var size = TriggeredCapture.FrameSize(CameraPairPreview.CameraPair);
+            var size = CameraPairPreview.CameraPair.FrameSize;
             return (StereoCalibration.FindDots(frames.A, size).Count, StereoCalibration.FindDots(frames.B, size).Count);
         }
 

@@ -34,9 +34,9 @@ namespace PellaRen.Common.ViewModels
         /// <summary>
         /// The frame size of the pair's cameras.
         /// </summary>
-        public int XResolution => Pair.CameraA.CameraSettings.MaxImageSize.Width;
+        public int XResolution => Pair.FrameSize.Width;
 
-        public int YResolution => Pair.CameraA.CameraSettings.MaxImageSize.Height;
+        public int YResolution => Pair.FrameSize.Height;
 
         /// <summary>
         /// Whether this is the pair the calibration uses.

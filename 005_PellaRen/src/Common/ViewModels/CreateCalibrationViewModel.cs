@@ -1,6 +1,5 @@
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using PellaRen.Common.Utilities;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -69,7 +68,7 @@ namespace PellaRen.Common.ViewModels
         {
             var pair = CameraPairPreview.CameraPair;
             var calibration = pair.Calibration;
-            if (calibration.Calibrate(snappedImages, TriggeredCapture.FrameSize(pair)))
+            if (calibration.Calibrate(snappedImages, pair.FrameSize))
             {
                 pair.Save();
                 StopCapturing();
@@ -78,7 +77,7 @@ namespace PellaRen.Common.ViewModels
             else if (calibration.Settings.Targets == 0)
                 StatusText = "Set the target's grid size first.";
             else
-                StatusText = $"{calibration.CountFullViews(snappedImages, TriggeredCapture.FrameSize(pair))} of {snappedImages.Count} images show all {calibration.Settings.Targets} dots; {StereoCalibration.MinImages} are needed.";
+                StatusText = $"{calibration.CountFullViews(snappedImages, pair.FrameSize)} of {snappedImages.Count} images show all {calibration.Settings.Targets} dots; {StereoCalibration.MinImages} are needed.";
         }
 
         private void CancelCalibration()

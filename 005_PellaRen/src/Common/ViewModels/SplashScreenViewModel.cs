@@ -25,7 +25,7 @@ namespace PellaRen.Common.ViewModels
                 groups[i] = app.TrackerGroups.FirstOrDefault(g => g.Id == groups[i].Id) ?? groups[i];
             Models.App.ActiveSession = session;
 
-            var frameSize = CameraPair.LoadCalibrationCamera()?.CameraA.CameraSettings.MaxImageSize;
+            var frameSize = CameraPair.LoadCalibrationCamera()?.FrameSize;
             var hw = frameSize == null ? null : HardwareInterface.CreateAndReturnHWInterface(frameSize.Value.Width, frameSize.Value.Height);
             if (hw is not null)
                 AppManager.AssignAndInitializeHardwareInterface(hw, false);

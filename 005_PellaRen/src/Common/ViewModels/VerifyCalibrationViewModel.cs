@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using PellaRen.Common.Utilities;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -60,7 +59,7 @@ namespace PellaRen.Common.ViewModels
         {
             var pair = CameraPairPreview.CameraPair;
             var spans = snappedImages
-                .Select(f => pair.Calibration.MeasureSpan(f.A, f.B, TriggeredCapture.FrameSize(pair), pair.CameraA.CameraSettings.LensFactor))
+                .Select(f => pair.Calibration.MeasureSpan(f.A, f.B, pair.FrameSize, pair.CameraA.CameraSettings.LensFactor))
                 .Where(span => span != null).ToList();
             if (spans.Count == 0)
             {

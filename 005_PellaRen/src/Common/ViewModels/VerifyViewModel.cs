@@ -157,7 +157,7 @@ namespace PellaRen.Common.ViewModels
             var frameA = pair.CameraA.GrabFrame();
             var frameB = pair.CameraB.GrabFrame();
             // An uncalibrated pair measures nothing; the stand-in engine finds no rotation.
-            var position = pair.Calibration.IsCalibrated ? pair.Calibration.LocateInMillimetres(frameA, frameB, pair.CameraA.CameraSettings.MaxImageSize, pair.CameraA.CameraSettings.LensFactor) : null;
+            var position = pair.IsCalibrated ? pair.Calibration.LocateInMillimetres(frameA, frameB, pair.FrameSize, pair.CameraA.CameraSettings.LensFactor) : null;
             var pose = position == null ? null : new TrackedPose { X = position.Value.X, Y = position.Value.Y, Z = position.Value.Z };
             RecordingStatusViewModel?.AddSample(pose);
             FrameProcessed?.Invoke(preview, pose);
