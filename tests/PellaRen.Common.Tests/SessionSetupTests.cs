@@ -55,6 +55,25 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void NewSession_RefusesAnEmptyOrTakenName_ThenIsSavedSelectedAndActive()
+        {
+            new Session { Name = "Taken" }.Save();
+            var vm = new SessionSetupViewModel();
+            vm.ReloadData();
+            var dialog = new SessionRenameWindowViewModel(null, vm.Sessions.Select(s => s.Name).ToList());
+            Assert.False(dialog.ValidateName().Item1);
+            dialog.NewName = "taken";
+            Assert.False(dialog.ValidateName().Item1);
+            dialog.NewName = "Fresh";
+            Assert.True(dialog.ValidateName().Item1);
+
+            vm.CreateSession(dialog.NewName);
+            Assert.Equal("Fresh", vm.SelectedSession.Name);
+            Assert.Same(vm.SelectedSession, App.ActiveSession);
+            Assert.NotNull(Session.Load("Fresh"));
+        }
+
+        [Fact]
         public void SessionChange_MakesItActive_AndRebuildsTheLocationScreens()
         {
             var session = new Session { Name = "Change" };
@@ -93,6 +112,38 @@ namespace PellaRen.Common.Tests
 
             column.RemoveTrackerGroupCommand.Execute(null);
             Assert.Empty(Session.Load("Hardware").ActiveAcquisition.TrackerGroupCollection);
+        }
+
+        [Fact]
+        public void TrackerGroups_AreMadeTypedGivenAndRelievedOfTrackers_AndDeleted_AsSaved()
+        {
+            new TrackerViewModel { Id = 71, Name = "Left" }.Save();
+            var hardware = new HardwareSetupViewModel();
+            hardware.ReloadData();
+            TrackerGroup Saved(Guid id) => TrackerGroup.LoadAll().SingleOrDefault(g => g.Id == id);
+
+            hardware.CreateTrackerGroupCommand.Execute(null);
+            var id = hardware.SelectedTrackerGroup.TrackerGroup.Id;
+            hardware.SelectedTrackerGroup.Type = TrackerGroupType.GridTracker;
+            hardware.SelectedTracker = hardware.Trackers.Single(t => t.Id == 71);
+            hardware.AddTrackerCommand.Execute(null);
+            Assert.Equal(TrackerGroupType.GridTracker, Saved(id).Type);
+            Assert.Equal(71, Saved(id).ListOfTrackerID.Single());
+            Assert.Equal("Left", hardware.GroupTrackers.Single().Name);
+
+            hardware.SelectedGroupTracker = hardware.GroupTrackers.Single();
+            hardware.RemoveTrackerCommand.Execute(null);
+            Assert.Empty(Saved(id).ListOfTrackerID);
+            hardware.DeleteTrackerGroupCommand.Execute(null);
+            Assert.Null(Saved(id));
+
+            var clouds = new CloudTrackerContainerViewModel();
+            clouds.CreateCloudCommand.Execute(null);
+            id = clouds.CloudTab.ContentVM.SelectedTrackerGroup.TrackerGroup.Id;
+            Assert.Equal(TrackerGroupType.Cloud, Saved(id).Type);
+            clouds.DeleteCloudCommand.Execute(null);
+            Assert.Null(Saved(id));
+            Assert.DoesNotContain(clouds.CloudTab.ContentVM.TrackerGroups, g => g.TrackerGroup.Id == id);
         }
 
         [Fact]

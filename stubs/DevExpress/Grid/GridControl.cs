@@ -1,4 +1,5 @@
 // Stands in for DevExpress GridControl (and its base DataControlBase): a WPF DataGrid with the grid members the program uses.
+// As DevExpress's, it makes no columns of its own: each grid declares the columns it shows.
 using System.Collections;
 using System.ComponentModel;
 using System.Linq;
@@ -24,6 +25,7 @@ namespace DevExpress.Xpf.Grid
         public GridControl()
         {
             View = new TableView();
+            AutoGenerateColumns = false;
             Columns.CollectionChanged += (s, e) =>
             {
                 foreach (GridColumn column in e.NewItems?.OfType<GridColumn>() ?? Enumerable.Empty<GridColumn>())
@@ -68,13 +70,6 @@ namespace DevExpress.Xpf.Grid
         }
 
         internal void RaiseCustomUnboundColumnData(GridColumnDataEventArgs e) => CustomUnboundColumnData?.Invoke(this, e);
-
-        protected override void OnInitialized(System.EventArgs e)
-        {
-            base.OnInitialized(e);
-            // Columns are made from the items' properties only when the XAML declares none.
-            AutoGenerateColumns = Columns.Count == 0;
-        }
 
         protected override void OnItemsSourceChanged(IEnumerable oldValue, IEnumerable newValue)
         {

@@ -27,6 +27,8 @@ namespace PellaRen.Common.Models
 
         public void Save() => ModelStore.Save(this, Id.ToString());
 
+        public void Delete() => ModelStore.Delete<TrackerGroup>(Id.ToString());
+
         public static List<TrackerGroup> LoadAll() => ModelStore.LoadAll<TrackerGroup>();
     }
 }

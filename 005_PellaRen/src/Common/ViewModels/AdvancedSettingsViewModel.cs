@@ -186,6 +186,11 @@ namespace PellaRen.Common.ViewModels
             // The calibration page lists the pairs as saved now (camera setup may have added some).
             if (HardwareViewVisible)
                 CameraCalibrationViewModel?.UpdateCameraPairs();
+            // Tracker groups may have been made or deleted on the hardware screen meanwhile.
+            if (TrackersViewVisible)
+                EngineTrackerGroupsViewModel?.ReloadData();
+            if (WheelViewVisible)
+                WheelTGSetupContainerViewModel?.WheelTrackerGroupsViewModel.ReloadData();
         }
 
         private static readonly System.Lazy<ProductChecker> productChecker = new System.Lazy<ProductChecker>(() => new ProductChecker(Product.PellaRen));

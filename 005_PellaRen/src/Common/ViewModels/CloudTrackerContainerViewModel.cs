@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Windows.Input;
 using CalvoMex.MVVM;
+using GalaSoft.MvvmLight.Command;
 using PellaRen.Common.Models;
 
 namespace PellaRen.Common.ViewModels
@@ -11,6 +13,12 @@ namespace PellaRen.Common.ViewModels
     public partial class CloudTrackerContainerViewModel : BindableBase
     {
         private TabPageViewModel<CloudTrackerSetupViewModel> cloudTab;
+
+        public CloudTrackerContainerViewModel()
+        {
+            CreateCloudCommand = new RelayCommand(CreateCloud);
+            DeleteCloudCommand = new RelayCommand(DeleteCloud);
+        }
 
         // Made by the first ReloadData; the views read it as CloudTab?.ContentVM.
         public TabPageViewModel<CloudTrackerSetupViewModel> CloudTab
@@ -35,6 +43,30 @@ namespace PellaRen.Common.ViewModels
             foreach (var tg in TrackerGroup.LoadAll().Where(tg => tg.Type == TrackerGroupType.Cloud))
                 setup.TrackerGroups.Add(new TrackerGroupViewModel { TrackerGroup = tg });
             setup.SelectedTrackerGroup = setup.TrackerGroups.FirstOrDefault(tg => tg.TrackerGroup.Id == selectedId);
+        }
+
+        /// <summary>
+        /// Saves a new tracker group of type Cloud and selects it.
+        /// </summary>
+        public ICommand CreateCloudCommand { get; }
+
+        /// <summary>
+        /// Deletes the selected cloud group's file.
+        /// </summary>
+        public ICommand DeleteCloudCommand { get; }
+
+        private void CreateCloud()
+        {
+            var group = new TrackerGroup { Type = TrackerGroupType.Cloud };
+            group.Save();
+            ReloadData();
+            CloudTab.ContentVM.SelectedTrackerGroup = CloudTab.ContentVM.TrackerGroups.First(tg => tg.TrackerGroup.Id == group.Id);
+        }
+
+        private void DeleteCloud()
+        {
+            CloudTab?.ContentVM.SelectedTrackerGroup?.TrackerGroup.Delete();
+            ReloadData();
         }
 
         public void StopCapturing()

@@ -64,6 +64,19 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
+        /// Saves a new session under the name (checked and cleaned by the name dialog) and makes it
+        /// the selected and active one.
+        /// </summary>
+        public void CreateSession(string name)
+        {
+            var session = new Session { Name = name };
+            session.Save();
+            Sessions.Add(session);
+            SelectedSession = session;
+            SessionChanged();
+        }
+
+        /// <summary>
         /// Makes the selected session the active one; the screens built from the active session's
         /// locations are rebuilt.
         /// </summary>

@@ -18,6 +18,20 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
+        /// The group's kind, as set in the hardware screen's grid; a change is saved.
+        /// </summary>
+        public TrackerGroupType Type
+        {
+            get => TrackerGroup.Type;
+            set
+            {
+                TrackerGroup.Type = value;
+                TrackerGroup.Save();
+                OnPropertyChanged();
+            }
+        }
+
+        /// <summary>
         /// Empty or null until the group's barcode is scanned.
         /// </summary>
         public string Barcode

@@ -97,6 +97,19 @@ namespace PellaRen.Views.SessionSetup
 
         }
 
+        /// <summary>
+        /// The rename dialog asks for the new session's name, checked against every saved name.
+        /// </summary>
+        private void NewSession(object sender, RoutedEventArgs e)
+        {
+            var viewModel = (SessionSetupViewModel)SessionGrid.DataContext;
+            WindowsBlurringEffects.Blurr();
+            var nameModal = new SessionRenameModal { Title = "New Session", DataContext = new SessionRenameWindowViewModel(null, viewModel.Sessions.Select(x => x.Name).ToList()) };
+            if (nameModal.ShowDialog().GetValueOrDefault())
+                viewModel.CreateSession(NameUtilities.CleanName(nameModal.NewSessionName.Text));
+            WindowsBlurringEffects.UnBlurr();
+        }
+
         private void ComboBoxItemChanged(object sender, RoutedEventArgs e)
         {
             // The control's own DataContext is used here, so it must be a MainViewModel.
