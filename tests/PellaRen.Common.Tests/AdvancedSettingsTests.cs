@@ -216,7 +216,7 @@ namespace PellaRen.Common.Tests
         {
             var messages = new List<string>();
             var controller = new IOMessagingController(new QueuedMessageBoxService((title, message) => messages.Add(title)) { AllowShowing = true });
-            var vm = new IOViewModel(null, controller) { UseIOManager = true, IOManagerAddress = "127.0.0.1" };
+            var vm = new IOViewModel(new Models.App(), controller) { UseIOManager = true, IOManagerAddress = "127.0.0.1" };
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             controller.Port = ((IPEndPoint)listener.LocalEndpoint).Port;

@@ -44,6 +44,14 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void IOSettings_AreReadBackByTheNextStart()
+        {
+            new IOViewModel(new Models.App(), new AppManager(null).IOMessagingController) { UseIOManager = true, IOManagerAddress = "localhost" };
+            var next = new IOViewModel(new Models.App(), new AppManager(null).IOMessagingController);
+            Assert.Equal((true, "localhost"), (next.UseIOManager, next.IOManagerAddress));
+        }
+
+        [Fact]
         public void CloseApplication_ReleasesTheDevices_AndTheNextStartupRoutineRestoresTheActiveSession()
         {
             // An earlier run: a tracker group, a session holding it and the calibration camera pair saved.

@@ -32,6 +32,18 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void NoiseTest_StopEndsTheCaptureItStarted()
+        {
+            var verify = new VerifyViewModel(new AppSettingsViewModel(null), new RecordingStatusViewModel());
+            var noise = new ViewModels.NoiseTest.NoiseTestContainerViewModel(verify);
+            noise.StartNoiseTest();
+            Assert.True(verify.IsCapturing);
+
+            noise.StopNoiseTest();
+            WaitFor(() => !verify.IsCapturing);
+        }
+
+        [Fact]
         public void ScaleSettings_LoadGivesWhatWasSaved_DefaultsAreStoredToo()
         {
             new AppSettingsViewModel(null) { ScaleMin = 10, ScaleMax = 200 }.SaveScaleSettings();

@@ -29,6 +29,14 @@ namespace PellaRen.Common.Tests
             return (session, group);
         }
 
+        // The main view model with the screens built from the active session's locations.
+        private static MainViewModel LocationScreens() => new MainViewModel
+        {
+            HardwareSetupViewModel = new HardwareSetupViewModel(),
+            IdentifyViewModel = new IdentifyViewModel(new CommonTrackedObjectsViewModel()),
+            TGVerifyContainerViewModel = new TGVerifyContainerViewModel(null, null)
+        };
+
         [Fact]
         public void SessionRename_RefusesAnEmptyOrTakenName_AndStoresTheSessionUnderTheCleanedName()
         {
@@ -59,12 +67,7 @@ namespace PellaRen.Common.Tests
         {
             var session = new Session { Name = "Change" };
             session.Save();
-            var main = new MainViewModel
-            {
-                HardwareSetupViewModel = new HardwareSetupViewModel(),
-                IdentifyViewModel = new IdentifyViewModel(new CommonTrackedObjectsViewModel()),
-                TGVerifyContainerViewModel = new TGVerifyContainerViewModel(null, null)
-            };
+            var main = LocationScreens();
             var vm = new SessionSetupViewModel();
             vm.ReloadData();
             vm.SelectedSession = vm.Sessions.First(s => s.Name == "Change");
@@ -75,6 +78,25 @@ namespace PellaRen.Common.Tests
             Assert.Equal(SessionSetupViewModel.RightRear, Session.Load("Change").LocDefinitions.Single().Name);
             Assert.Equal(SessionSetupViewModel.RightRear, main.HardwareSetupViewModel.Columns.Single().Name);
             Assert.Equal(SessionSetupViewModel.RightRear, main.IdentifyViewModel.LocationTabs.Single().ContentVM.LocationName);
+        }
+
+        [Fact]
+        public void LocationAddedToTheActiveSession_GetsAnIdentifyTabAndATrackerColumnWhenShown()
+        {
+            var (session, _) = SavedSession("Shown", 1);
+            App.ActiveSession = session;
+            var main = LocationScreens();
+            var sessionScreen = new SessionSetupViewModel();
+            sessionScreen.ReloadData();
+            sessionScreen.RightRearSelected = true;
+            main.ChangeView("Hardware");
+            main.HardwareSetupViewModel.Columns.Single(c => c.Name == SessionSetupViewModel.RightRear).TGListSelIndex = 0;
+
+            main.ChangeView("Identify");
+            main.ChangeView("Tracker");
+            var locations = new[] { "Left front", SessionSetupViewModel.RightRear };
+            Assert.Equal(locations, main.IdentifyViewModel.LocationTabs.Select(t => t.ContentVM.LocationName));
+            Assert.Equal(locations, main.TGVerifyContainerViewModel.TGCoordinatesTab.ContentVM.TGVerifyColumns.Select(c => c.LocationName));
         }
 
         [Fact]

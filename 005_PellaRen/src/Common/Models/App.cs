@@ -5,8 +5,8 @@ using CalvoMex.Data;
 namespace PellaRen.Common.Models
 {
     /// <summary>
-    /// The program's data: the saved tracker groups, the session in use and the wheel alignment
-    /// tolerances.
+    /// The program's data: the saved tracker groups, the session in use, the wheel alignment
+    /// tolerances and the IO settings.
     /// </summary>
     public class App
     {
@@ -43,7 +43,27 @@ namespace PellaRen.Common.Models
         }
 
         /// <summary>
-        /// The tolerances and the active session's name as saved (Settings.AppFullPath/App.data).
+        /// Whether outputs go to the IO manager (Advanced › Outputs).
+        /// </summary>
+        public bool UseIOManager
+        {
+            get => settings.GetSetting(nameof(UseIOManager), false);
+            set => settings.SetSetting(nameof(UseIOManager), value);
+        }
+
+        /// <summary>
+        /// The IO manager's address as last set; empty until then, when the IO manager's own default
+        /// holds.
+        /// </summary>
+        public string IOManagerAddress
+        {
+            get => settings.GetSetting(nameof(IOManagerAddress), "");
+            set => settings.SetSetting(nameof(IOManagerAddress), value);
+        }
+
+        /// <summary>
+        /// The tolerances, the IO settings and the active session's name as saved
+        /// (Settings.AppFullPath/App.data).
         /// </summary>
         private static readonly Settings settings = new Settings(new List<string>(), nameof(App));
     }

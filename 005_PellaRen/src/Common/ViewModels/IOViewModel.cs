@@ -19,6 +19,10 @@ namespace PellaRen.Common.ViewModels
             App = app;
             IOMessagingController = ioMessagingController;
             ConnStatus = ioMessagingController.ConnStatus;
+            // The Outputs page's settings as last saved.
+            useIOManager = app.UseIOManager;
+            if (app.IOManagerAddress.Length > 0)
+                ioMessagingController.Address = app.IOManagerAddress;
             ioMessagingController.ConnStatusChanged += (sender, e) => ConnStatus = ioMessagingController.ConnStatus;
             ConnectCommand = new RelayCommand(async () => await ioMessagingController.ConnectAsync());
             DisconnectCommand = new RelayCommand(ioMessagingController.Disconnect);
@@ -34,7 +38,8 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Whether outputs go to the IO manager; turning it off drops the link.
+        /// Whether outputs go to the IO manager (kept in the program's settings); turning it off
+        /// drops the link.
         /// </summary>
         public bool UseIOManager
         {
@@ -42,13 +47,14 @@ namespace PellaRen.Common.ViewModels
             set
             {
                 SetValue(ref useIOManager, value);
+                App.UseIOManager = value;
                 if (!value)
                     IOMessagingController.Disconnect();
             }
         }
 
         /// <summary>
-        /// The IO manager's address, used at the next connect.
+        /// The IO manager's address (kept in the program's settings), used at the next connect.
         /// </summary>
         public string IOManagerAddress
         {
@@ -56,6 +62,7 @@ namespace PellaRen.Common.ViewModels
             set
             {
                 IOMessagingController.Address = value;
+                App.IOManagerAddress = value;
                 OnPropertyChanged();
             }
         }

@@ -185,6 +185,11 @@ namespace PellaRen.Common.ViewModels
                 HardwareSetupViewModel?.ReloadData();
                 CloudTrackerContainerViewModel?.ReloadData();
             }
+            // Locations and tracker groups may have been placed on the Session and Hardware screens.
+            if (viewName == "Identify")
+                IdentifyViewModel?.ReloadData();
+            if (viewName == "Tracker")
+                TGVerifyContainerViewModel?.ReloadData();
             if (viewName == "Advanced")
                 ShowAdvancedSettingsWindow();
         }

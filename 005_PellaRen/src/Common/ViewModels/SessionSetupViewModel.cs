@@ -54,12 +54,13 @@ namespace PellaRen.Common.ViewModels
 
         /// <summary>
         /// Reloads the saved sessions, keeping the selected one (by name) selected; with none
-        /// selected yet, the active one is.
+        /// selected yet, the active one is. The active session is listed as its own instance.
         /// </summary>
         public void ReloadData()
         {
-            var selectedName = SelectedSession?.Name ?? Models.App.ActiveSession?.Name;
-            Sessions = new ObservableCollection<Session>(Session.LoadAll());
+            var active = Models.App.ActiveSession;
+            var selectedName = SelectedSession?.Name ?? active?.Name;
+            Sessions = new ObservableCollection<Session>(Session.LoadAll().Select(s => System.StringComparer.OrdinalIgnoreCase.Equals(s.Name, active?.Name) ? active : s));
             SelectedSession = Sessions.FirstOrDefault(s => s.Name == selectedName);
         }
 

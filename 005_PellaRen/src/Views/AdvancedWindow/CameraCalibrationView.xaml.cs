@@ -36,6 +36,8 @@ namespace PellaRen.Views.AdvancedWindow
             // nothing here.
             if (x.SelectedIndex is 0)
             {
+                // Unselected at once, so the option can be picked again however this ends.
+                x.SelectedIndex = -1;
                 var cameraCalibrationVM = (CameraCalibrationViewModel)MainGrid.DataContext;
 
                 if (cameraCalibrationVM.SelectedVerification is null)
@@ -101,8 +103,6 @@ namespace PellaRen.Views.AdvancedWindow
                         CameraPairsGrid.RefreshData();
                     });
                 }
-                // Unselected again, so the option can be picked once more.
-                x.SelectedIndex = -1;
             }
         }
 

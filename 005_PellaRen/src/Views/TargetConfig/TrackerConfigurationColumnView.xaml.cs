@@ -41,5 +41,13 @@ namespace PellaRen.Views.TargetConfig
                 tgColumnVM.TrackerGroupDefinition?.TrackerGroupDefinition?.DefCoordComputedFromOffsets == true)
                 tgColumnVM.TrackerGroupDefinition.TrackerGroupDefinition.DefCoordComputedFromOffsets = false;
         }
+
+        /// <summary>
+        /// An edited coordinate is saved with the active session, whose definitions the columns show.
+        /// </summary>
+        private void DefinitionCoord_SourceUpdated(object sender, System.Windows.Data.DataTransferEventArgs e)
+        {
+            PellaRen.Common.Models.App.ActiveSession?.Save();
+        }
     }
 }

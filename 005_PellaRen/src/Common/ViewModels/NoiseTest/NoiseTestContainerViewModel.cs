@@ -17,6 +17,7 @@ namespace PellaRen.Common.ViewModels.NoiseTest
         private VerifyViewModel verifyViewModel;
         private int sampleTarget = 100;
         private bool isRunning;
+        private bool startedCapture;
         private List<AxisNoise> noiseResults = new List<AxisNoise>();
 
         /// <summary>
@@ -76,12 +77,13 @@ namespace PellaRen.Common.ViewModels.NoiseTest
                 NoiseResults = new List<AxisNoise>();
                 IsRunning = true;
             }
+            startedCapture = !VerifyViewModel.IsCapturing;
             VerifyViewModel.FrameProcessed += OnFrameProcessed;
             VerifyViewModel.StartCapturing();
         }
 
         /// <summary>
-        /// Ends the test with the samples found so far.
+        /// Ends the test with the samples found so far, and the capture if the test started it.
         /// </summary>
         public void StopNoiseTest()
         {
@@ -92,6 +94,8 @@ namespace PellaRen.Common.ViewModels.NoiseTest
                 IsRunning = false;
             }
             VerifyViewModel.FrameProcessed -= OnFrameProcessed;
+            if (startedCapture)
+                VerifyViewModel.StopCapturing();
             List<PoseSample> taken;
             lock (sampleLock)
                 taken = samples.ToList();
