@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.Linq;
 using System.Threading;
 using PellaRen.Common.Models;
+using PellaRen.Common.Models.Utilites;
 using PellaRen.Common.ViewModels;
 using Xunit;
 using static PellaRen.Common.Tests.Waiting;
@@ -29,6 +31,40 @@ namespace PellaRen.Common.Tests
 
             verify.StopCapturing();
             WaitFor(() => !verify.IsCapturing);
+        }
+
+        [Fact]
+        public void Capture_ShowsFramesInObservedPreviewsOnly()
+        {
+            new CameraPair().Save();
+            new CameraPair().Save();
+            var verify = new VerifyViewModel(new AppSettingsViewModel(null), null);
+            verify.StartCapturing();
+            var (observed, unobserved) = (verify.CameraPairPreviews[0], verify.CameraPairPreviews[1]);
+            observed.Observers.Add(this);
+
+            WaitFor(() => observed.Pixels.A != null);
+            verify.StopCapturing();
+            WaitFor(() => !verify.IsCapturing);
+            Assert.Null(unobserved.Pixels.A);
+        }
+
+        [Fact]
+        public void Preview_ShowsFrameThroughOffsetStrideAndLevels()
+        {
+            var pair = new CameraPair();
+            pair.CameraA.CameraSettings.MaxImageSize = pair.CameraB.CameraSettings.MaxImageSize = new Size(2, 2);
+            var preview = new CameraPairPreviewViewModel(pair, new AppSettingsViewModel(null) { ScaleMin = 10, ScaleMax = 60 }, null, null);
+            preview.Observers.Add(this);
+
+            // As the view's Apply button sets them: one byte skipped, rows three bytes apart.
+            lock (ImageUtiliies.DIM_LOCK)
+                (ImageUtiliies.IMG_PTR_OFFS, ImageUtiliies.IMG_PTR_STRIDE) = (1, 3);
+            var frame = new byte[] { 30, 5, 20, 30, 60, 200 };
+            preview.ShowFrames(frame, frame);
+            lock (ImageUtiliies.DIM_LOCK)
+                (ImageUtiliies.IMG_PTR_OFFS, ImageUtiliies.IMG_PTR_STRIDE) = (0, 0);
+            Assert.Equal(new byte[] { 0, 51, 255, 255 }, preview.Pixels.A);
         }
 
         [Fact]

@@ -570,14 +570,21 @@ namespace PellaRen.Views
             ExposCamBTest.Text = "Exposure B: " + ViewModel.CameraPair.CameraB.CameraSettings.Exposure.ToString("0");
         }
 
+        /// <summary>
+        /// The Exposure buttons do nothing while the view has no camera pair.
+        /// </summary>
         private void ExposureA_OnClick(Object sender, RoutedEventArgs e)
         {
+            if (ViewModel?.CameraPair == null)
+                return;
             exposureCamera = "A";
             ExposureSlider.Value = ViewModel.CameraPair.CameraA.CameraSettings.Exposure;
         }
 
         private void ExposureB_OnClick(Object sender, RoutedEventArgs e)
         {
+            if (ViewModel?.CameraPair == null)
+                return;
             exposureCamera = "B";
             ExposureSlider.Value = ViewModel.CameraPair.CameraB.CameraSettings.Exposure;
         }

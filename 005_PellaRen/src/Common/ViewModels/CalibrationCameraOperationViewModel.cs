@@ -72,8 +72,8 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Starts snapping with the calibration camera; refused, with the reason in StatusText,
-        /// without a selection or a calibrated calibration camera.
+        /// Starts snapping (and showing the frames) with the calibration camera; refused, with the
+        /// reason in StatusText, without a selection or a calibrated calibration camera.
         /// </summary>
         protected void StartOperation(bool selected, string selectFirst, bool measuring, Action<(byte[] A, byte[] B)> onFrames)
         {
@@ -89,7 +89,11 @@ namespace PellaRen.Common.ViewModels
                 SetMeasuring(measuring);
                 IsPerfOperation = true;
                 StatusText = "Press the trigger.";
-                capture.Start(pair, onFrames);
+                capture.Start(pair, frames =>
+                {
+                    CameraPairPreview.ShowFrames(frames.A, frames.B);
+                    onFrames(frames);
+                });
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
@@ -24,12 +25,36 @@ namespace PellaRen.Common.ViewModels
             set => SetValue(ref roiOverlayB, value);
         }
 
+        /// <summary>
+        /// Cameras A's and B's grey images, one pixel per image pixel.
+        /// </summary>
+        public WriteableBitmap CameraImageA { get; private set; }
+
+        public WriteableBitmap CameraImageB { get; private set; }
+
         partial void InitializeOverlays()
         {
             var sizeA = CameraPair.CameraA.CameraSettings.MaxImageSize;
             var sizeB = CameraPair.CameraB.CameraSettings.MaxImageSize;
             RoiOverlayA = new WriteableBitmap(sizeA.Width, sizeA.Height, 96, 96, PixelFormats.Bgra32, null);
             RoiOverlayB = new WriteableBitmap(sizeB.Width, sizeB.Height, 96, 96, PixelFormats.Bgra32, null);
+            CameraImageA = new WriteableBitmap(sizeA.Width, sizeA.Height, 96, 96, PixelFormats.Gray8, null);
+            CameraImageB = new WriteableBitmap(sizeB.Width, sizeB.Height, 96, 96, PixelFormats.Gray8, null);
+        }
+
+        partial void ShowPixels()
+        {
+            var (pixelsA, pixelsB) = Pixels;
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                WritePixels(CameraImageA, pixelsA);
+                WritePixels(CameraImageB, pixelsB);
+            });
+        }
+
+        private static void WritePixels(WriteableBitmap image, byte[] pixels)
+        {
+            image.WritePixels(new Int32Rect(0, 0, image.PixelWidth, image.PixelHeight), pixels, image.PixelWidth, 0);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
+using PellaRen.Common.Models.Utilites;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -66,6 +67,32 @@ namespace PellaRen.Common.ViewModels
         /// The views that show this pair while they are visible.
         /// </summary>
         public List<object> Observers { get; } = new List<object>();
+
+        /// <summary>
+        /// The grey images last shown of cameras A and B (row by row, at each camera's
+        /// MaxImageSize); null until a frame pair is shown.
+        /// </summary>
+        public (byte[] A, byte[] B) Pixels { get; private set; }
+
+        /// <summary>
+        /// Shows a grabbed frame pair, through the offset, stride and Black/White levels set on
+        /// screen, while a view observes this preview; a frozen preview keeps its last images.
+        /// </summary>
+        public void ShowFrames(byte[] frameA, byte[] frameB)
+        {
+            if (Freeze || Observers.Count == 0)
+                return;
+            int black = AppSettingsViewModel?.ScaleMin ?? 0;
+            int white = AppSettingsViewModel?.ScaleMax ?? 255;
+            Pixels = (ImageUtiliies.ToGrey(frameA, Camera("A").CameraSettings.MaxImageSize, black, white),
+                ImageUtiliies.ToGrey(frameB, Camera("B").CameraSettings.MaxImageSize, black, white));
+            ShowPixels();
+        }
+
+        /// <summary>
+        /// Puts Pixels into the camera images on the UI thread.
+        /// </summary>
+        partial void ShowPixels();
 
         public bool Freeze
         {

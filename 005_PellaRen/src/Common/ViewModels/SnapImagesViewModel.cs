@@ -63,13 +63,14 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Tells status and snaps a frame pair at each trigger press until stopped.
+        /// Tells status and snaps (and shows) a frame pair at each trigger press until stopped.
         /// </summary>
         protected void StartSnapping(string status)
         {
             StatusText = status;
             capture.Start(CameraPairPreview.CameraPair, frames =>
             {
+                CameraPairPreview.ShowFrames(frames.A, frames.B);
                 snappedImages.Add(frames);
                 SnappedImagesCount = snappedImages.Count;
             });

@@ -148,14 +148,15 @@ namespace PellaRen.Common.ViewModels
         }
 
         /// <summary>
-        /// Grabs one frame of each camera, lets the vision engine locate the tracker and hands the
-        /// result to the recording.
+        /// Grabs one frame of each camera, shows them in the preview, lets the vision engine locate
+        /// the tracker and hands the result to the recording.
         /// </summary>
         private void ProcessFrames(CameraPairPreviewViewModel preview)
         {
             var pair = preview.CameraPair;
             var frameA = pair.CameraA.GrabFrame();
             var frameB = pair.CameraB.GrabFrame();
+            preview.ShowFrames(frameA, frameB);
             // An uncalibrated pair measures nothing; the stand-in engine finds no rotation.
             var position = pair.IsCalibrated ? pair.Calibration.LocateInMillimetres(frameA, frameB, pair.FrameSize, pair.CameraA.CameraSettings.LensFactor) : null;
             var pose = position == null ? null : new TrackedPose { X = position.Value.X, Y = position.Value.Y, Z = position.Value.Z };
