@@ -195,6 +195,25 @@ namespace PellaRen.Common.Tests
         }
 
         [Fact]
+        public void CloudPreview_ShowsTheCalibrationCameraAtEachTriggerPress_UntilStopped()
+        {
+            new CameraPairViewModel(SmallPair()).SetActive.Execute(null);
+            var cloud = new CloudTrackerContainerViewModel();
+            cloud.StartPreview();
+            var preview = cloud.CameraPairPreview;
+            preview.Observers.Add(this);
+            HardwareInterface.IsTriggerPressed = true;
+            WaitFor(() => preview.Pixels.A != null);
+
+            cloud.StopCapturing();
+            var shown = preview.Pixels.A;
+            HardwareInterface.IsTriggerPressed = true;
+            Thread.Sleep(100);
+            Assert.Same(shown, preview.Pixels.A);
+            HardwareInterface.IsTriggerPressed = false;
+        }
+
+        [Fact]
         public void Roi_IsSnappedToTheCameraSteps_ApplyThenClear()
         {
             Assert.Equal(new Rectangle(8, 8, 104, 64), CameraPairPreviewViewModel.GetMinValidROIRect(110, 40, -100, -30, 640, 480));

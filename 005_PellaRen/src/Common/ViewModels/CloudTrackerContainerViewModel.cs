@@ -71,6 +71,7 @@ namespace PellaRen.Common.ViewModels
 
         public void StopCapturing()
         {
+            capture.Stop();
             CameraPairPreview = null;
         }
     }
