@@ -356,7 +356,7 @@ namespace Euresys.EGrabber
             if (stream is System.IO.MemoryStream)
             {
                 var ms = stream as System.IO.MemoryStream;
-                return new MemoryStreamBuffer(ms);
+                return new MemoryStreamBuffer(ms, size, writeOnly);
             }
             return new StreamBuffer(stream, size, writeOnly);
         }
@@ -439,18 +439,26 @@ namespace Euresys.EGrabber
                     return IntPtr.Zero;
                 }
 
-                return bufferHandle.AddrOfPinnedObject();
+                return bufferHandle.AddrOfPinnedObject() + bufferOffset;
             }
         }
 
         private int _isDisposed = 0;
         protected System.Runtime.InteropServices.GCHandle bufferHandle;
+        // Where the stream's data starts in the pinned array.
+        protected int bufferOffset;
     }
 
     class MemoryStreamBuffer : ArrayBasedStreamBufferBase
     {
-        public MemoryStreamBuffer(System.IO.MemoryStream stream)
+        public MemoryStreamBuffer(System.IO.MemoryStream stream, ulong size, bool writeOnly)
         {
+            // An output stream is grown to size bytes first, so native writes stay inside the
+            // array and the stream's length covers them.
+            if (writeOnly && stream.Length < (long)size)
+            {
+                stream.SetLength((long)size);
+            }
             // TryGetBuffer fails when the MemoryStream was created over an array that is not
             // publicly visible.
             if (!stream.TryGetBuffer(out var segment))
@@ -460,6 +468,7 @@ namespace Euresys.EGrabber
             // Pins the stream's own array, so native writes land in it directly and
             // UpdateStreamInternal has nothing to do.
             bufferHandle = System.Runtime.InteropServices.GCHandle.Alloc(segment.Array, System.Runtime.InteropServices.GCHandleType.Pinned);
+            bufferOffset = segment.Offset;
         }
 
         protected override void UpdateStreamInternal()
@@ -474,11 +483,15 @@ namespace Euresys.EGrabber
         {
             _stream = stream;
             _buffer = new byte[size];
-            // When the buffer is not write-only, it is pre-filled from the stream's current
-            // position with a single Read call.
+            // When the buffer is not write-only, it is filled from the stream's current position,
+            // reading until size bytes or the end of the stream.
             if (!writeOnly)
             {
-                _stream.Read(_buffer, 0, (int)size);
+                int read, total = 0;
+                while (total < (int)size && (read = _stream.Read(_buffer, total, (int)size - total)) > 0)
+                {
+                    total += read;
+                }
             }
 
             bufferHandle = System.Runtime.InteropServices.GCHandle.Alloc(_buffer, System.Runtime.InteropServices.GCHandleType.Pinned);

@@ -89,6 +89,7 @@ namespace CalvoMex.Tests
             Assert.Empty(((int?)null).ToArray());
             Assert.Null(new Queue<int>().PeekOrNull());
             Assert.Equal(("k", 1), (key, value));
+            Assert.Equal(new[] { 5 }, 5.Yield());
         }
 
         class Sink : IProgress<double>

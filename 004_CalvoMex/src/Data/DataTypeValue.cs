@@ -156,7 +156,7 @@ namespace CalvoMex.Data
                 catch (System.Exception ex) { innerExceptions.Add(ex); }
             }
 
-            if (Enums.DataTypeEnum.TryToDataType(value.GetType(), out var type))
+            if (value != null && Enums.DataTypeEnum.TryToDataType(value.GetType(), out var type))
             {
                 //redundant, but still guaranteed for all supported conversions
                 if (type == convertType)
@@ -186,7 +186,7 @@ namespace CalvoMex.Data
                 throw new ArgumentException($"Cannot convert {type} to {convertType}.", nameof(convertType), new AggregateException(innerExceptions));
             }
 
-            throw new ArgumentException($"{value} of {nameof(Type)} {value.GetType()} is not supported for conversion.", nameof(value), new AggregateException(innerExceptions));
+            throw new ArgumentException($"{value} of {nameof(Type)} {value?.GetType()} is not supported for conversion.", nameof(value), new AggregateException(innerExceptions));
         }
 
         /// <summary>

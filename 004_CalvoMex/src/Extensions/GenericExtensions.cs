@@ -8,7 +8,7 @@ namespace CalvoMex.Extensions
         /// Deferred: the value is captured now, yielded once per enumeration; null yields one null
         /// item.
         /// </summary>
-        public static IEnumerable<T> Yield<T>(this T value)
+        public static IEnumerable<T> Yield<T>(T value)
         {
             yield return value;
         }

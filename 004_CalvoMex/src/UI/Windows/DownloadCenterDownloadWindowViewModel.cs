@@ -100,7 +100,8 @@ namespace CalvoMex.UI.Windows
             _startTime = DateTime.Now;
 
             // The handlers are attached to static events and detached in the completion handler,
-            // which stops duplicates when Download runs again.
+            // or at once when the download can't start, which stops duplicates when Download runs
+            // again.
             DownloadCenterManagement.DownloadChanged += wc_DownloadProgressChanged;
             DownloadCenterManagement.DownloadFinished += wc_DownloadFileCompleted;
             if (DownloadCenterManagement.Download())
@@ -108,6 +109,8 @@ namespace CalvoMex.UI.Windows
             else
             {
                 IsDownloading = false;
+                DownloadCenterManagement.DownloadChanged -= wc_DownloadProgressChanged;
+                DownloadCenterManagement.DownloadFinished -= wc_DownloadFileCompleted;
                 UI.EZMDialogView.Show("Something went wrong and we were unable to start your download", "", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.None);
             }
 
@@ -119,15 +122,17 @@ namespace CalvoMex.UI.Windows
             ProgressValue = (e.ProgressPercentage);
             RecievedSize = e.BytesReceived;
             TotalDownloadSize = e.TotalBytesToReceive;
+            // Nothing received yet gives no estimate, so the remaining time is left as it was.
+            if (e.BytesReceived == 0)
+                return;
 
             // Time remaining grows linearly with the bytes left, e.g. 30 s elapsed for 25 of 100
             // MB gives 120 s total and 90 s left.
             double timeRemaining = CalculateRemainingTime(e.TotalBytesToReceive, e.BytesReceived);
 
             var timeSpan = TimeSpan.FromSeconds(timeRemaining);
-            // Only the minute and second parts are shown, so hours are dropped: 3725 s is
-            // displayed as 2 minutes, 5 seconds.
-            TimeRemaining = string.Format("Time Remaining: {0} Minutes, {1} Seconds", timeSpan.Minutes, timeSpan.Seconds);
+            // Hours are counted in the minutes: 3725 s is displayed as 62 minutes, 5 seconds.
+            TimeRemaining = string.Format("Time Remaining: {0} Minutes, {1} Seconds", (int)timeSpan.TotalMinutes, timeSpan.Seconds);
         }
 
         private void wc_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
@@ -169,8 +174,7 @@ namespace CalvoMex.UI.Windows
             var now = DateTime.Now;
 
             var elapsedTime = (now - _startTime).TotalSeconds;
-            // When nothing has been received yet, receieved is 0 and this division yields infinity
-            // or NaN, not an exception.
+            // receieved is never 0 here: the progress handler skips that case.
             var totalTimeToDownload = elapsedTime * total / receieved;
             var timeRemaining = totalTimeToDownload - elapsedTime;
 
