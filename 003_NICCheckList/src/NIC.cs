@@ -6,7 +6,7 @@ namespace NICCheckList
 	/// <summary>
 	/// The register path we will be working with
 	/// </summary>
-	public class KeyOpener
+	public class KeyOpener : System.IDisposable
 	{
 		/// <summary>
 		/// The default value that will be given to our functionnality enabling or not
@@ -40,6 +40,11 @@ namespace NICCheckList
 		}
 
 		/// <summary>
+		/// Closes the key
+		/// </summary>
+		public void Dispose() => Key.Close();
+
+		/// <summary>
 		/// Enumerate the current subkey(s) from the given path
 		/// </summary>
 		/// <returns> the name of the current subkey</returns>
@@ -57,7 +62,11 @@ namespace NICCheckList
 		/// <param name="path"> the register path from the key we want to open</param>
 		/// <param name="settingName"> the name of the setting we want</param>
 		/// <returns> the value corresponding to the setting name</returns>
-		public static string Value(string path, string settingName) => (string)new KeyOpener(path).Key.GetValue(settingName);
+		public static string Value(string path, string settingName)
+		{
+			using KeyOpener opener = new(path);
+			return (string)opener.Key.GetValue(settingName);
+		}
 
 		/// <summary>
 		/// Function to get the max value from a setting on the register.
@@ -79,7 +88,7 @@ namespace NICCheckList
 			{
 				string value;
 				// Throws if the setting has no Enum subkey even though its type says "enum".
-				KeyOpener subkey = new(path + "\\Enum");
+				using KeyOpener subkey = new(path + "\\Enum");
 
 				// Looking for max in the "enum" of the setting
 				while ((value = subkey.EnumValue()) != null)
@@ -233,7 +242,7 @@ namespace NICCheckList
 			string NICPath = "SYSTEM\\CurrentControlSet\\Control\\Class\\{4d36e972-e325-11ce-bfc1-08002be10318}\\";
 
 			// Getting the NIC devices
-			KeyOpener key = new(NICPath);
+			using KeyOpener key = new(NICPath);
 
 			// Browsing the devices
 			string device1;
@@ -348,7 +357,8 @@ namespace NICCheckList
 						path += "\\Enum";
 						// Modes are only filled for enum-style settings; for plain numbers they
 						// stay null and only the value texts are used in descriptions.
-						if (Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path) != null)
+						using var enumKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(path);
+						if (enumKey != null)
 						{
 							// The subkey "Enum" necessarily contains the modes of the value ("Enabled","Disabled", etc...).
 							// We take their printable form instead of the number they are associated to.
