@@ -65,15 +65,20 @@ namespace PellaRen
 
         /// <summary>
         /// An async void handler returns to WPF at the first await, so cancellation must be decided
-        /// before that point; e.Cancel is set only on the No branch, which runs synchronously.
+        /// before that point: both branches cancel, and on Yes the application's shutdown closes
+        /// the window once capture has ended.
         /// </summary>
         private async void MainWindow_OnClosing(object sender, CancelEventArgs e)
         {
+            // The close made by the shutdown goes ahead unasked.
+            if (IsClosing)
+                return;
             var result = DXMessageBox.Show("Are you sure you want to close the application?", "Exit",
                 MessageBoxButton.YesNo, MessageBoxImage.Question);
             if (result == MessageBoxResult.Yes)
             {
                 var vm = (MainViewModel)DataContext;
+                e.Cancel = true;
 
                 // Capturing is asked to stop first, and the loop polls every 100 ms until it
                 // reports done, so the application is shut down only after capture ends. If
@@ -258,14 +263,14 @@ namespace PellaRen
             if ((bool)e.NewValue)
             {
                 // Shrinking the window by 1 px and growing it back forces a layout pass when it
-                // becomes visible. The size ends 1 px larger than before the change only if
-                // ActualHeight has not yet updated between the assignments.
+                // becomes visible. The size is read once, so it ends as it was.
                 if (ActualHeight > 0 && ActualWidth > 0)
                 {
-                    Height = ActualHeight - 1;
-                    Width = ActualWidth - 1;
-                    Height = ActualHeight + 1;
-                    Width = ActualWidth + 1;
+                    double height = ActualHeight, width = ActualWidth;
+                    Height = height - 1;
+                    Width = width - 1;
+                    Height = height;
+                    Width = width;
                 }
             }
         }

@@ -130,6 +130,9 @@ namespace PellaRen.Views
             {
                 Application.Current.Dispatcher.Invoke(() =>
                 {
+                    // The mouse may have been released while this waited for the UI thread.
+                    if (!isMouseDown)
+                        return;
                     if (drawingA)
                     {
                         // The drag can go in any direction, so the corners are sorted into
@@ -590,13 +593,13 @@ namespace PellaRen.Views
         }
 
         /// <summary>
-        /// Sets where raw image memory is read from. int.Parse throws on empty or non-numeric text,
-        /// and in that case neither value changes.
+        /// Sets where raw image memory is read from. On empty or non-numeric text neither value
+        /// changes.
         /// </summary>
         private void Apply_Click(Object sender, RoutedEventArgs e)
         {
-            int pointer = int.Parse(ImgOffsBox.Text);
-            int stride = int.Parse(StrideBox.Text);
+            if (!int.TryParse(ImgOffsBox.Text, out int pointer) || !int.TryParse(StrideBox.Text, out int stride))
+                return;
 
             // The offset and stride are written together under DIM_LOCK, so code that reads them
             // under the same lock never sees one new value paired with one old value.

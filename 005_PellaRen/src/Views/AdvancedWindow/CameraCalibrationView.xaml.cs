@@ -47,6 +47,13 @@ namespace PellaRen.Views.AdvancedWindow
                     return;
                 }
 
+                if (cameraCalibrationVM.SelectedCameraPair is null)
+                {
+                    DXMessageBox.Show("Select a Camera Pair.",
+                        "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
+                }
+
                 MessageBoxResult rst;
 
                 // Confirmation is asked only when the pair already holds a calibration. An
@@ -129,6 +136,11 @@ namespace PellaRen.Views.AdvancedWindow
             var cameraCalibrationVM = (CameraCalibrationViewModel)MainGrid.DataContext;
 
             CameraPairViewModel pair = cameraCalibrationVM.SelectedCameraPair;
+            if (pair is null)
+            {
+                DXMessageBox.Show("No camera pair selected, please select one and try again");
+                return;
+            }
 
             // The pair is set as selected even when the method returns early below for a missing
             // tool.

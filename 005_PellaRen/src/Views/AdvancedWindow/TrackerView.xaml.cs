@@ -94,8 +94,8 @@ namespace PellaRen.Views.AdvancedWindow
         private void DotCount_Validate(object sender, DevExpress.Xpf.Grid.GridCellValidationEventArgs e)
         {
             int s;
-            // Text that is not an integer is rejected before the size check.
-            if (!int.TryParse(e.Value.ToString(), out s))
+            // Text that is not an integer, or an emptied cell, is rejected before the size check.
+            if (!int.TryParse(e.Value?.ToString(), out s))
             {
                 e.IsValid = false;
                 e.ErrorContent = "Input string was not in a correct format.";

@@ -28,17 +28,17 @@ namespace PellaRen.Views.HardwareSetup
         }
 
         /// <summary>
-        /// IsVisibleChanged fires on both showing and hiding; only the control's own Visibility
-        /// value gates the resize below.
+        /// IsVisibleChanged fires on both showing and hiding; the control's own Visibility value
+        /// gates the resize below, which grows the main window on showing and shrinks it back on
+        /// hiding.
         /// </summary>
         private void HardwareSetupView_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (this.Visibility == Visibility.Visible)
             {
-                // Application.Current is null outside a running WPF application. Each pass adds
-                // one unit to the main window height, and the additions accumulate.
+                // Application.Current is null outside a running WPF application.
                 if (Application.Current != null)
-                    Application.Current.MainWindow.Height = Application.Current.MainWindow.Height + 1;
+                    Application.Current.MainWindow.Height = Application.Current.MainWindow.Height + ((bool)e.NewValue ? 1 : -1);
             }
         }
 

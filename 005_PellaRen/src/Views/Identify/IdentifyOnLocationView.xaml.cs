@@ -78,8 +78,7 @@ namespace PellaRen.Views.Identify
             }
             else if (e.Effects == DragDropEffects.Move && e.Data.GetDataPresent(typeof(CommonTrackedObjectNamesViewModel)))
             {
-                // The payload is not read here; the name comes from the list's current selection.
-                var dragged = ViewModel.CommonTrackedObjectsVM.SelectedTrackedObject;
+                var dragged = (CommonTrackedObjectNamesViewModel)e.Data.GetData(typeof(CommonTrackedObjectNamesViewModel));
                 try
                 {
                     trackedObject.RenameText = dragged.Name;

@@ -46,11 +46,11 @@ namespace PellaRen.Views.Identify
                     Common.Utilities.WindowsBlurringEffects.Blurr();
                     DXMessageBox.Show("This Name is already used. Please choose a different name.", "Not Allowed");
                     Common.Utilities.WindowsBlurringEffects.UnBlurr();
-                    (TrackedObjectsGrid.DataContext as CommonTrackedObjectsViewModel).SelectedTrackedObject.Name = e.OldValue.ToString();
+                    (TrackedObjectsGrid.DataContext as CommonTrackedObjectsViewModel).SelectedTrackedObject.Name = e.OldValue?.ToString();
                     return;
                 }
             }
-            (TrackedObjectsGrid.DataContext as CommonTrackedObjectsViewModel).RenameTrackedObjects(e.Value?.ToString() ?? "", e.OldValue.ToString());
+            (TrackedObjectsGrid.DataContext as CommonTrackedObjectsViewModel).RenameTrackedObjects(e.Value?.ToString() ?? "", e.OldValue?.ToString() ?? "");
         }
     }
 }

@@ -53,9 +53,9 @@ namespace PellaRen.Views.Measurement
         private void OnMeasurementRename(object sender, CellValueChangedEventArgs e)
         {
             var vm = (DriveViewContainerViewModel) DriveGrid.DataContext;
-            // The new name is passed first and the old name second; a null new value is sent as an
+            // The new name is passed first and the old name second; a null value is sent as an
             // empty string.
-            vm.ProcedureSetupViewModel.RenameMeasurement_VM(e.Value?.ToString() ?? "", e.OldValue.ToString());
+            vm.ProcedureSetupViewModel.RenameMeasurement_VM(e.Value?.ToString() ?? "", e.OldValue?.ToString() ?? "");
         }
 
 

@@ -24,16 +24,16 @@ namespace PellaRen.Views.Referencing
         }
 
         /// <summary>
-        /// Keyboard focus sets the flag and losing focus clears it, the reverse of the mouse pair.
+        /// Keyboard focus clears the flag and losing focus sets it, as the mouse pair does.
         /// </summary>
         private void TrackerGroupPicker_GotKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = true;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = false;
         }
 
         private void TrackerGroupPicker_LostKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = false;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = true;
         }
     }
 }
