@@ -23,12 +23,11 @@ namespace PellaRen.Views.AdvancedWindow
         }
 
         /// <summary>
-        /// Passes the new name first and the old name second; a cleared cell sends an empty string,
-        /// and OldValue must be non-null.
+        /// Passes the new name first and the old name second; a null value sends an empty string.
         /// </summary>
         private void OnMeasurementRename(object sender, CellValueChangedEventArgs e)
         {
-            ((ProcedureSetupViewModel)MainGrid.DataContext).RenameMeasurement_VM(e.Value?.ToString() ?? "", e.OldValue.ToString());
+            ((ProcedureSetupViewModel)MainGrid.DataContext).RenameMeasurement_VM(e.Value?.ToString() ?? "", e.OldValue?.ToString() ?? "");
         }
 
         private void GridColumn_OnValidate(object sender, GridCellValidationEventArgs e)
