@@ -428,19 +428,19 @@ internal partial class Module1
 
   internal static void ThrowModuleLoadHandlerException(Exception innerException, Exception nestedException)
   {
-    throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
   }
   internal static void ThrowModuleLoadException(String errorMessage)
   {
-    throw new b.ModuleLoadException(errorMessage);
+    throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
   }
   internal static void ThrowModuleLoadException(String errorMessage, Exception innerException)
   {
-    throw new b.ModuleLoadException(errorMessage, innerException);
+    throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
   }
   internal static void RegisterUninitializeHandler(EventHandler handler)
   {
-    b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -491,26 +491,26 @@ internal partial class Module1
 
   internal static void ResetLoadProgress()
   {
-    Module1.bio = b.Progress.NotStarted;
+    Module1.bio = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetUnloadProgress()
   {
-    Module1.bie = b.Progress.NotStarted;
+    Module1.bie = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetExitProgress()
   {
-    Module1.biq = b.Progress.NotStarted;
+    Module1.biq = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetShutdownProgress()
   {
-    Module1.big = b.Progress.NotStarted;
+    Module1.big = CrtImplementationDetails.Progress.NotStarted;
   }
 
   [System.Security.SecuritySafeCritical]
-  internal static unsafe void FailAppDomainInit(b.LanguageSupport* self)
+  internal static unsafe void FailAppDomainInit(CrtImplementationDetails.LanguageSupport* self)
   {
     // The message is set before the next step so a failure there reports this text.
     Module1.SetNativeErrorMessage((aan*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
@@ -519,7 +519,7 @@ internal partial class Module1
 
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
-  internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* self)
+  internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* self)
   {
     // The message is updated before registering, so a failure during registration is reported with
     // this text.
@@ -571,7 +571,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-  internal static unsafe void HandleUnloadFailure(b.LanguageSupport* self, Exception innerException)
+  internal static unsafe void HandleUnloadFailure(CrtImplementationDetails.LanguageSupport* self, Exception innerException)
   {
     try
     {
@@ -592,14 +592,14 @@ internal partial class Module1
   }
 
   [System.Security.SecurityCritical]
-  internal static unsafe b.LanguageSupport* InitializeLanguageSupport(b.LanguageSupport* self)
+  internal static unsafe CrtImplementationDetails.LanguageSupport* InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
   {
     Module1.AllocateNativeErrorHandle((aan*)self);
     return self;
   }
 
   [System.Security.SecurityCritical]
-  internal static unsafe void FreeLanguageSupport(b.LanguageSupport* self)
+  internal static unsafe void FreeLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
   {
     Module1.FreeNativeErrorHandle((aan*)self);
   }
@@ -607,7 +607,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-  internal unsafe static void StartModuleLoad(b.LanguageSupport* self)
+  internal unsafe static void StartModuleLoad(CrtImplementationDetails.LanguageSupport* self)
   {
     Boolean flag = false;
     RuntimeHelpers.PrepareConstrainedRegions();
@@ -834,7 +834,7 @@ internal partial class Module1
   [System.Diagnostics.DebuggerStepThrough]
   internal static ModuleHandle GetThisModuleHandle()
   {
-    return typeof(b.ThisModule).Module.ModuleHandle;
+    return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
   }
 
   [System.Diagnostics.DebuggerStepThrough]

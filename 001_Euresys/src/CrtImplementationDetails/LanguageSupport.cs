@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
 
-namespace b
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// Eight-byte opaque native record; only its size is relied on.
