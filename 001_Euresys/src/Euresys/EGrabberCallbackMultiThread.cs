@@ -47,11 +47,11 @@ namespace Euresys
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call release(), so the native grabber is freed even when only the
             // finalizer runs.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }

@@ -47,11 +47,11 @@ namespace Euresys
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call release(), so a grabber that is never disposed is still freed by
             // the finalizer.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }

@@ -31,9 +31,9 @@ namespace Euresys
         public static implicit operator string(GenApiActionBuilder builder) => builder.ToString();
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
                 _Dispose_CORE();
             else
             {

@@ -17,11 +17,11 @@ namespace Euresys
         public QualaDex.EGenTL* gentl;
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call release(), so a GenTL that is never disposed is still released
             // when the finalizer runs.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }

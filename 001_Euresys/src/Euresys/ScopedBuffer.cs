@@ -109,11 +109,11 @@ namespace Euresys
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call release(), so the buffer is also released by the finalizer when
             // Dispose is never called.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }

@@ -22,11 +22,11 @@ namespace Euresys
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Explicit disposal goes through destroy(), which only calls release(), so both
             // branches do the same cleanup.
-            if (A_0)
+            if (disposing)
             {
                 this.destroy();
             }

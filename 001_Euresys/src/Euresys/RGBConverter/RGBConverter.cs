@@ -152,11 +152,11 @@ namespace Euresys.RGBConverter
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both paths release the native converter, so one that is never disposed is still
             // freed when it is collected.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }
