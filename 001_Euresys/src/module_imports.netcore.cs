@@ -47,7 +47,7 @@ internal partial class Module1
     // Bit 0 of flags asks for the memory to be freed as well as destroyed; without it only the
     // destructor runs, for objects not owned by this call.
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
@@ -61,7 +61,7 @@ internal partial class Module1
   {
     Module1.bwu(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
@@ -124,7 +124,7 @@ internal partial class Module1
     // GB.
     int length = (int)size;
     byte[] numArray = new byte[length];
-    Marshal.Copy(new IntPtr((void*)data), numArray, 0, length);
+    Marshal.Copy(new IntPtr(data), numArray, 0, length);
     return numArray;
   }
 
@@ -164,7 +164,7 @@ internal partial class Module1
   {
     Module1.bxq(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 8UL);
+      Module1.delete(self, 8UL);
     return self;
   }
 
@@ -177,7 +177,7 @@ internal partial class Module1
   {
     Module1.bxw(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 80UL);
+      Module1.delete(self, 80UL);
     return self;
   }
 
@@ -210,7 +210,7 @@ internal partial class Module1
   {
     // A normal GCHandle keeps the callback alive while native code holds only the raw slot value;
     // it must be freed exactly once.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -240,7 +240,7 @@ internal partial class Module1
   {
     // Same ownership rule as the single-thread slot: allocate once, free once through the matching
     // Free method.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -270,7 +270,7 @@ internal partial class Module1
   {
     // Same ownership rule as the other callback slots: allocate once, free once through the
     // matching Free method.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -348,7 +348,7 @@ internal partial class Module1
   {
     Module1.bxh((QualaDex.Internal.EuresysSequencer*)self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 112UL);
+      Module1.delete(self, 112UL);
     return self;
   }
 
@@ -401,7 +401,7 @@ internal partial class Module1
   {
     Module1.bzi((std.cd*)self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 56UL);
+      Module1.delete(self, 56UL);
     return self;
   }
 
@@ -414,7 +414,7 @@ internal partial class Module1
   {
     Module1.bxj(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 416UL);
+      Module1.delete(self, 416UL);
     return self;
   }
 
@@ -422,7 +422,7 @@ internal partial class Module1
   {
     Module1.bzi(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
@@ -669,7 +669,7 @@ internal partial class Module1
   internal static unsafe aan* AllocateNativeErrorHandle(aan* self)
   {
     // Starts the handle with a null target so later stages can set messages without allocating.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)null);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(null);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -689,7 +689,7 @@ internal partial class Module1
     {
       // Returns the boxed GCHandle struct itself, not the object it points to.
       var handlePointer = new IntPtr(Module1.bks);
-      return (System.ValueType)GCHandle.FromIntPtr(handlePointer);
+      return GCHandle.FromIntPtr(handlePointer);
     }
     return null;
   }

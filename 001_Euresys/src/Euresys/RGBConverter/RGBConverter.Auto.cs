@@ -22,7 +22,7 @@ namespace Euresys.RGBConverter
                 Module1.bxw(converter);
                 // The size argument here is 80, not 8 as in RGBConverter. Each value goes with its
                 // own native type.
-                Module1.delete(converter, (ulong) 80L);
+                Module1.delete(converter, 80UL);
             }
             // After this line a repeated release() or Dispose() finds a null pointer and does
             // nothing.

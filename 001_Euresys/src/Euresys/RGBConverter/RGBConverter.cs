@@ -31,7 +31,7 @@ namespace Euresys.RGBConverter
                 Module1.bxq(rgbConverter);
                 // The second argument, 8, belongs to this native type. Auto passes 80 for its own
                 // type, so the two values must not be swapped.
-                Module1.delete(rgbConverter, (ulong) 8L);
+                Module1.delete(rgbConverter, 8UL);
             }
             // Nulling the field after freeing means a later Dispose call or the finalizer finds
             // nothing to free, so the object is never freed twice.

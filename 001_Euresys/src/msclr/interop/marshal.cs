@@ -58,14 +58,14 @@ namespace msclr.interop
 
     private unsafe void FreeBuffer()
     {
-      Module1.djc((void*)_ptr);
+      Module1.djc(_ptr);
     }
 
     [HandleProcessCorruptedStateExceptions]
     protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
     {
       if (disposing)
-        Module1.djc((void*)_ptr);
+        Module1.djc(_ptr);
       else
         FreeBuffer();
     }
