@@ -201,8 +201,7 @@ internal partial class Module1
   {
     // Frees the handle and zeroes the slot so a second free or later read fails on a zero pointer
     // instead of a released handle.
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -231,8 +230,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe void FreeOnDemandCallbackHandle(fz* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -261,8 +259,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe void FreeMultiThreadCallbackHandle(ga* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -659,8 +656,7 @@ internal partial class Module1
   [System.Diagnostics.DebuggerStepThrough]
   internal unsafe static void FreeNativeErrorHandle(aan* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -688,8 +684,7 @@ internal partial class Module1
     if (Module1.bks != null)
     {
       // Returns the boxed GCHandle struct itself, not the object it points to.
-      var handlePointer = new IntPtr(Module1.bks);
-      return GCHandle.FromIntPtr(handlePointer);
+      return GCHandle.FromIntPtr(new IntPtr(Module1.bks));
     }
     return null;
   }
@@ -707,8 +702,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean HasStoredValue()
   {
-    Object bus = Module1.bus();
-    return bus != null;
+    return Module1.bus() != null;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -798,9 +792,8 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe Int32 _initatexit_m()
   {
-    Boolean flag = true;
     Int32 num = 0;
-    if (Module1.BeginAndCheckLock() == flag)
+    if (Module1.BeginAndCheckLock())
     {
       // 256 bytes hold 32 eight-byte entries, matching the capacity of 32 recorded next; begin and
       // end start equal, meaning an empty list.
@@ -819,8 +812,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe Int32 _initatexit_app_domain()
   {
-    Boolean flag = true;
-    if (Module1.BeginAndCheckLock() == flag)
+    if (Module1.BeginAndCheckLock())
     {
       var hGlobal = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
       Module1.__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hGlobal.ToPointer());

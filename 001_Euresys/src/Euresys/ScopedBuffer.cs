@@ -27,8 +27,7 @@ namespace Euresys
         {
             // With no timeout given, pop() is called with ulong.MaxValue, the same value as
             // GenTL.INFINITE.
-            NewBufferData data = grabber.pop(ulong.MaxValue);
-            this.data = data;
+            this.data = grabber.pop(ulong.MaxValue);
             grabberOD = grabber;
         }
 
@@ -36,8 +35,7 @@ namespace Euresys
         {
             // pop() runs inside the constructor, so if it throws, no ScopedBuffer exists and
             // nothing needs disposing.
-            NewBufferData data = grabber.pop(timeout);
-            this.data = data;
+            this.data = grabber.pop(timeout);
             grabberOD = grabber;
         }
 
