@@ -12,7 +12,7 @@ internal partial class Module1
   /// </summary>
   internal static unsafe ulong CountWideChars(sbyte* _str, ulong _count)
   {
-    if (_count > 2147483647UL) {
+    if (_count > int.MaxValue) {
       throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
     }
     // Passing a null output buffer with zero size only measures the result; code page 3 is passed
@@ -452,7 +452,7 @@ internal partial class Module1
   {
     // Touches the GC with a constant so this method has a managed body; the cookie itself is
     // ignored and 0 is always returned.
-    System.GC.KeepAlive(2147483647);
+    System.GC.KeepAlive(int.MaxValue);
     return 0;
   }
 
