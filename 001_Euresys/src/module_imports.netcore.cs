@@ -17,14 +17,14 @@ internal partial class Module1
     }
     // Passing a null output buffer with zero size only measures the result; code page 3 is passed
     // straight through to the Win32 call.
-    ulong num = (ulong)Module1.MultiByteToWideChar(3U, 0U, _str, (int)_count, 0L, 0);
+    ulong wideCharCount = (ulong)Module1.MultiByteToWideChar(3U, 0U, _str, (int)_count, 0L, 0);
     // Zero chars from a non-empty input means conversion failed; an empty input legitimately
     // yields zero.
-    if (num == 0UL && _count != 0UL) {
+    if (wideCharCount == 0UL && _count != 0UL) {
       throw new ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
     }
     // Adds one slot for the terminating null, so "abc" needs 4 wide chars.
-    return num + 1UL;
+    return wideCharCount + 1UL;
   }
   internal static unsafe String ConvertCdToString(std.cd * _from_obj)
   {
@@ -69,23 +69,23 @@ internal partial class Module1
   {
     // The native count is truncated to int, so more than int.MaxValue entries would not be read
     // correctly.
-    int num = (int)Module1.bzb(xs);
-    string[] stringArray = new string[num];
-    int key = 0;
+    int count = (int)Module1.bzb(xs);
+    string[] strings = new string[count];
+    int index = 0;
     // An empty native array returns an empty managed array without reading any element.
-    if (0 < num)
+    if (0 < count)
     {
-      ulong key1 = 0;
+      ulong nativeIndex = 0;
       do
       {
-        std.cd* item = Module1.bza(xs, key1);
-        stringArray[key] = Module1.bmf(Module1.bzg(item), Module1.bzf(item));
-        ++key;
-        ++key1;
+        std.cd* item = Module1.bza(xs, nativeIndex);
+        strings[index] = Module1.bmf(Module1.bzg(item), Module1.bzf(item));
+        ++index;
+        ++nativeIndex;
       }
-      while (key < num);
+      while (index < count);
     }
-    return stringArray;
+    return strings;
   }
 
   /// <summary>
@@ -94,28 +94,28 @@ internal partial class Module1
   /// </summary>
   internal static ulong CombineEventSelectors(Euresys.EventSelector[] events)
   {
-    ulong num = 0;
+    ulong mask = 0;
     int length = events.Length;
     if (0 < length)
     {
       int index = 0;
       do
       {
-        num |= (ulong)(int)events[index];
+        mask |= (ulong)(int)events[index];
         ++index;
       }
       while (index < length);
     }
-    return num;
+    return mask;
   }
 
   internal static unsafe byte[] ReadNativeBytes(std.NativeBlock44* data)
   {
     // The native size is read twice and cast to int; it must stay the same between allocation and
     // copy and fit in an int.
-    byte[] numArray = new byte[(int)Module1.byx(data)];
-    Marshal.Copy(new IntPtr((void*)Module1.eha(data, 0UL)), numArray, 0, (int)Module1.byx(data));
-    return numArray;
+    byte[] bytes = new byte[(int)Module1.byx(data)];
+    Marshal.Copy(new IntPtr((void*)Module1.eha(data, 0UL)), bytes, 0, (int)Module1.byx(data));
+    return bytes;
   }
 
   internal static unsafe byte[] CopyBytesFromPointer(byte* data, ulong size)
@@ -123,9 +123,9 @@ internal partial class Module1
     // Sizes above int.MaxValue are truncated by this cast, so callers must keep buffers below 2
     // GB.
     int length = (int)size;
-    byte[] numArray = new byte[length];
-    Marshal.Copy(new IntPtr(data), numArray, 0, length);
-    return numArray;
+    byte[] bytes = new byte[length];
+    Marshal.Copy(new IntPtr(data), bytes, 0, length);
+    return bytes;
   }
 
   internal static unsafe QualaDex.BufferIndexRange *CopyBufferIndexRange(QualaDex.BufferIndexRange* self, Euresys.BufferIndexRange range)
@@ -277,9 +277,9 @@ internal partial class Module1
   /// </summary>
   internal static unsafe sbyte* ReleaseRawPointer(msclr.interop.details.gb* self)
   {
-    long num = *(long*)self;
+    long pointer = *(long*)self;
     *(long*)self = 0L;
-    return (sbyte*)num;
+    return (sbyte*)pointer;
   }
 
   internal static unsafe sbyte* GetRawPointer(msclr.interop.details.gb* self)
@@ -310,14 +310,14 @@ internal partial class Module1
 
   internal static unsafe msclr.interop.details.gd *AllocateRawWidePointer(msclr.interop.details.gd *self, ulong _size)
   {
-    ulong num;
+    ulong byteCount;
     // Doubles the char count into bytes; any count above long.MaxValue becomes ulong.MaxValue so
     // the product cannot wrap to a small size.
     if (_size <= long.MaxValue)
-      num = _size * 2UL;
+      byteCount = _size * 2UL;
     else
-      num = ulong.MaxValue;
-    *(long*)self = (long)Module1.djb(num);
+      byteCount = ulong.MaxValue;
+    *(long*)self = (long)Module1.djb(byteCount);
     return self;
   }
 
@@ -574,9 +574,9 @@ internal partial class Module1
     {
       // Undoes the increment made during load so the usage count stays balanced after a failed
       // load.
-      Boolean num = Interlocked.Decrement(ref Module1.bik) == 0;
+      Boolean isLastUsage = Interlocked.Decrement(ref Module1.bik) == 0;
       Module1.RunAppExitCallback();
-      if (!num)
+      if (!isLastUsage)
         return;
       Module1.bue();
     }
@@ -606,7 +606,7 @@ internal partial class Module1
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
   internal unsafe static void StartModuleLoad(CrtImplementationDetails.LanguageSupport* self)
   {
-    Boolean flag = false;
+    Boolean counted = false;
     RuntimeHelpers.PrepareConstrainedRegions();
     try
     {
@@ -620,7 +620,7 @@ internal partial class Module1
       finally
       {
         Interlocked.Increment(ref Module1.bik);
-        flag = true;
+        counted = true;
       }
       Module1.bub(self);
     }
@@ -628,7 +628,7 @@ internal partial class Module1
     {
       // Cleanup runs only if the count was actually incremented; otherwise the count would drop
       // below its real value.
-      if (flag)
+      if (counted)
         Module1.HandleUnloadFailure(self, ex);
       // Rethrows with the most recent stage message, so the error names the step that was running.
       Module1.ThrowModuleLoadException(Module1.GetNativeErrorMessage((aan*)self), ex);
@@ -749,13 +749,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean TryEnterStoredValueLock()
   {
-    Boolean flag = false;
+    Boolean entered = false;
     if (Module1.HasStoredValue())
     {
       Module1.EnterStoredValueLock();
-      flag = true;
+      entered = true;
     }
-    return flag;
+    return entered;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -763,13 +763,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean TryExitStoredValueLock()
   {
-    Boolean flag = false;
+    Boolean exited = false;
     if (Module1.HasStoredValue())
     {
       Module1.ExitStoredValueLock();
-      flag = true;
+      exited = true;
     }
-    return flag;
+    return exited;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -792,7 +792,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe Int32 _initatexit_m()
   {
-    Int32 num = 0;
+    Int32 result = 0;
     if (Module1.BeginAndCheckLock())
     {
       // 256 bytes hold 32 eight-byte entries, matching the capacity of 32 recorded next; begin and
@@ -801,11 +801,11 @@ internal partial class Module1
       Module1.bkq = (delegate*<void>*)EncodePointer(hGlobal.ToPointer());
       Module1.bku = Module1.bkq;
       Module1.bkr = 32UL;
-      num = 1;
+      result = 1;
     }
     // Returns 1 only when the lock object is available; otherwise no table is allocated and 0 is
     // returned.
-    return num;
+    return result;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
