@@ -12,19 +12,19 @@ internal partial class Module1
   /// </summary>
   internal static unsafe ulong CountWideChars(sbyte* _str, ulong _count)
   {
-    if (_count > 2147483647UL) {
+    if (_count > int.MaxValue) {
       throw new ArgumentOutOfRangeException("Size of string exceeds INT_MAX.");
     }
     // Passing a null output buffer with zero size only measures the result; code page 3 is passed
     // straight through to the Win32 call.
-    ulong num = (ulong)Module1.MultiByteToWideChar(3U, 0U, _str, (int)_count, 0L, 0);
+    ulong wideCharCount = (ulong)Module1.MultiByteToWideChar(3U, 0U, _str, (int)_count, 0L, 0);
     // Zero chars from a non-empty input means conversion failed; an empty input legitimately
     // yields zero.
-    if (num == 0UL && _count != 0UL) {
+    if (wideCharCount == 0UL && _count != 0UL) {
       throw new ArgumentException("Conversion from MultiByte to WideChar failed.  Please check the content of the string and/or locale settings.");
     }
     // Adds one slot for the terminating null, so "abc" needs 4 wide chars.
-    return num + 1UL;
+    return wideCharCount + 1UL;
   }
   internal static unsafe String ConvertCdToString(std.cd * _from_obj)
   {
@@ -47,7 +47,7 @@ internal partial class Module1
     // Bit 0 of flags asks for the memory to be freed as well as destroyed; without it only the
     // destructor runs, for objects not owned by this call.
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
@@ -61,7 +61,7 @@ internal partial class Module1
   {
     Module1.bwu(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
@@ -69,23 +69,23 @@ internal partial class Module1
   {
     // The native count is truncated to int, so more than int.MaxValue entries would not be read
     // correctly.
-    int num = (int)Module1.bzb(xs);
-    string[] stringArray = new string[num];
-    int key = 0;
+    int count = (int)Module1.bzb(xs);
+    string[] strings = new string[count];
+    int index = 0;
     // An empty native array returns an empty managed array without reading any element.
-    if (0 < num)
+    if (0 < count)
     {
-      ulong key1 = 0;
+      ulong nativeIndex = 0;
       do
       {
-        std.cd* item = Module1.bza(xs, key1);
-        stringArray[key] = Module1.bmf(Module1.bzg(item), Module1.bzf(item));
-        ++key;
-        ++key1;
+        std.cd* item = Module1.bza(xs, nativeIndex);
+        strings[index] = Module1.bmf(Module1.bzg(item), Module1.bzf(item));
+        ++index;
+        ++nativeIndex;
       }
-      while (key < num);
+      while (index < count);
     }
-    return stringArray;
+    return strings;
   }
 
   /// <summary>
@@ -94,28 +94,28 @@ internal partial class Module1
   /// </summary>
   internal static ulong CombineEventSelectors(Euresys.EventSelector[] events)
   {
-    ulong num = 0;
+    ulong mask = 0;
     int length = events.Length;
     if (0 < length)
     {
       int index = 0;
       do
       {
-        num |= (ulong)(int)events[index];
+        mask |= (ulong)(int)events[index];
         ++index;
       }
       while (index < length);
     }
-    return num;
+    return mask;
   }
 
   internal static unsafe byte[] ReadNativeBytes(std.NativeBlock44* data)
   {
     // The native size is read twice and cast to int; it must stay the same between allocation and
     // copy and fit in an int.
-    byte[] numArray = new byte[(int)Module1.byx(data)];
-    Marshal.Copy(new IntPtr((void*)Module1.eha(data, 0UL)), numArray, 0, (int)Module1.byx(data));
-    return numArray;
+    byte[] bytes = new byte[(int)Module1.byx(data)];
+    Marshal.Copy(new IntPtr((void*)Module1.eha(data, 0UL)), bytes, 0, (int)Module1.byx(data));
+    return bytes;
   }
 
   internal static unsafe byte[] CopyBytesFromPointer(byte* data, ulong size)
@@ -123,9 +123,9 @@ internal partial class Module1
     // Sizes above int.MaxValue are truncated by this cast, so callers must keep buffers below 2
     // GB.
     int length = (int)size;
-    byte[] numArray = new byte[length];
-    Marshal.Copy(new IntPtr((void*)data), numArray, 0, length);
-    return numArray;
+    byte[] bytes = new byte[length];
+    Marshal.Copy(new IntPtr(data), bytes, 0, length);
+    return bytes;
   }
 
   internal static unsafe QualaDex.BufferIndexRange *CopyBufferIndexRange(QualaDex.BufferIndexRange* self, Euresys.BufferIndexRange range)
@@ -164,7 +164,7 @@ internal partial class Module1
   {
     Module1.bxq(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 8UL);
+      Module1.delete(self, 8UL);
     return self;
   }
 
@@ -177,7 +177,7 @@ internal partial class Module1
   {
     Module1.bxw(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 80UL);
+      Module1.delete(self, 80UL);
     return self;
   }
 
@@ -201,8 +201,7 @@ internal partial class Module1
   {
     // Frees the handle and zeroes the slot so a second free or later read fails on a zero pointer
     // instead of a released handle.
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -210,7 +209,7 @@ internal partial class Module1
   {
     // A normal GCHandle keeps the callback alive while native code holds only the raw slot value;
     // it must be freed exactly once.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -231,8 +230,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe void FreeOnDemandCallbackHandle(fz* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -240,7 +238,7 @@ internal partial class Module1
   {
     // Same ownership rule as the single-thread slot: allocate once, free once through the matching
     // Free method.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -261,8 +259,7 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe void FreeMultiThreadCallbackHandle(ga* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -270,7 +267,7 @@ internal partial class Module1
   {
     // Same ownership rule as the other callback slots: allocate once, free once through the
     // matching Free method.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)t);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(t);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -280,9 +277,9 @@ internal partial class Module1
   /// </summary>
   internal static unsafe sbyte* ReleaseRawPointer(msclr.interop.details.gb* self)
   {
-    long num = *(long*)self;
+    long pointer = *(long*)self;
     *(long*)self = 0L;
-    return (sbyte*)num;
+    return (sbyte*)pointer;
   }
 
   internal static unsafe sbyte* GetRawPointer(msclr.interop.details.gb* self)
@@ -313,14 +310,14 @@ internal partial class Module1
 
   internal static unsafe msclr.interop.details.gd *AllocateRawWidePointer(msclr.interop.details.gd *self, ulong _size)
   {
-    ulong num;
+    ulong byteCount;
     // Doubles the char count into bytes; any count above long.MaxValue becomes ulong.MaxValue so
     // the product cannot wrap to a small size.
     if (_size <= long.MaxValue)
-      num = _size * 2UL;
+      byteCount = _size * 2UL;
     else
-      num = ulong.MaxValue;
-    *(long*)self = (long)Module1.djb(num);
+      byteCount = ulong.MaxValue;
+    *(long*)self = (long)Module1.djb(byteCount);
     return self;
   }
 
@@ -348,7 +345,7 @@ internal partial class Module1
   {
     Module1.bxh((QualaDex.Internal.EuresysSequencer*)self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 112UL);
+      Module1.delete(self, 112UL);
     return self;
   }
 
@@ -401,7 +398,7 @@ internal partial class Module1
   {
     Module1.bzi((std.cd*)self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 56UL);
+      Module1.delete(self, 56UL);
     return self;
   }
 
@@ -414,7 +411,7 @@ internal partial class Module1
   {
     Module1.bxj(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 416UL);
+      Module1.delete(self, 416UL);
     return self;
   }
 
@@ -422,25 +419,25 @@ internal partial class Module1
   {
     Module1.bzi(self);
     if ((flags & 1U) != 0U)
-      Module1.delete((void*)self, 32UL);
+      Module1.delete(self, 32UL);
     return self;
   }
 
   internal static void ThrowModuleLoadHandlerException(Exception innerException, Exception nestedException)
   {
-    throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
   }
   internal static void ThrowModuleLoadException(String errorMessage)
   {
-    throw new b.ModuleLoadException(errorMessage);
+    throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
   }
   internal static void ThrowModuleLoadException(String errorMessage, Exception innerException)
   {
-    throw new b.ModuleLoadException(errorMessage, innerException);
+    throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
   }
   internal static void RegisterUninitializeHandler(EventHandler handler)
   {
-    b.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+    CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
@@ -455,7 +452,7 @@ internal partial class Module1
   {
     // Touches the GC with a constant so this method has a managed body; the cookie itself is
     // ignored and 0 is always returned.
-    System.GC.KeepAlive(2147483647);
+    System.GC.KeepAlive(int.MaxValue);
     return 0;
   }
 
@@ -491,26 +488,26 @@ internal partial class Module1
 
   internal static void ResetLoadProgress()
   {
-    Module1.bio = b.Progress.NotStarted;
+    Module1.bio = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetUnloadProgress()
   {
-    Module1.bie = b.Progress.NotStarted;
+    Module1.bie = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetExitProgress()
   {
-    Module1.biq = b.Progress.NotStarted;
+    Module1.biq = CrtImplementationDetails.Progress.NotStarted;
   }
 
   internal static void ResetShutdownProgress()
   {
-    Module1.big = b.Progress.NotStarted;
+    Module1.big = CrtImplementationDetails.Progress.NotStarted;
   }
 
   [System.Security.SecuritySafeCritical]
-  internal static unsafe void FailAppDomainInit(b.LanguageSupport* self)
+  internal static unsafe void FailAppDomainInit(CrtImplementationDetails.LanguageSupport* self)
   {
     // The message is set before the next step so a failure there reports this text.
     Module1.SetNativeErrorMessage((aan*)self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
@@ -519,7 +516,7 @@ internal partial class Module1
 
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
-  internal unsafe static void RegisterUnloadEvents(b.LanguageSupport* self)
+  internal unsafe static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* self)
   {
     // The message is updated before registering, so a failure during registration is reported with
     // this text.
@@ -571,15 +568,15 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-  internal static unsafe void HandleUnloadFailure(b.LanguageSupport* self, Exception innerException)
+  internal static unsafe void HandleUnloadFailure(CrtImplementationDetails.LanguageSupport* self, Exception innerException)
   {
     try
     {
       // Undoes the increment made during load so the usage count stays balanced after a failed
       // load.
-      Boolean num = Interlocked.Decrement(ref Module1.bik) == 0;
+      Boolean isLastUsage = Interlocked.Decrement(ref Module1.bik) == 0;
       Module1.RunAppExitCallback();
-      if (!num)
+      if (!isLastUsage)
         return;
       Module1.bue();
     }
@@ -592,14 +589,14 @@ internal partial class Module1
   }
 
   [System.Security.SecurityCritical]
-  internal static unsafe b.LanguageSupport* InitializeLanguageSupport(b.LanguageSupport* self)
+  internal static unsafe CrtImplementationDetails.LanguageSupport* InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
   {
     Module1.AllocateNativeErrorHandle((aan*)self);
     return self;
   }
 
   [System.Security.SecurityCritical]
-  internal static unsafe void FreeLanguageSupport(b.LanguageSupport* self)
+  internal static unsafe void FreeLanguageSupport(CrtImplementationDetails.LanguageSupport* self)
   {
     Module1.FreeNativeErrorHandle((aan*)self);
   }
@@ -607,9 +604,9 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   [System.Diagnostics.DebuggerStepThrough]
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
-  internal unsafe static void StartModuleLoad(b.LanguageSupport* self)
+  internal unsafe static void StartModuleLoad(CrtImplementationDetails.LanguageSupport* self)
   {
-    Boolean flag = false;
+    Boolean counted = false;
     RuntimeHelpers.PrepareConstrainedRegions();
     try
     {
@@ -623,7 +620,7 @@ internal partial class Module1
       finally
       {
         Interlocked.Increment(ref Module1.bik);
-        flag = true;
+        counted = true;
       }
       Module1.bub(self);
     }
@@ -631,7 +628,7 @@ internal partial class Module1
     {
       // Cleanup runs only if the count was actually incremented; otherwise the count would drop
       // below its real value.
-      if (flag)
+      if (counted)
         Module1.HandleUnloadFailure(self, ex);
       // Rethrows with the most recent stage message, so the error names the step that was running.
       Module1.ThrowModuleLoadException(Module1.GetNativeErrorMessage((aan*)self), ex);
@@ -659,8 +656,7 @@ internal partial class Module1
   [System.Diagnostics.DebuggerStepThrough]
   internal unsafe static void FreeNativeErrorHandle(aan* self)
   {
-    IntPtr ptr = new IntPtr(*(long*)self);
-    ((GCHandle)ptr).Free();
+    ((GCHandle)new IntPtr(*(long*)self)).Free();
     *(long*)self = 0L;
   }
 
@@ -669,7 +665,7 @@ internal partial class Module1
   internal static unsafe aan* AllocateNativeErrorHandle(aan* self)
   {
     // Starts the handle with a null target so later stages can set messages without allocating.
-    IntPtr ip = (IntPtr)GCHandle.Alloc((object)null);
+    IntPtr ip = (IntPtr)GCHandle.Alloc(null);
     *(long*)self = (long)ip.ToPointer();
     return self;
   }
@@ -688,8 +684,7 @@ internal partial class Module1
     if (Module1.bks != null)
     {
       // Returns the boxed GCHandle struct itself, not the object it points to.
-      var handlePointer = new IntPtr(Module1.bks);
-      return (System.ValueType)GCHandle.FromIntPtr(handlePointer);
+      return GCHandle.FromIntPtr(new IntPtr(Module1.bks));
     }
     return null;
   }
@@ -707,8 +702,7 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean HasStoredValue()
   {
-    Object bus = Module1.bus();
-    return bus != null;
+    return Module1.bus() != null;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -755,13 +749,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean TryEnterStoredValueLock()
   {
-    Boolean flag = false;
+    Boolean entered = false;
     if (Module1.HasStoredValue())
     {
       Module1.EnterStoredValueLock();
-      flag = true;
+      entered = true;
     }
-    return flag;
+    return entered;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -769,13 +763,13 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static Boolean TryExitStoredValueLock()
   {
-    Boolean flag = false;
+    Boolean exited = false;
     if (Module1.HasStoredValue())
     {
       Module1.ExitStoredValueLock();
-      flag = true;
+      exited = true;
     }
-    return flag;
+    return exited;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
@@ -798,9 +792,8 @@ internal partial class Module1
   [System.Security.SecurityCritical]
   internal static unsafe Int32 _initatexit_m()
   {
-    Boolean flag = true;
-    Int32 num = 0;
-    if (Module1.BeginAndCheckLock() == flag)
+    Int32 result = 0;
+    if (Module1.BeginAndCheckLock())
     {
       // 256 bytes hold 32 eight-byte entries, matching the capacity of 32 recorded next; begin and
       // end start equal, meaning an empty list.
@@ -808,19 +801,18 @@ internal partial class Module1
       Module1.bkq = (delegate*<void>*)EncodePointer(hGlobal.ToPointer());
       Module1.bku = Module1.bkq;
       Module1.bkr = 32UL;
-      num = 1;
+      result = 1;
     }
     // Returns 1 only when the lock object is available; otherwise no table is allocated and 0 is
     // returned.
-    return num;
+    return result;
   }
 
   [System.Diagnostics.DebuggerStepThrough]
   [System.Security.SecurityCritical]
   internal static unsafe Int32 _initatexit_app_domain()
   {
-    Boolean flag = true;
-    if (Module1.BeginAndCheckLock() == flag)
+    if (Module1.BeginAndCheckLock())
     {
       var hGlobal = System.Runtime.InteropServices.Marshal.AllocHGlobal(256);
       Module1.__onexitbegin_app_domain = (delegate*<void>*)EncodePointer(hGlobal.ToPointer());
@@ -834,7 +826,7 @@ internal partial class Module1
   [System.Diagnostics.DebuggerStepThrough]
   internal static ModuleHandle GetThisModuleHandle()
   {
-    return typeof(b.ThisModule).Module.ModuleHandle;
+    return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
   }
 
   [System.Diagnostics.DebuggerStepThrough]

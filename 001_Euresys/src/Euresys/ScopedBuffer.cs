@@ -27,8 +27,7 @@ namespace Euresys
         {
             // With no timeout given, pop() is called with ulong.MaxValue, the same value as
             // GenTL.INFINITE.
-            NewBufferData data = grabber.pop(ulong.MaxValue);
-            this.data = data;
+            this.data = grabber.pop(ulong.MaxValue);
             grabberOD = grabber;
         }
 
@@ -36,8 +35,7 @@ namespace Euresys
         {
             // pop() runs inside the constructor, so if it throws, no ScopedBuffer exists and
             // nothing needs disposing.
-            NewBufferData data = grabber.pop(timeout);
-            this.data = data;
+            this.data = grabber.pop(timeout);
             grabberOD = grabber;
         }
 
@@ -109,11 +107,11 @@ namespace Euresys
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // Both branches call release(), so the buffer is also released by the finalizer when
             // Dispose is never called.
-            if (A_0)
+            if (disposing)
             {
                 this.release();
             }
