@@ -131,7 +131,7 @@ namespace Euresys.EGrabber
         {
             // Frees the old cell and allocates a new one, so the bufferSize pointer changes and
             // earlier struct copies point at freed memory.
-            ImageConvertWrapperHelpers.UpdateOptionalIntPtr(ref _iciv1.bufferSize, (IntPtr?)(IntPtr)newBufferSize);
+            ImageConvertWrapperHelpers.UpdateOptionalIntPtr(ref _iciv1.bufferSize, (IntPtr)newBufferSize);
         }
 
         private int _isDisposed = 0;
@@ -230,7 +230,7 @@ namespace Euresys.EGrabber
                 operation = (int)ico.Operation,
                 version = 0x01,
                 quality = ico.Quality,
-                size = ImageConvertWrapperHelpers.MakeOptionalIntPtr((IntPtr?)((IntPtr)ico.BufferSize)),
+                size = ImageConvertWrapperHelpers.MakeOptionalIntPtr((IntPtr)ico.BufferSize),
             };
         }
 
@@ -279,7 +279,7 @@ namespace Euresys.EGrabber
             {
                 return ImageConvertWrapperHelpers.ReadOptionalIntPtr(_icov1.size).HasValue ?
                     (UInt64?)(long)(IntPtr)ImageConvertWrapperHelpers.ReadOptionalIntPtr(_icov1.size) :
-                    (UInt64?)null;
+                    null;
             }
         }
 
@@ -326,8 +326,7 @@ namespace Euresys.EGrabber
         {
             if (ptr != IntPtr.Zero)
             {
-                var value = System.Runtime.InteropServices.Marshal.ReadIntPtr(ptr);
-                return value;
+                return System.Runtime.InteropServices.Marshal.ReadIntPtr(ptr);
             }
             return null;
         }
