@@ -27,12 +27,12 @@ namespace Euresys.EGrabber
                 // A normal GCHandle keeps UserData alive while native code holds its handle value
                 // as the user pointer. Null UserData passes a zero pointer and allocates no
                 // handle.
-                var pinnedUserPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
+                var userPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
                 try
                 {
                     NativeMethods.Eur_GenTLMemory_create__from__size_t__void_p(
                         SizeT.FromUlong(BufferSize),
-                        pinnedUserPointer,
+                        userPointer,
                         out memory.Box);
 
                     using (var bufferRange = new ScopedBoxRef<Eur_BufferIndexRange>())
@@ -44,8 +44,8 @@ namespace Euresys.EGrabber
 
                         // Ownership of the handle passes to the grabber, and the local is zeroed
                         // so the catch block does not free it.
-                        grabber.RegisterUserPointer(pinnedUserPointer);
-                        pinnedUserPointer = IntPtr.Zero;
+                        grabber.RegisterUserPointer(userPointer);
+                        userPointer = IntPtr.Zero;
                         // Transfer hands the range box to the returned BufferIndexRange rather
                         // than leaving it with the scoped reference.
                         return new BufferIndexRange(bufferRange.Transfer());
@@ -55,9 +55,9 @@ namespace Euresys.EGrabber
                 {
                     // On any failure before the hand-off, the handle is freed here and the
                     // exception is rethrown, so no handle outlives a failed announcement.
-                    if (pinnedUserPointer != IntPtr.Zero)
+                    if (userPointer != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.GCHandle.FromIntPtr(pinnedUserPointer).Free();
+                        System.Runtime.InteropServices.GCHandle.FromIntPtr(userPointer).Free();
                     }
                     throw;
                 }
@@ -72,12 +72,12 @@ namespace Euresys.EGrabber
         {
             using (var memory = new ScopedBoxRef<Eur_GenTLMemory>())
             {
-                var pinnedUserPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
+                var userPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
                 try
                 {
                     NativeMethods.Eur_GenTLMemory_create__from__size_t__void_p(
                         SizeT.FromUlong(BufferSize),
-                        pinnedUserPointer,
+                        userPointer,
                         out memory.Box);
 
                     using (var bufferRange = new ScopedBoxRef<Eur_BufferIndexRange>())
@@ -88,16 +88,16 @@ namespace Euresys.EGrabber
                             SizeT.FromUlong(bufferCount),
                             out bufferRange.Box);
 
-                        grabber.RegisterUserPointer(pinnedUserPointer);
-                        pinnedUserPointer = IntPtr.Zero;
+                        grabber.RegisterUserPointer(userPointer);
+                        userPointer = IntPtr.Zero;
                         return new BufferIndexRange(bufferRange.Transfer());
                     }
                 }
                 catch
                 {
-                    if (pinnedUserPointer != IntPtr.Zero)
+                    if (userPointer != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.GCHandle.FromIntPtr(pinnedUserPointer).Free();
+                        System.Runtime.InteropServices.GCHandle.FromIntPtr(userPointer).Free();
                     }
                     throw;
                 }
@@ -124,13 +124,13 @@ namespace Euresys.EGrabber
             {
                 // Same handle ownership rules as GenTLMemory: freed on failure, handed to the
                 // grabber on success.
-                var pinnedUserPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
+                var userPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
                 try
                 {
                     NativeMethods.Eur_BusMemory_create__from__uint64_t__size_t__void_p(
                         BusAddress,
                         SizeT.FromUlong(Size),
-                        pinnedUserPointer,
+                        userPointer,
                         out memory.Box);
 
                     using (var bufferRange = new ScopedBoxRef<Eur_BufferIndexRange>())
@@ -140,16 +140,16 @@ namespace Euresys.EGrabber
                             memory.Box,
                             out bufferRange.Box);
 
-                        grabber.RegisterUserPointer(pinnedUserPointer);
-                        pinnedUserPointer = IntPtr.Zero;
+                        grabber.RegisterUserPointer(userPointer);
+                        userPointer = IntPtr.Zero;
                         return new BufferIndexRange(bufferRange.Transfer());
                     }
                 }
                 catch
                 {
-                    if (pinnedUserPointer != IntPtr.Zero)
+                    if (userPointer != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.GCHandle.FromIntPtr(pinnedUserPointer).Free();
+                        System.Runtime.InteropServices.GCHandle.FromIntPtr(userPointer).Free();
                     }
                     throw;
                 }
@@ -178,13 +178,13 @@ namespace Euresys.EGrabber
             {
                 // Same handle ownership rules as GenTLMemory: freed on failure, handed to the
                 // grabber on success.
-                var pinnedUserPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
+                var userPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
                 try
                 {
                     NativeMethods.Eur_NvidiaRdmaMemory_create__from__void_p__size_t__void_p(
                         DeviceAddress,
                         SizeT.FromUlong(Size),
-                        pinnedUserPointer,
+                        userPointer,
                         out memory.Box);
 
                     using (var bufferRange = new ScopedBoxRef<Eur_BufferIndexRange>())
@@ -194,16 +194,16 @@ namespace Euresys.EGrabber
                             memory.Box,
                             out bufferRange.Box);
 
-                        grabber.RegisterUserPointer(pinnedUserPointer);
-                        pinnedUserPointer = IntPtr.Zero;
+                        grabber.RegisterUserPointer(userPointer);
+                        userPointer = IntPtr.Zero;
                         return new BufferIndexRange(bufferRange.Transfer());
                     }
                 }
                 catch
                 {
-                    if (pinnedUserPointer != IntPtr.Zero)
+                    if (userPointer != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.GCHandle.FromIntPtr(pinnedUserPointer).Free();
+                        System.Runtime.InteropServices.GCHandle.FromIntPtr(userPointer).Free();
                     }
                     throw;
                 }
@@ -233,14 +233,14 @@ namespace Euresys.EGrabber
             {
                 // Same handle ownership rules as GenTLMemory: freed on failure, handed to the
                 // grabber on success.
-                var pinnedUserPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
+                var userPointer = UserData == null ? IntPtr.Zero : System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(UserData));
                 try
                 {
                     NativeMethods.Eur_DmaBufMemory_create__from__int__size_t__unsigned_int__void_p(
                         FileDescriptor,
                         SizeT.FromUlong(Size),
                         Offset,
-                        pinnedUserPointer,
+                        userPointer,
                         out memory.Box);
 
                     using (var bufferRange = new ScopedBoxRef<Eur_BufferIndexRange>())
@@ -250,16 +250,16 @@ namespace Euresys.EGrabber
                             memory.Box,
                             out bufferRange.Box);
 
-                        grabber.RegisterUserPointer(pinnedUserPointer);
-                        pinnedUserPointer = IntPtr.Zero;
+                        grabber.RegisterUserPointer(userPointer);
+                        userPointer = IntPtr.Zero;
                         return new BufferIndexRange(bufferRange.Transfer());
                     }
                 }
                 catch
                 {
-                    if (pinnedUserPointer != IntPtr.Zero)
+                    if (userPointer != IntPtr.Zero)
                     {
-                        System.Runtime.InteropServices.GCHandle.FromIntPtr(pinnedUserPointer).Free();
+                        System.Runtime.InteropServices.GCHandle.FromIntPtr(userPointer).Free();
                     }
                     throw;
                 }
