@@ -245,21 +245,21 @@ namespace NICCheckList
 			using KeyOpener key = new(NICPath);
 
 			// Browsing the devices
-			string device1;
-			while ((device1 = key.EnumKey()) != null)
+			string device;
+			while ((device = key.EnumKey()) != null)
 			{
 				// Length 4 -> sure to be a device
-				if (device1.Length == 4 && int.TryParse(device1, out _)) // -> check if it is a number
+				if (device.Length == 4 && int.TryParse(device, out _)) // -> check if it is a number
 				{
 					// Looking for a needed value, if found, consider it is a NIC
-					string uuid = KeyOpener.Value(NICPath + device1, "NetCfgInstanceId");
+					string uuid = KeyOpener.Value(NICPath + device, "NetCfgInstanceId");
 					// Instances without NetCfgInstanceId are not treated as adapters.
 					if (uuid != null)
 					{
 						// Dictionary.Add throws on a duplicate id, which the form reports as a
 						// registry read error.
 						currentNICs.Add(uuid, new());
-						currentNICs[uuid].FillFromRegistry(NICPath + device1);
+						currentNICs[uuid].FillFromRegistry(NICPath + device);
 					}
 				}
 			}
@@ -373,7 +373,7 @@ namespace NICCheckList
 			{
 				// Selects the settings to apply first so the last one can be flagged before
 				// running any command.
-				List<Info> ptr = new();
+				List<Info> toApply = new();
 
 				// Counters
 				int currIndex = 0;
@@ -381,15 +381,15 @@ namespace NICCheckList
 				{
 					// Testing whether the parameters given are valid or if they have to be skipped
 					if (info.TestParameters() && info.IsChecked)
-						ptr.Add(info);
+						toApply.Add(info);
 					
 				}
-				foreach (Info info in ptr)
+				foreach (Info info in toApply)
 				{
 					++currIndex;
 					// Only the final command may restart the adapter, so a NIC restarts once after
 					// all its changes.
-					Program.ExecutePowerShellCommand(editableNIC.Name, info.Parameter, info.MaxValue, (currIndex == ptr.Count));
+					Program.ExecutePowerShellCommand(editableNIC.Name, info.Parameter, info.MaxValue, (currIndex == toApply.Count));
 				}
 			}
 		}

@@ -47,11 +47,11 @@ namespace NICCheckList
 		{
 			// This method goes up until reaching the main form.
 			// This is essential here to enable/disable the OkButton located in the main form.
-			if (childPanel.Parent is Panel GeneralPanel)
+			if (childPanel.Parent is Panel nicsPanel)
 			{
-				if (GeneralPanel.Parent is Panel MainRelativePanel)
+				if (nicsPanel.Parent is Panel generalPanel)
 				{
-					if (MainRelativePanel.Parent is NICCheckListForm form)
+					if (generalPanel.Parent is NICCheckListForm form)
 					{
 						form.FormOkButton.Enabled = true;
 					}

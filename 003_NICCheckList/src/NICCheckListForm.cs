@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using paths = NICCheckList.Properties;
+using NICCheckList.Properties;
 
 namespace NICCheckList
 {
@@ -42,7 +42,7 @@ namespace NICCheckList
 			Controls.Add(GeneralPanel);
 			// Margins and sizes come from StyleEdition, which derives them from the primary screen
 			// and the dialog font.
-			Icon = paths.Resources.EuresysLogo;
+			Icon = Resources.EuresysLogo;
 			MaximizeBox = false;
 			// DefaultSize is an empty size; AutoSize then grows the form to fit its content,
 			// capped by MaximumSize.

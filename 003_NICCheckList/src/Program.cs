@@ -77,7 +77,7 @@ namespace NICCheckList
 				+ "\"";
 
 			// Standard error is redirected so its first line can be shown to the operator.
-			ProcessStartInfo powerShellProcess = new()
+			ProcessStartInfo startInfo = new()
 			{
 				CreateNoWindow = true,
 				UseShellExecute = false,
@@ -87,12 +87,12 @@ namespace NICCheckList
 			};
 			// These variables reach only the child process, which reads them through $env: in the
 			// command.
-			powerShellProcess.EnvironmentVariables["NIC_NAME"] = nameNIC;
-			powerShellProcess.EnvironmentVariables["NIC_KEYWORD"] = registryKeyword;
-			powerShellProcess.EnvironmentVariables["NIC_VALUE"] = registryValue;
+			startInfo.EnvironmentVariables["NIC_NAME"] = nameNIC;
+			startInfo.EnvironmentVariables["NIC_KEYWORD"] = registryKeyword;
+			startInfo.EnvironmentVariables["NIC_VALUE"] = registryValue;
 			try
 			{
-				ExecuteProcessAndLog(powerShellProcess);
+				ExecuteProcessAndLog(startInfo);
 			}
 			catch (Exception e)
 			{
@@ -100,14 +100,14 @@ namespace NICCheckList
 			}
 		}
 
-		static void ExecuteProcessAndLog(ProcessStartInfo powerShellProcess)
+		static void ExecuteProcessAndLog(ProcessStartInfo startInfo)
 		{
 			// Relative path, so the log is written in the current working directory and appended
 			// to on every run.
 			const string logFile = "nictool.log";
 			File.AppendAllText(logFile, $"[{DateTime.Now}]\n");
 
-			using (Process process = Process.Start(powerShellProcess))
+			using (Process process = Process.Start(startInfo))
 			{
 				// Read any error output
 				string error = process.StandardError.ReadToEnd();
