@@ -348,8 +348,7 @@ namespace NICCheckList
 				{
 					path += "\\Ndi\\Params\\" + Parameter;
 
-					string paramDesc = KeyOpener.Value(path, "ParamDesc");
-					ParameterDesc = paramDesc != null ? paramDesc : Parameter;
+					ParameterDesc = KeyOpener.Value(path, "ParamDesc") ?? Parameter;
 					MaxValue = KeyOpener.FindMax(path, allValuesBelow);
 					if (MaxValue != null)
 					{	

@@ -67,7 +67,7 @@ namespace NICCheckList
 			{
 				foreach (var child in ChildPanel.Controls)
 				{
-					if ((child as CheckBox) is CheckBox childBox && childBox.Name != editableNIC.Uuid)
+					if (child is CheckBox childBox && childBox.Name != editableNIC.Uuid)
 					{
 						// Detaching the handler keeps each child change from recomputing and
 						// rewriting the main checkbox.
