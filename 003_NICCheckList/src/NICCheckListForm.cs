@@ -82,18 +82,17 @@ namespace NICCheckList
 
 		FlowLayoutPanel CreateButtonsPanel()
 		{
-			FlowLayoutPanel rtn = new()
+			return new()
 			{
 				Dock = DockStyle.Bottom,
 				FlowDirection = FlowDirection.RightToLeft,
 				AutoSize = true
 			};
-			return rtn;
 		}
 
 		TableLayoutPanel CreateGeneralPanel()
 		{
-			TableLayoutPanel rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginGeneralPanel,
 				MaximumSize = StyleEdition.MaximumGeneralPanelSize,
@@ -110,12 +109,11 @@ namespace NICCheckList
 				},
 				Name = "ChildsPanel",
 			};
-			return rtn;
 		}
 
 		Label CreateTitleLabel() 
 		{ 
-			Label rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginTitleLabel,
 				AutoSize = true,
@@ -123,12 +121,11 @@ namespace NICCheckList
 				Name = "TitleLabel",
 				Text = "Select interfaces you want to use for GigE Vision"
 			};
-			return rtn;
 		}
 
 		Label CreateSubTitleLabel() 
 		{
-			Label rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginSubTitleLabel,
 				AutoSize = true,
@@ -136,12 +133,11 @@ namespace NICCheckList
 				Name = "SubTitleLabel",
 				Text = "They will be reconfigured with the following settings:"
 			};
-			return rtn;
 		}
 
 		TableLayoutPanel CreateNICsPanel()
 		{
-			TableLayoutPanel rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginNICsPanel,
 				AutoScroll = true,
@@ -151,7 +147,6 @@ namespace NICCheckList
 				RowCount = 0,
 				Name = "ChildsPanel"
 			};
-			return rtn;
 		}
 
 		/// <summary>
@@ -200,7 +195,6 @@ namespace NICCheckList
 
 		public void CreateNICChild(System.Collections.Generic.List<NIC.Info> descriptionList, NIC editableNIC)
 		{
-			int count = descriptionList.Count;
 			ClickableNIC enic = new(editableNIC);
 
 			// The functionnality of a NIC is only accessible if there are recommendations
@@ -209,7 +203,7 @@ namespace NICCheckList
 			enic.ChildPanel.Controls.Add(enic.ChangesLabel);
 
 			// if no recommendations were found
-			if (count == 0)
+			if (descriptionList.Count == 0)
 			{
 				// Checking the main checkbox
 				editableNIC.IsChecked = true; // Will enable this NIC in the list to be reconfigured
@@ -239,7 +233,7 @@ namespace NICCheckList
 
 		CheckBox CreateChildCheckBox(string name, string text)
 		{
-			CheckBox rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginChildCheckBoxes,
 				AutoSize = true,
@@ -249,12 +243,11 @@ namespace NICCheckList
 				UseVisualStyleBackColor = true,
 				Cursor = Cursors.Hand
 			};
-			return rtn;
 		}
 
 		Button CreateFormCancelButton()
 		{
-			Button rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginButtons,
 				AutoSize = true,
@@ -264,12 +257,11 @@ namespace NICCheckList
 				UseVisualStyleBackColor = true,
 				Cursor = Cursors.Hand,
 			};
-			return rtn;
 		}
 
 		Button CreateFormOkButton()
 		{
-			Button rtn = new()
+			return new()
 			{
 				Margin = StyleEdition.MarginButtons,
 				AutoSize = true,
@@ -280,7 +272,6 @@ namespace NICCheckList
 				UseVisualStyleBackColor = true,
 				Cursor = Cursors.Hand
 			};
-			return rtn;
 		}
 
 		// Form Callback functions
