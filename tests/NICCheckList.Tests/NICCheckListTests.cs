@@ -101,13 +101,13 @@ namespace NICCheckList.Tests
 		}
 
 		[Fact]
-		public void Job1_WithoutPowerShellShowsTheErrorAndExits1()
+		public void WithoutPowerShellShowsTheErrorAndExits1()
 		{
 			Assert.Equal(1, RunProgram(env => env["PATH"] = "/usr/bin:/bin", "Error: PowerShell Not Found", "OK"));
 		}
 
 		[Fact]
-		public void Job2_ListsEachReportedAdapterWithItsChanges()
+		public void ListsEachReportedAdapterWithItsChanges()
 		{
 			using (NICCheckListForm form = NewForm())
 			{
@@ -136,7 +136,7 @@ namespace NICCheckList.Tests
 		}
 
 		[Fact]
-		public void Job3_CheckboxesFollowEachOtherAndEnableOk()
+		public void CheckboxesFollowEachOtherAndEnableOk()
 		{
 			using NICCheckListForm form = NewForm();
 			CheckBox[] boxes = All(form).OfType<CheckBox>().ToArray();
@@ -152,7 +152,7 @@ namespace NICCheckList.Tests
 		}
 
 		[Fact]
-		public void Job4_OkAppliesEachCheckedSettingAndCancelNothing()
+		public void OkAppliesEachCheckedSettingAndCancelNothing()
 		{
 			File.Delete(Machine.Calls);
 			File.Delete("nictool.log");
@@ -176,7 +176,7 @@ namespace NICCheckList.Tests
 		}
 
 		[Fact]
-		public void Job4_FailedSettingShowsTheErrorAndExits1()
+		public void FailedSettingShowsTheErrorAndExits1()
 		{
 			File.Delete(Machine.Calls);
 			Assert.Equal(1, RunProgram(env => { env["FAKE_ERROR"] = "Set-NetAdapterAdvancedProperty : refused"; env["FAKE_EXIT"] = "1"; },
@@ -185,7 +185,7 @@ namespace NICCheckList.Tests
 		}
 
 		[Fact]
-		public void Job5_WithoutTheAdapterClassKeyShowsTheErrorAndExits1()
+		public void WithoutTheAdapterClassKeyShowsTheErrorAndExits1()
 		{
 			Assert.Equal(1, RunProgram(env => env["MONO_REGISTRY_PATH"] = Path.Combine(Machine.Dir, "empty"), "Error reading registry", "OK"));
 		}
