@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using EnumFlags = System.ValueTuple<CalvoMex.Enums.DataType, object>;
+using DataTypeValueTuple = System.ValueTuple<CalvoMex.Enums.DataType, object>;
 
 namespace CalvoMex.Data
 {
@@ -177,9 +177,9 @@ namespace CalvoMex.Data
                         }
                         break;
 
-                    case DateTime ex:
+                    case DateTime dateTime:
                         if (Enums.DataTypeEnum.ToType(convertType) == typeof(DateTimeOffset))
-                            return new DataTypeValue(convertType, new DateTimeOffset(ex));
+                            return new DataTypeValue(convertType, new DateTimeOffset(dateTime));
                         break;
                 }
 
@@ -220,13 +220,13 @@ namespace CalvoMex.Data
             }
             else
             {
-                if (this.Value is ICloneable clone1)
+                if (this.Value is ICloneable cloneable)
                 {
-                    value = clone1.Clone();
+                    value = cloneable.Clone();
                     // string.Clone returns the same instance. Strings are immutable, so sharing
                     // that instance is allowed.
-                    if (ReferenceEquals(value, this.Value) && clone1.GetType() != typeof(string))
-                        throw new NotImplementedException("ICloneable did not create a clone!" + $" ({clone1.GetType()})");
+                    if (ReferenceEquals(value, this.Value) && cloneable.GetType() != typeof(string))
+                        throw new NotImplementedException("ICloneable did not create a clone!" + $" ({cloneable.GetType()})");
                 }
                 else
                 {
@@ -290,7 +290,7 @@ namespace CalvoMex.Data
         /// <summary>
         /// Implicit conversion to a (DataType, Value) tuple.
         /// </summary>
-        public static implicit operator EnumFlags(DataTypeValue typedValue) => (typedValue.DataType, typedValue.Value);
+        public static implicit operator DataTypeValueTuple(DataTypeValue typedValue) => (typedValue.DataType, typedValue.Value);
 
         #endregion Explicit implementations
 

@@ -310,15 +310,15 @@ namespace CalvoMex.Data
         public Settings(List<string> subFolders, string fileName, string parentSettingFileName, string fileType = "data")
         {
 			// Any fileType other than "xml" gets the .data extension.
-			string ext;
+			string fileNameWithExtension;
             if (fileType == "xml")
-				ext = fileName + ".xml";
+				fileNameWithExtension = fileName + ".xml";
 			else
-				ext = fileName + ".data";
+				fileNameWithExtension = fileName + ".data";
 
 			// An empty subFolders list combines to "", which puts the file directly under
 			// AppFullPath.
-			_settingsFilePath = Path.Combine(AppFullPath, Path.Combine(subFolders.ToArray()), ext);
+			_settingsFilePath = Path.Combine(AppFullPath, Path.Combine(subFolders.ToArray()), fileNameWithExtension);
 			Directory.CreateDirectory(Path.GetDirectoryName(_settingsFilePath));
 
 			Logger.Log("Opening Settings File: " + _settingsFilePath, LogType.Info);
@@ -447,7 +447,7 @@ namespace CalvoMex.Data
 				throw new NotImplementedException();
 			}
 
-			var type = TypeDescriptor.GetConverter(typeof(T));
+			var converter = TypeDescriptor.GetConverter(typeof(T));
 			// True only when the name is absent. defaultVal is then stored through ToString, so it
 			// must be non-null.
 			if (savedSetting?.Name != settingName)
@@ -460,7 +460,7 @@ namespace CalvoMex.Data
 
 			if (typeof(T) == typeof(string))
 			{
-				return (T)type.ConvertFrom(savedSetting.Value);
+				return (T)converter.ConvertFrom(savedSetting.Value);
 			}
 			if (typeof(T) == typeof(int))
 			{
@@ -469,7 +469,7 @@ namespace CalvoMex.Data
 				// unchanged.
 				if (int.TryParse(savedSetting.Value, out setting))
 				{
-					return (T)type.ConvertFrom(savedSetting.Value);
+					return (T)converter.ConvertFrom(savedSetting.Value);
 				}
 			}
 			else if (typeof(T) == typeof(double))
@@ -477,7 +477,7 @@ namespace CalvoMex.Data
 				double setting;
 				if (double.TryParse(savedSetting.Value, out setting))
 				{
-					return (T)type.ConvertFrom(savedSetting.Value);
+					return (T)converter.ConvertFrom(savedSetting.Value);
 				}
 			}
 			else if (typeof(T) == typeof(bool))
@@ -485,7 +485,7 @@ namespace CalvoMex.Data
 				bool setting;
 				if (bool.TryParse(savedSetting.Value, out setting))
 				{
-					return (T)type.ConvertFrom(savedSetting.Value);
+					return (T)converter.ConvertFrom(savedSetting.Value);
 				}
 			}
 			else

@@ -23,10 +23,10 @@ namespace CalvoMex.Extensions
         /// </summary>
         public static void AddHandler<TSource, TProperty>(this TSource source, EventHandler<PropertyChangedEventArgs> handler, Expression<Func<TSource, TProperty>> propertyPath) where TSource : INotifyPropertyChanged
         {
-            if (!(propertyPath.Body is MemberExpression unaryExpression))
+            if (!(propertyPath.Body is MemberExpression memberExpression))
                 throw new ArgumentException($"{nameof(propertyPath)} body does not return the value of a property.");
 
-            source.AddHandler(handler, unaryExpression.Member.Name);
+            source.AddHandler(handler, memberExpression.Member.Name);
         }
 
         public static void RemoveHandler(this INotifyPropertyChanged source, EventHandler<PropertyChangedEventArgs> handler)
@@ -41,10 +41,10 @@ namespace CalvoMex.Extensions
 
         public static void RemoveHandler<TSource, TProperty>(this TSource source, EventHandler<PropertyChangedEventArgs> handler, Expression<Func<TSource, TProperty>> propertyPath) where TSource : INotifyPropertyChanged
         {
-            if (!(propertyPath.Body is MemberExpression unaryExpression))
+            if (!(propertyPath.Body is MemberExpression memberExpression))
                 throw new ArgumentException($"{nameof(propertyPath)} body does not return the value of a property.");
 
-            source.RemoveHandler(handler, unaryExpression.Member.Name);
+            source.RemoveHandler(handler, memberExpression.Member.Name);
         }
 
         /// <summary>
@@ -69,11 +69,11 @@ namespace CalvoMex.Extensions
         /// </summary>
         public static void EnsureHandler<TSource, TProperty>(this TSource source, EventHandler<PropertyChangedEventArgs> handler, Expression<Func<TSource, TProperty>> propertyPath) where TSource : INotifyPropertyChanged
         {
-            if (!(propertyPath.Body is MemberExpression unaryExpression))
+            if (!(propertyPath.Body is MemberExpression memberExpression))
                 throw new ArgumentException($"{nameof(propertyPath)} body does not return the value of a property.");
 
-            source.RemoveHandler(handler, unaryExpression.Member.Name);
-            source.AddHandler(handler, unaryExpression.Member.Name);
+            source.RemoveHandler(handler, memberExpression.Member.Name);
+            source.AddHandler(handler, memberExpression.Member.Name);
         }
     }
 }

@@ -69,11 +69,11 @@ namespace CalvoMex.UI.Windows
             this.Effect = new BlurEffect();
             // Builds a UTC stamp as yyyyMMdd_HHmm, e.g. 20240305_0907, so repeated requests from
             // one device get distinct file names.
-            String dir = DateTime.UtcNow.Year.ToString() + DateTime.UtcNow.Month.ToString("00") + DateTime.UtcNow.Day.ToString("00") 
+            String timestamp = DateTime.UtcNow.Year.ToString() + DateTime.UtcNow.Month.ToString("00") + DateTime.UtcNow.Day.ToString("00") 
                 + "_" + DateTime.UtcNow.Hour.ToString("00") + DateTime.UtcNow.Minute.ToString("00");
             SaveFileDialog dialog = new SaveFileDialog()
             {
-                FileName = "EZLID_" +  AppProductChecker.DeviceId_string + "_" + dir + "_Request",
+                FileName = "EZLID_" +  AppProductChecker.DeviceId_string + "_" + timestamp + "_Request",
                 DefaultExt = "c2v",
                 InitialDirectory = Settings.CalvoMexC2VPath,
                 Filter = "License Information File (.c2v)|*.c2v",

@@ -146,11 +146,11 @@ namespace CalvoMex.UI.Windows
             {
                 if (e.Error == null)
                 {
-                    var indtaller = DownloadCenterManagement.RunInstaller();
+                    var installer = DownloadCenterManagement.RunInstaller();
 
                     // A null result means the installer did not start. The window still closes
                     // after the warning.
-                    if (indtaller == null)
+                    if (installer == null)
                     {
 
                         UI.EZMDialogView.Show("Problem running Download Center Installation Media, Please try again or contact support", "Warning", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
@@ -169,13 +169,13 @@ namespace CalvoMex.UI.Windows
                 UI.EZMDialogView.Show("Something went wrong please try again or contact support.", "Warning", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
         }
-        private double CalculateRemainingTime(long total, long receieved)
+        private double CalculateRemainingTime(long total, long received)
         {
             var now = DateTime.Now;
 
             var elapsedTime = (now - _startTime).TotalSeconds;
-            // receieved is never 0 here: the progress handler skips that case.
-            var totalTimeToDownload = elapsedTime * total / receieved;
+            // received is never 0 here: the progress handler skips that case.
+            var totalTimeToDownload = elapsedTime * total / received;
             var timeRemaining = totalTimeToDownload - elapsedTime;
 
 

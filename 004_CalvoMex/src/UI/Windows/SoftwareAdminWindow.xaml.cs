@@ -530,36 +530,36 @@ namespace CalvoMex.UI.Windows
         /// </summary>
         private void TextBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            DevExpress.Xpf.Editors.TextEdit temp = (DevExpress.Xpf.Editors.TextEdit)sender;
+            DevExpress.Xpf.Editors.TextEdit textBox = (DevExpress.Xpf.Editors.TextEdit)sender;
 
-            temp.Text = "";
-            temp.GotFocus -= TextBox_GotFocus;
+            textBox.Text = "";
+            textBox.GotFocus -= TextBox_GotFocus;
         }
 
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
-            DevExpress.Xpf.Editors.TextEdit temp = (DevExpress.Xpf.Editors.TextEdit)sender;
+            DevExpress.Xpf.Editors.TextEdit textBox = (DevExpress.Xpf.Editors.TextEdit)sender;
 
             // A box that is empty or holds only whitespace gets its placeholder back, and the
             // clear-on-focus handler is hooked up again.
-            if (temp.Text.Trim().Equals(""))
+            if (textBox.Text.Trim().Equals(""))
             {
-                switch (temp.Name)
+                switch (textBox.Name)
                 {
                     case "orgNameBox":
-                        temp.Text = orgName_default;
+                        textBox.Text = orgName_default;
                         break;
                     case "userNameBox":
-                        temp.Text = userName_default;
+                        textBox.Text = userName_default;
                         break;
                     case "emailBox":
-                        temp.Text = email_default;
+                        textBox.Text = email_default;
                         break;
                     default:
                         break;
                 }
 
-                temp.GotFocus += TextBox_GotFocus;
+                textBox.GotFocus += TextBox_GotFocus;
             }
 
             // Check if fields are empty
