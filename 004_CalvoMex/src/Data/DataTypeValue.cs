@@ -239,8 +239,7 @@ namespace CalvoMex.Data
             // matches DataType.
             try
             {
-                var clone = new DataTypeValue(this.DataType, value);
-                return clone;
+                return new DataTypeValue(this.DataType, value);
             }
             catch (NotSupportedException ex)
             {

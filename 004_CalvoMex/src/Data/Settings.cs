@@ -278,8 +278,7 @@ namespace CalvoMex.Data
 		{
 			get
 			{
-				var filepath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-				return filepath;
+				return Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 			}
 		}
 
@@ -359,9 +358,8 @@ namespace CalvoMex.Data
 				doc.XmlResolver = null;
 				doc.Load(_settingsFilePath);
 				XmlNode root = doc.SelectSingleNode("/Settings");
-				XmlNodeList nl = root.ChildNodes;
 
-				foreach (XmlNode setting in nl)
+				foreach (XmlNode setting in root.ChildNodes)
 				{
 					try
 					{
@@ -452,8 +450,7 @@ namespace CalvoMex.Data
 			// must be non-null.
 			if (savedSetting?.Name != settingName)
 			{
-				string val = defaultVal.ToString();
-				_savedSettings.Add(new Setting(settingName, val));
+				_savedSettings.Add(new Setting(settingName, defaultVal.ToString()));
 				SaveSettings();
 				return defaultVal;
 			}

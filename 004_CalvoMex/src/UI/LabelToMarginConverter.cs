@@ -15,8 +15,7 @@ namespace CalvoMex.UI
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             Label label = (Label)value;
-            Thickness marginThickness = new Thickness(0, 0, -label.ActualHeight, 0);
-            return marginThickness;
+            return new Thickness(0, 0, -label.ActualHeight, 0);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

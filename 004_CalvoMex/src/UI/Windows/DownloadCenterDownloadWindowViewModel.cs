@@ -171,15 +171,10 @@ namespace CalvoMex.UI.Windows
         }
         private double CalculateRemainingTime(long total, long received)
         {
-            var now = DateTime.Now;
-
-            var elapsedTime = (now - _startTime).TotalSeconds;
+            var elapsedTime = (DateTime.Now - _startTime).TotalSeconds;
             // received is never 0 here: the progress handler skips that case.
             var totalTimeToDownload = elapsedTime * total / received;
-            var timeRemaining = totalTimeToDownload - elapsedTime;
-
-
-            return timeRemaining;
+            return totalTimeToDownload - elapsedTime;
         }
 
 

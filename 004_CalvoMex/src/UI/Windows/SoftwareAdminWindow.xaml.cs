@@ -86,7 +86,6 @@ namespace CalvoMex.UI.Windows
         public SoftwareAdminWindow(Action _updateButtonAction, ProductChecker _productChecker, string engineVersion = null)
         {
             InitializeComponent();
-            var assen = AssemblyName;
 
             // The view model comes from the window resources and is the same instance used as the
             // grid's DataContext, so values set here reach the bound text boxes.
