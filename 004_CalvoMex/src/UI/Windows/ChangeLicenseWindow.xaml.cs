@@ -16,7 +16,7 @@ using CalvoMex.UI.Controls;
 namespace CalvoMex.UI.Windows
 {
     /// <summary>
-    /// Interaction logic for ChangeLicense.xaml
+    /// Interaction logic for ChangeLicenseWindow.xaml
     /// </summary>
     public partial class ChangeLicenseWindow : ThemedWindow
     {
