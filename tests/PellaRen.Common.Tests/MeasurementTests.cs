@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading;
 using PellaRen.Common.Models;
-using PellaRen.Common.Models.Utilites;
+using PellaRen.Common.Models.Utilities;
 using PellaRen.Common.ViewModels;
 using Xunit;
 using static PellaRen.Common.Tests.Waiting;
@@ -70,12 +70,12 @@ namespace PellaRen.Common.Tests
             preview.Observers.Add(this);
 
             // As the view's Apply button sets them: one byte skipped, rows three bytes apart.
-            lock (ImageUtiliies.DIM_LOCK)
-                (ImageUtiliies.IMG_PTR_OFFS, ImageUtiliies.IMG_PTR_STRIDE) = (1, 3);
+            lock (ImageUtilities.DIM_LOCK)
+                (ImageUtilities.IMG_PTR_OFFS, ImageUtilities.IMG_PTR_STRIDE) = (1, 3);
             var frame = new byte[] { 30, 5, 20, 30, 60, 200 };
             preview.ShowFrames(frame, frame);
-            lock (ImageUtiliies.DIM_LOCK)
-                (ImageUtiliies.IMG_PTR_OFFS, ImageUtiliies.IMG_PTR_STRIDE) = (0, 0);
+            lock (ImageUtilities.DIM_LOCK)
+                (ImageUtilities.IMG_PTR_OFFS, ImageUtilities.IMG_PTR_STRIDE) = (0, 0);
             Assert.Equal(new byte[] { 0, 51, 255, 255 }, preview.Pixels.A);
         }
 

@@ -10,7 +10,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
-using PellaRen.Common.Models.Utilites;
+using PellaRen.Common.Models.Utilities;
 using PellaRen.Common.ViewModels;
 using DevExpress.Xpf.Editors;
 using Color = System.Windows.Media.Color;
@@ -603,10 +603,10 @@ namespace PellaRen.Views
 
             // The offset and stride are written together under DIM_LOCK, so code that reads them
             // under the same lock never sees one new value paired with one old value.
-            lock (ImageUtiliies.DIM_LOCK)
+            lock (ImageUtilities.DIM_LOCK)
             {
-                ImageUtiliies.IMG_PTR_OFFS = pointer;
-                ImageUtiliies.IMG_PTR_STRIDE = stride;
+                ImageUtilities.IMG_PTR_OFFS = pointer;
+                ImageUtilities.IMG_PTR_STRIDE = stride;
             }
         }
 

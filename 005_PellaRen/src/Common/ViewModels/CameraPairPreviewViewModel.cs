@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using CalvoMex.MVVM;
 using PellaRen.Common.Models;
-using PellaRen.Common.Models.Utilites;
+using PellaRen.Common.Models.Utilities;
 
 namespace PellaRen.Common.ViewModels
 {
@@ -84,8 +84,8 @@ namespace PellaRen.Common.ViewModels
                 return;
             int black = AppSettingsViewModel?.ScaleMin ?? 0;
             int white = AppSettingsViewModel?.ScaleMax ?? 255;
-            Pixels = (ImageUtiliies.ToGrey(frameA, Camera("A").CameraSettings.MaxImageSize, black, white),
-                ImageUtiliies.ToGrey(frameB, Camera("B").CameraSettings.MaxImageSize, black, white));
+            Pixels = (ImageUtilities.ToGrey(frameA, Camera("A").CameraSettings.MaxImageSize, black, white),
+                ImageUtilities.ToGrey(frameB, Camera("B").CameraSettings.MaxImageSize, black, white));
             ShowPixels();
         }
 

@@ -1,13 +1,13 @@
 using System;
 using System.Drawing;
 
-namespace PellaRen.Common.Models.Utilites
+namespace PellaRen.Common.Models.Utilities
 {
     /// <summary>
     /// Where raw image memory is read from: the offset of the first pixel and the row stride.
     /// Both are written and read together under DIM_LOCK.
     /// </summary>
-    public static class ImageUtiliies
+    public static class ImageUtilities
     {
         public static readonly object DIM_LOCK = new object();
 
