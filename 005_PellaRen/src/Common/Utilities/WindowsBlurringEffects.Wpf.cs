@@ -8,7 +8,7 @@ namespace PellaRen.Common.Utilities
     /// </summary>
     public static class WindowsBlurringEffects
     {
-        public static void Blurr()
+        public static void Blur()
         {
             foreach (Window window in Application.Current.Windows)
             {
@@ -17,7 +17,7 @@ namespace PellaRen.Common.Utilities
             }
         }
 
-        public static void UnBlurr()
+        public static void UnBlur()
         {
             foreach (Window window in Application.Current.Windows)
                 window.Effect = null;

@@ -11,7 +11,7 @@ namespace PellaRen.Common.ViewModels
     /// </summary>
     public partial class CameraReferenceColumnViewModel : BindableBase
     {
-        private bool supressTGChangeDialog = true;
+        private bool suppressTGChangeDialog = true;
         private TrackerGroup selectedTrackerGroup;
 
         public CameraReferenceColumnViewModel(string locationName, IEnumerable<TrackerGroup> trackerGroups)
@@ -38,7 +38,7 @@ namespace PellaRen.Common.ViewModels
             set
             {
                 var old = selectedTrackerGroup;
-                if (SetValue(ref selectedTrackerGroup, value) && old != null && !SupressTGChangeDialog)
+                if (SetValue(ref selectedTrackerGroup, value) && old != null && !SuppressTGChangeDialog)
                     MainViewModel.ShowMessage("Tracker Group Changed", LocationName + " is now referenced with another tracker group; take its reference again");
             }
         }
@@ -47,10 +47,10 @@ namespace PellaRen.Common.ViewModels
         /// While set, changing the tracker group asks nothing; it is cleared while the mouse is over
         /// the tracker group picker.
         /// </summary>
-        public bool SupressTGChangeDialog
+        public bool SuppressTGChangeDialog
         {
-            get => supressTGChangeDialog;
-            set => SetValue(ref supressTGChangeDialog, value);
+            get => suppressTGChangeDialog;
+            set => SetValue(ref suppressTGChangeDialog, value);
         }
     }
 }

@@ -101,9 +101,9 @@ namespace PellaRen.Views.AdvancedWindow
             if (model.CameraPairPreview.CameraPair.IsCalibrated == false)
             {
                 // The blur stays on only while the modal box is shown.
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 var result = DXMessageBox.Show("Cameras have not been calibrated, would you still like to exit?", "Unprocessed Images", MessageBoxButton.YesNo, MessageBoxImage.Warning);
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 if (result == MessageBoxResult.No)
                     return;
             }

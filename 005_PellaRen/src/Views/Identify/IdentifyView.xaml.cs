@@ -43,9 +43,9 @@ namespace PellaRen.Views.Identify
             {
                 if (trackedObjectName == (e.Value?.ToString() ?? ""))
                 {
-                    Common.Utilities.WindowsBlurringEffects.Blurr();
+                    Common.Utilities.WindowsBlurringEffects.Blur();
                     DXMessageBox.Show("This Name is already used. Please choose a different name.", "Not Allowed");
-                    Common.Utilities.WindowsBlurringEffects.UnBlurr();
+                    Common.Utilities.WindowsBlurringEffects.UnBlur();
                     (TrackedObjectsGrid.DataContext as CommonTrackedObjectsViewModel).SelectedTrackedObject.Name = e.OldValue?.ToString();
                     return;
                 }

@@ -15,12 +15,12 @@ namespace PellaRen.Views.Referencing
         /// </summary>
         private void TrackerGroupPicker_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = false;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SuppressTGChangeDialog = false;
         }
 
         private void TrackerGroupPicker_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = true;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SuppressTGChangeDialog = true;
         }
 
         /// <summary>
@@ -28,12 +28,12 @@ namespace PellaRen.Views.Referencing
         /// </summary>
         private void TrackerGroupPicker_GotKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = false;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SuppressTGChangeDialog = false;
         }
 
         private void TrackerGroupPicker_LostKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
         {
-            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SupressTGChangeDialog = true;
+            (MainGrid.DataContext as Common.ViewModels.CameraReferenceColumnViewModel).SuppressTGChangeDialog = true;
         }
     }
 }

@@ -80,7 +80,7 @@ namespace PellaRen.Views.SessionSetup
             var viewModel = (SessionSetupViewModel)SessionGrid.DataContext;
             SessionRenameWindowViewModel sessionRenameWindowViewModel =
                 new SessionRenameWindowViewModel(viewModel.SelectedSession.Name, viewModel.Sessions.Select(x=>x.Name).ToList());
-            WindowsBlurringEffects.Blurr();
+            WindowsBlurringEffects.Blur();
             SessionRenameModal sessionRenameModal = new SessionRenameModal();
             sessionRenameModal.DataContext = sessionRenameWindowViewModel;
             sessionRenameModal.ShowDialog();
@@ -92,7 +92,7 @@ namespace PellaRen.Views.SessionSetup
                 viewModel.SelectedSession.Name = NameUtilities.CleanName(sessionRenameModal.NewSessionName.Text);
                 viewModel.ReloadData();
             }
-            WindowsBlurringEffects.UnBlurr();
+            WindowsBlurringEffects.UnBlur();
 
 
         }
@@ -103,11 +103,11 @@ namespace PellaRen.Views.SessionSetup
         private void NewSession(object sender, RoutedEventArgs e)
         {
             var viewModel = (SessionSetupViewModel)SessionGrid.DataContext;
-            WindowsBlurringEffects.Blurr();
+            WindowsBlurringEffects.Blur();
             var nameModal = new SessionRenameModal { Title = "New Session", DataContext = new SessionRenameWindowViewModel(null, viewModel.Sessions.Select(x => x.Name).ToList()) };
             if (nameModal.ShowDialog().GetValueOrDefault())
                 viewModel.CreateSession(NameUtilities.CleanName(nameModal.NewSessionName.Text));
-            WindowsBlurringEffects.UnBlurr();
+            WindowsBlurringEffects.UnBlur();
         }
 
         private void ComboBoxItemChanged(object sender, RoutedEventArgs e)

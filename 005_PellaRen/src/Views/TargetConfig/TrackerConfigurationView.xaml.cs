@@ -100,9 +100,9 @@ namespace PellaRen.Views.TargetConfig
             Session activeSession = PellaRen.Common.Models.App.ActiveSession;
             if (activeSession == null)
             {
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 MainViewModel.ShowMessage("No Active Session", "An active session is required to perform the correct imbalance procedure");
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 return;
             }
 
@@ -111,9 +111,9 @@ namespace PellaRen.Views.TargetConfig
                 .FirstOrDefault(tgrc => tgrc.IsSelected)?.TrackerGroupDefinition;
             if (tgDefinitionVM == null)
             {
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 MainViewModel.ShowMessage("No Tracker Group", "Please select a tracker group for the correct imbalance procedure");
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 return;
             }
 
@@ -122,9 +122,9 @@ namespace PellaRen.Views.TargetConfig
             TrackerGroup selectedTG = activeSession.ActiveAcquisition.TrackerGroupCollection.FirstOrDefault(tg => tg.Id == tgDefinitionVM.TrackerGroupDefinition.TrackerGroupId);
             if (selectedTG == null)
             {
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 MainViewModel.ShowMessage("No Tracker Group", "Please select a tracker group for the correct imbalance procedure");
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 return;
             }
 
@@ -132,17 +132,17 @@ namespace PellaRen.Views.TargetConfig
             LocationDefinition locDefinition = activeSession.LocDefinitions.FirstOrDefault(ldef => ldef.TrackerGroupIds.Contains(tgDefinitionVM.TrackerGroupDefinition.TrackerGroupId));
             if (locDefinition == null)
             {
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 MainViewModel.ShowMessage("Correct Imbalance Failed.", "Could not retrieve location information of the tracker group");
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 return;
             }
             // Correction needs the shims from an earlier verify imbalance run.
             if (tgDefinitionVM.WheelAlignmentResult == null || tgDefinitionVM.WheelAlignmentResult.Shims == null)
             {
-                WindowsBlurringEffects.Blurr();
+                WindowsBlurringEffects.Blur();
                 MainViewModel.ShowMessage("Verify Imbalance", "Verify imbalance procedure must be run before correcting the imbalance");
-                WindowsBlurringEffects.UnBlurr();
+                WindowsBlurringEffects.UnBlur();
                 return;
             }
 
