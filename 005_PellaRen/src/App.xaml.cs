@@ -191,8 +191,8 @@ namespace PellaRen
             var engineTrackerGroupsVM = new EngineTrackerGroupsViewModel();
             mainViewModel.EngineTrackerGroupsViewModel = engineTrackerGroupsVM;
             advancedSettingsViewModel.EngineTrackerGroupsViewModel = engineTrackerGroupsVM;
-            var environmentSettingsViewMdel = new EnvironmentSettingsViewModel(mainViewModel.App);
-            advancedSettingsViewModel.EnvironmentSettingsViewModel = environmentSettingsViewMdel;
+            var environmentSettingsViewModel = new EnvironmentSettingsViewModel(mainViewModel.App);
+            advancedSettingsViewModel.EnvironmentSettingsViewModel = environmentSettingsViewModel;
             var wheelTrackerGroupsVM = new WheelTrackerGroupsViewModel();
             advancedSettingsViewModel.WheelTrackerGroupsViewModel = wheelTrackerGroupsVM;
             var wheelTgSetupContainerVM = new Common.ViewModels.WheelSetup.WheelTGSetupContainerViewModel(wheelTrackerGroupsVM, appSettingsVM);

@@ -48,7 +48,7 @@ namespace PellaRen.Views
 
         private Point startPointB;
 
-        private bool adjustringROI = false;
+        private bool adjustingROI = false;
 
         private string exposureCamera = "A";
 
@@ -471,15 +471,15 @@ namespace PellaRen.Views
         }
 
         /// <summary>
-        /// Sends camera A's ROI. adjustringROI makes the handler ignore a click that arrives while
+        /// Sends camera A's ROI. adjustingROI makes the handler ignore a click that arrives while
         /// an apply or clear is already in progress.
         /// </summary>
         private void ROIAApplyButton_Click(Object sender, RoutedEventArgs e)
         {
-            if (adjustringROI)
+            if (adjustingROI)
                 return;
 
-            adjustringROI = true;
+            adjustingROI = true;
 
             // Applying always unfreezes the live view.
             ViewModel.Freeze = false;
@@ -494,7 +494,7 @@ namespace PellaRen.Views
 
             ViewModel.ApplyUserROI("A", minCircRect, newEzmBrushB.Color);
 
-            adjustringROI = false;
+            adjustingROI = false;
         }
 
         /// <summary>
@@ -503,7 +503,7 @@ namespace PellaRen.Views
         /// </summary>
         private void ROIACancelButton_Click(Object sender, RoutedEventArgs e)
         {
-            if (adjustringROI)
+            if (adjustingROI)
                 return;
 
             ViewModel.Freeze = false;
@@ -511,7 +511,7 @@ namespace PellaRen.Views
             currentPointA = new Point();
             ViewModel.ClearROI("A");
 
-            adjustringROI = false;
+            adjustingROI = false;
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace PellaRen.Views
         /// </summary>
         private void ROIBApplyButton_Click(Object sender, RoutedEventArgs e)
         {
-            if (adjustringROI)
+            if (adjustingROI)
                 return;
 
             ViewModel.Freeze = false;
@@ -531,7 +531,7 @@ namespace PellaRen.Views
             Rectangle minCircRect = CameraPairPreviewViewModel.GetMinValidROIRect(startPointB.X, startPointB.Y, currentPointB.X - startPointB.X, currentPointB.Y - startPointB.Y, maxWidth, maxHeight);
             ViewModel.ApplyUserROI("B", minCircRect, newEzmBrushB.Color);
 
-            adjustringROI = false;
+            adjustingROI = false;
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace PellaRen.Views
         /// </summary>
         private void ROIBCancelButton_Click(Object sender, RoutedEventArgs e)
         {
-            if (adjustringROI)
+            if (adjustingROI)
                 return;
 
             ViewModel.Freeze = false;
@@ -547,7 +547,7 @@ namespace PellaRen.Views
             currentPointB = new Point();
             ViewModel.ClearROI("B");
 
-            adjustringROI = false;
+            adjustingROI = false;
         }
 
         private void CameraACalibrationOverlay_OnMouseDown(Object sender, MouseButtonEventArgs e) { }
@@ -570,7 +570,7 @@ namespace PellaRen.Views
                 return;
             ViewModel.SetExposure(exposureCamera, e.NewValue);
             ExposCamAText.Text = "Exposure A: " + ViewModel.CameraPair.CameraA.CameraSettings.Exposure.ToString("0");
-            ExposCamBTest.Text = "Exposure B: " + ViewModel.CameraPair.CameraB.CameraSettings.Exposure.ToString("0");
+            ExposCamBText.Text = "Exposure B: " + ViewModel.CameraPair.CameraB.CameraSettings.Exposure.ToString("0");
         }
 
         /// <summary>
