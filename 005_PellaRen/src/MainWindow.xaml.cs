@@ -162,12 +162,12 @@ namespace PellaRen
             // never changes the selection.
             if ((bool)e.NewValue) return;
             {
-                if (sender is RadioButton senderName)
+                if (sender is RadioButton tabButton)
                 {
 
                     string buttonToSelect = null;
                     bool stateChanged = false;
-                    string buttonName = senderName.Name;
+                    string buttonName = tabButton.Name;
 
                     // Walks down the tab chain: if the fallback tab is itself disabled, it
                     // continues from that tab, so several disabled tabs in a row end on the

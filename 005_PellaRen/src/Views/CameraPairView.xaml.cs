@@ -483,7 +483,7 @@ namespace PellaRen.Views
 
             // Applying always unfreezes the live view.
             ViewModel.Freeze = false;
-            SolidColorBrush newEzmBrushB = (SolidColorBrush)FindResource("NewEZMColor");
+            SolidColorBrush newEzmBrushA = (SolidColorBrush)FindResource("NewEZMColor");
 
             int maxWidth = ViewModel.CameraPair.CameraA.CameraSettings.MaxImageSize.Width;
             int maxHeight = ViewModel.CameraPair.CameraA.CameraSettings.MaxImageSize.Height;
@@ -492,7 +492,7 @@ namespace PellaRen.Views
             // up, so it matches the one the operator saw.
             Rectangle minCircRect = CameraPairPreviewViewModel.GetMinValidROIRect(startPointA.X, startPointA.Y, currentPointA.X - startPointA.X, currentPointA.Y - startPointA.Y, maxWidth, maxHeight);
 
-            ViewModel.ApplyUserROI("A", minCircRect, newEzmBrushB.Color);
+            ViewModel.ApplyUserROI("A", minCircRect, newEzmBrushA.Color);
 
             adjustingROI = false;
         }
