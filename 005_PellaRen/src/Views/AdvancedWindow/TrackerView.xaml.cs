@@ -27,10 +27,9 @@ namespace PellaRen.Views.AdvancedWindow
 
         private void simulateHardwareInterface(object sender, KeyEventArgs e)
         {
-            Key key = e.Key;
             // Return, Space and PageUp always count as a trigger. PageDown counts only while the
             // preview view model reports IsPerfOperation.
-            if (!(key != Key.Return && key != Key.Space && key != Key.Prior) || (e.Key == Key.Next && MainViewModel.Current.AdvancedSettingsViewModel.TrackerViewPreviewViewModel.IsPerfOperation))
+            if (e.Key == Key.Return || e.Key == Key.Space || e.Key == Key.Prior || (e.Key == Key.Next && MainViewModel.Current.AdvancedSettingsViewModel.TrackerViewPreviewViewModel.IsPerfOperation))
             {
                 HardwareInterface.IsTriggerPressed = true;
             }

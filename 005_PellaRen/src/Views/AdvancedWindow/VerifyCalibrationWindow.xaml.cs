@@ -40,10 +40,9 @@ namespace PellaRen.Views.AdvancedWindow
 
         private void simulateHardwareInterface(object sender, KeyEventArgs e)
         {
-            System.Windows.Input.Key key = e.Key;
             // Return, Space, PageUp (Prior) or PageDown (Next) simulate a trigger press. This
             // handler only sets the flag and never clears it.
-            if (!(key != Key.Return && key != Key.Space && key != Key.Prior) || e.Key == Key.Next)
+            if (e.Key == Key.Return || e.Key == Key.Space || e.Key == Key.Prior || e.Key == Key.Next)
             {
                 HardwareInterface.IsTriggerPressed = true;
             }

@@ -56,10 +56,10 @@ namespace PellaRen.Views.Results
 
             // The X axis choice is the argument (A) and the Y axis choice is the value (V) in the
             // crosshair label.
-            string argument = GetAxisArgumentAbbr((AxisType)viewModel.SelectedXAxisType);
-            string value =  GetAxisArgumentAbbr((AxisType)viewModel.SelectedYAxisType);
-            string valueFormat = GetAxisValueFormat((AxisType)viewModel.SelectedYAxisType);
-            string argumentFormat = GetAxisArgumentFormat((AxisType)viewModel.SelectedXAxisType);
+            string argument = GetAxisArgumentAbbr(viewModel.SelectedXAxisType);
+            string value =  GetAxisArgumentAbbr(viewModel.SelectedYAxisType);
+            string valueFormat = GetAxisValueFormat(viewModel.SelectedYAxisType);
+            string argumentFormat = GetAxisArgumentFormat(viewModel.SelectedXAxisType);
 
             // Point graph renders Dots while other graphs render Line
             if (graphType == "Point")
@@ -117,8 +117,6 @@ namespace PellaRen.Views.Results
         // For converting enums in set graph into strings
         private string GetAxisArgumentAbbr(AxisType type)
         {
-            GraphViewModel viewModel = (GraphViewModel)mainGrid.DataContext;
-
             // An axis type not listed here returns an empty abbreviation.
             string val = "";
 

@@ -107,7 +107,7 @@ namespace PellaRen.Views.TargetConfig
             }
 
             // find out tracker group that this row is related to
-            TGDefinitionViewModel tgDefinitionVM = ((TrackerGroupVerifyViewModel) ((Button) sender).DataContext).TGVerifyColumns
+            TGDefinitionViewModel tgDefinitionVM = tgVerifyVM.TGVerifyColumns
                 .FirstOrDefault(tgrc => tgrc.IsSelected)?.TrackerGroupDefinition;
             if (tgDefinitionVM == null)
             {
