@@ -15,7 +15,7 @@ using Xunit;
 namespace PellaRen.Common.Tests
 {
     /// <summary>
-    /// Issue 6: session setup, hardware setup, tracker configuration and identify.
+    /// Session setup, hardware setup, tracker configuration and identify.
     /// </summary>
     public class SessionSetupTests
     {
