@@ -22,7 +22,7 @@ namespace PellaRen.Views.Accuracy_Noise
         /// Buttons inside the scroller bubble their Click up to here; the button's Tag names the
         /// view model's method to run, any other Tag is ignored.
         /// </summary>
-        private void Imbalance_Click_Proxy(object sender, RoutedEventArgs e)
+        private void NoiseTest_Click_Proxy(object sender, RoutedEventArgs e)
         {
             if (e.OriginalSource is Button b && ((FrameworkElement)sender).DataContext is Common.ViewModels.NoiseTest.NoiseTestContainerViewModel vm)
             {
